@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class PrefabAdventureMapIcon : MonoBehaviour {
+
+	public UISprite mSpriteIcon;
+	public UISprite mSpriteEndMark;
+
+	/// <summary>
+	/// Sprite names count from 1, so index 0 shows "ch1"; status 11 shows the end mark.
+	/// </summary>
+	public void setData(DBCharecter chData) {
+		mSpriteIcon.spriteName = "ch" + (chData.chIndex + 1);
+
+		if (chData.status == 11) {
+			mSpriteEndMark.gameObject.SetActive(true);
+		}
+	}
+}
