@@ -198,7 +198,7 @@ public class PopupGetCharecter : Layer {
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		parameters.Add("filepath", fileName);
 		gameObject.SetActive(false);
-		Singleton<SceneManager>.Instance.action<string>(SceneManager.SCENE_TYPE.TALK, "Talk",parameters);
+		Singleton<SceneManager>.Instance.action(SceneManager.ACTION_PUSHFORADD, "Talk",parameters);
 	}
 	
 	public void onPoppupEndLibrary()
@@ -206,7 +206,7 @@ public class PopupGetCharecter : Layer {
 		gameObject.SetActive(false);		
 		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		parameters.Add("index", mCharecter.chIndex);
-		Singleton<SceneManager>.Instance.action<string>(SceneManager.SCENE_TYPE.LIBRARY, "Library",parameters);
+		Singleton<SceneManager>.Instance.action(SceneManager.ACTION_PUSHFORADD, "Library",parameters);
 	}
 	
 	public void onLibrary()

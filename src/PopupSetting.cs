@@ -61,11 +61,11 @@ public class PopupSetting : Layer
         Singleton<AudioManager>.Instance.Play("e_1");
         if (SceneBase.LANGUAGE_TYPE == "TW")
         {
-            Application.OpenURL(Strings.ALVENOR_GUIDE_TW);
+            Application.OpenURL(Strings.GREATION_GUIDE_TW);
         }
         else
         {
-            Application.OpenURL(Strings.ALVENOR_GUIDE_EN);
+            Application.OpenURL(Strings.GREATION_GUIDE_EN);
         }
     }
 

@@ -118,7 +118,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 		setSecurityInt(Strings.USERINFO_GOLD, getGold() + value);
 
 		//퀘스트
-		SceneBase.Instance.setDailyQuestData((int)SceneBase.DAILY_QUEST_TYPE.INCUBATOR_GOLD,value);//골드획득
+		SceneBase.Instance.setDailyQuestData(Integers.QCODE_GET_GOLD,value);//골드획득
 	}
 	
 	/// <summary>

@@ -107,7 +107,7 @@ public class WWWHelper : MonoBehaviour {
   /// Shows the loading indicator, posts the form with the session cookie, then runs the callback
   /// coroutine; indicatorFlag is never read.
   /// </summary>
-  public IEnumerator SendPost(string url, IDictionary<string, string> data, PacketCallBack callback, NetWork_script.FunctionDelegate funcCallback, object param, bool indicatorFlag = true)
+  public IEnumerator SendPost(string url, IDictionary<string, string> data, PacketCallBack callback, NetWork_script.FunctionDelegate funcCallback, object param = null, bool indicatorFlag = true)
   {
     SceneBase.Instance.showLoading(true);
 
