@@ -1,0 +1,158 @@
+// Stand-ins for the engine components the scripts touch, with no rendering, physics or sound: Camera,
+// legacy Animation (a clip "plays" for a nominal second of game time, or until stopped when looping),
+// Animator, ParticleSystem (alive for a second after playing), Rigidbody2D, colliders, AudioSource,
+// MeshRenderer/Material, AudioClip.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public RenderTexture targetTexture { get; set; }
+
+		public void Render() { }
+
+		/// <summary>No projection: the world point is the screen point.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+
+		public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
+	}
+
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+	public class Animation : Behaviour
+	{
+		/// <summary>Game seconds a clip plays for.</summary>
+		internal const float ClipLength = 1f;
+
+		readonly Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState>();
+		AnimationState mPlaying;
+
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (!mStates.TryGetValue(name, out AnimationState s)) mStates[name] = s = new AnimationState { name = name };
+				return s;
+			}
+		}
+
+		public bool Play() { return Play(""); }
+
+		public bool Play(string animation)
+		{
+			mPlaying = this[animation];
+			mPlaying.mStart = Time.sTime;
+			mPlaying.time = 0f;
+			return true;
+		}
+
+		public void Stop() { mPlaying = null; }
+
+		public bool isPlaying
+		{
+			get
+			{
+				if (mPlaying == null) return false;
+				if (mPlaying.wrapMode == WrapMode.Loop || mPlaying.wrapMode == WrapMode.PingPong) return true;
+				float speed = mPlaying.speed <= 0f ? 1f : mPlaying.speed;
+				return (Time.sTime - mPlaying.mStart) * speed < ClipLength;
+			}
+		}
+	}
+
+	public class AnimationState
+	{
+		internal double mStart;
+
+		public string name { get; internal set; }
+
+		public float time { get; set; }
+
+		public float speed { get; set; } = 1f;
+
+		public WrapMode wrapMode { get; set; }
+	}
+
+	public class Animator : Behaviour { }
+
+	public class ParticleSystem : Component
+	{
+		double mStart = Time.sTime;
+		bool mPlaying = true;
+
+		public void Play() { Play(true); }
+
+		public void Play(bool withChildren)
+		{
+			mStart = Time.sTime;
+			mPlaying = true;
+		}
+
+		public void Stop(bool withChildren) { mPlaying = false; }
+
+		public void Clear() { }
+
+		public void Clear(bool withChildren) { }
+
+		public bool IsAlive(bool withChildren) { return mPlaying && Time.sTime - mStart < Animation.ClipLength; }
+	}
+
+	public class Rigidbody2D : Component
+	{
+		public Vector2 velocity { get; set; }
+
+		public float gravityScale { get; set; } = 1f;
+	}
+
+	public class Collider : Behaviour { }
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 size { get; set; } = new Vector3(1f, 1f, 1f);
+	}
+
+	public class Collider2D : Behaviour { }
+
+	public class BoxCollider2D : Collider2D
+	{
+		public Vector2 size { get; set; } = new Vector2(1f, 1f);
+	}
+
+	public class Collision2D
+	{
+		public GameObject gameObject { get; internal set; }
+	}
+
+	public struct RaycastHit2D
+	{
+		public Collider2D collider { get; internal set; }
+	}
+
+	public static class Physics2D
+	{
+		/// <summary>No physics: nothing is hit.</summary>
+		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance) { return new RaycastHit2D[0]; }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public bool loop { get; set; }
+	}
+
+	public class AudioClip : Object { }
+
+	public class Material : Object
+	{
+		public int renderQueue { get; set; }
+	}
+
+	public class Renderer : Component
+	{
+		Material mMaterial = new Material();
+
+		public Material sharedMaterial { get { return mMaterial; } set { mMaterial = value; } }
+	}
+
+	public class MeshRenderer : Renderer { }
+}

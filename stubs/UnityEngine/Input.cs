@@ -1,0 +1,46 @@
+// Stand-in for UnityEngine.Input: nothing is pressed unless a test queues a key (Input.QueueKeyDown, not
+// Unity API), which is down for the next frame. The mouse stays at the middle of the screen.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Input
+	{
+		static readonly List<KeyCode> sQueued = new List<KeyCode>();
+		static readonly List<KeyCode> sDown = new List<KeyCode>();
+
+		public static Vector3 mousePosition { get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); } }
+
+		/// <summary>Not Unity API: GetKeyDown(key) is true during the next frame.</summary>
+		public static void QueueKeyDown(KeyCode key) { sQueued.Add(key); }
+
+		public static bool GetKeyDown(KeyCode key) { return sDown.Contains(key); }
+
+		public static bool GetKeyDown(string name)
+		{
+			foreach (KeyCode k in sDown)
+				if (string.Equals(k.ToString(), name, StringComparison.OrdinalIgnoreCase)) return true;
+			return false;
+		}
+
+		public static bool GetMouseButtonDown(int button) { return false; }
+
+		public static bool GetMouseButtonUp(int button) { return false; }
+
+		internal static void Reset() { sQueued.Clear(); sDown.Clear(); }
+
+		internal static void BeginFrame()
+		{
+			sDown.Clear();
+			sDown.AddRange(sQueued);
+			sQueued.Clear();
+		}
+	}
+
+	public enum KeyCode
+	{
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+	}
+}
