@@ -632,6 +632,7 @@ namespace UnityEngine
 				}
 				object y = top.Current;
 				if (y is IEnumerator nested) { c.mStack.Push(nested); continue; }
+				if (y is Coroutine child && child.mDone) continue;
 				c.mWait = y;
 				c.mYieldFrame = Time.frameCount;
 				if (y is WaitForSeconds w) c.mResumeAt = Time.sTime + w.mSeconds;
@@ -658,8 +659,21 @@ namespace UnityEngine
 				if (c.mDone) continue;
 				if (c.mOwner.mDestroyed || !c.mOwner.mGameObject.activeInHierarchy) { c.mDone = true; continue; }
 				if (Ready(c, endOfFrame)) Advance(c);
+				if (c.mDone) ResumeWaiters(c);
 			}
 			sCoroutines.RemoveAll(c => c.mDone);
+		}
+
+		/// <summary>A coroutine waiting for one that just ended goes on in the same frame.</summary>
+		static void ResumeWaiters(Coroutine done)
+		{
+			foreach (Coroutine c in sCoroutines.ToArray())
+			{
+				if (c.mDone || !ReferenceEquals(c.mWait, done)) continue;
+				if (c.mOwner.mDestroyed || !c.mOwner.mGameObject.activeInHierarchy) { c.mDone = true; continue; }
+				Advance(c);
+				if (c.mDone) ResumeWaiters(c);
+			}
 		}
 
 		/// <summary>Stops the owner's coroutines that match key (null: all; an IEnumerator, Coroutine or method name).</summary>
