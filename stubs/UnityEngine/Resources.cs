@@ -83,7 +83,8 @@ namespace UnityEngine
 
 	public class ScriptableObject : Object { }
 
-	/// <summary>Blank stand-ins for assets the project does not have (not Unity API).</summary>
+	/// <summary>Blank stand-ins for assets the project does not have (not Unity API); also what unset
+	/// serialized asset fields (Sprite, Texture2D, AudioClip, ...) of project scripts get.</summary>
 	internal static class Placeholder
 	{
 		/// <summary>A blank asset of the type: a prefab GameObject outside the scene for GameObject or a

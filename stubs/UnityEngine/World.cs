@@ -239,6 +239,14 @@ namespace UnityEngine
 
 		static bool IsObjectRef(Type t) { return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t); }
 
+		/// <summary>Art and other assets (Sprite, Texture2D, AudioClip, Material, ...): blank placeholders too.</summary>
+		static bool IsAssetRef(Type t)
+		{
+			return typeof(Object).IsAssignableFrom(t) && !IsObjectRef(t) && t != typeof(Object) && !t.IsAbstract;
+		}
+
+		static bool IsRef(Type t) { return IsObjectRef(t) || IsAssetRef(t); }
+
 		static bool Derives(Type t, string name)
 		{
 			for (Type x = t; x != null; x = x.BaseType) if (x.Name == name) return true;
@@ -278,7 +286,7 @@ namespace UnityEngine
 				{
 					Type et = ft.GetElementType();
 					Array a = v as Array;
-					if (IsObjectRef(et))
+					if (IsRef(et))
 					{
 						if (a == null || a.Length == 0) a = Array.CreateInstance(et, PlaceholderCount);
 						for (int i = 0; i < a.Length; i++)
@@ -291,7 +299,7 @@ namespace UnityEngine
 				{
 					Type et = ft.GetGenericArguments()[0];
 					IList l = v as IList ?? (IList)Activator.CreateInstance(ft);
-					if (IsObjectRef(et))
+					if (IsRef(et))
 					{
 						if (l.Count == 0) for (int i = 0; i < PlaceholderCount; i++) l.Add(null);
 						for (int i = 0; i < l.Count; i++)
@@ -299,7 +307,7 @@ namespace UnityEngine
 					}
 					f.SetValue(c, l);
 				}
-				else if (IsObjectRef(ft))
+				else if (IsRef(ft))
 				{
 					if (Object.IsNull(v as Object)) f.SetValue(c, MakeRef(ft, f.Name, c, depth));
 				}
@@ -308,6 +316,11 @@ namespace UnityEngine
 
 		static object MakeRef(Type ft, string name, Component owner, int depth)
 		{
+			if (IsAssetRef(ft))
+			{
+				try { return Placeholder.Asset(ft, name); }
+				catch (MissingMethodException) { return null; }
+			}
 			if (Derives(ft, "Scene"))
 			{
 				for (Transform t = owner.transform; t != null; t = t.mParent)
