@@ -18,7 +18,14 @@ namespace UnityEngine
 
 		public static void LogError(object message) { Write("Error: " + message); }
 
-		public static void LogException(Exception exception) { Write("Error: " + exception); }
+		/// <summary>The exception and its stack, without the stand-in's reflection frames.</summary>
+		public static void LogException(Exception exception)
+		{
+			List<string> lines = new List<string>();
+			foreach (string line in exception.ToString().Split('\n'))
+				if (!line.Contains(" System.Reflection.") && !line.Contains(" System.RuntimeMethodHandle.")) lines.Add(line.TrimEnd('\r'));
+			Write("Error: " + string.Join("\n", lines));
+		}
 
 		static void Write(string line)
 		{

@@ -10,8 +10,10 @@ namespace UnityEngine
 {
 	internal static class World
 	{
-		/// <summary>Fixed count given to unset serialized arrays/lists of objects (covers the fixed indexes in src).</summary>
-		internal const int PlaceholderCount = 8;
+		/// <summary>Fixed count given to unset serialized arrays/lists of objects: covers the fixed indexes in src
+		/// (at most [6]) and stays within loops that pair an array's Length with a 7-entry table
+		/// (SceneIncubator's share boxes and Integers.GOLD_SHERE[index + 1]).</summary>
+		internal const int PlaceholderCount = 7;
 		/// <summary>How deep placeholder components get their own fields filled.</summary>
 		internal const int MaxFillDepth = 4;
 
