@@ -1,7 +1,6 @@
 // Stand-in for NGUI's UILabel: keeps its text and font size. It also tells the engine stand-in's
 // screen dump (Player.DescribeComponent) to show a label's text.
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public class UILabel : UIWidget
@@ -9,8 +8,8 @@ public class UILabel : UIWidget
 	public string text = "";
 	public int fontSize = 16;
 
-	[ModuleInitializer]
-	internal static void HookDump()
+	// Runs before the first label exists, so every label in a dump is covered.
+	static UILabel()
 	{
 		Func<Component, string> previous = Player.DescribeComponent;
 		Player.DescribeComponent = c =>
