@@ -1,9 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+
+// Test-only empty first scene: CouponManager needs no game scene.
+public class SceneCouponStart : Scene { }
 
 /// <summary>
 /// CouponManager against the servers' stand-in: a code pays its rewards once, and the same code
@@ -17,8 +19,8 @@ public class CouponTests
 		using (GameServer server = GameServer.Start())
 		{
 			Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
-			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "coupon-test-" + Guid.NewGuid().ToString("N")));
-			Player.Start("Base");
+			Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "coupon-" + Guid.NewGuid().ToString("N")));
+			Player.Start("CouponStart");
 
 			CouponServerData.Reward[] rewards = null;
 			string failedCode = null;
@@ -26,28 +28,17 @@ public class CouponTests
 			CouponManager.Instance.OnFailed += (code, desc) => failedCode = code;
 
 			CouponManager.Instance.CouponCheck("WELCOME");
-			Assert.True(RunUntil(() => rewards != null || failedCode != null), "no answer from CouponManager");
+			Assert.True(Player.RunUntil(() => rewards != null || failedCode != null, 10));
 			Assert.Null(failedCode);
 			Assert.Equal(new[] { "1:1000", "2:10" }, rewards.Select(r => r.compIdx + ":" + r.compCnt));
 			Assert.NotEqual(string.Empty, Singleton<UserInfoManager>.Instance.getCouponUserId());
 
 			rewards = null;
 			CouponManager.Instance.CouponCheck("WELCOME");
-			Assert.True(RunUntil(() => rewards != null || failedCode != null), "no answer from CouponManager");
+			Assert.True(Player.RunUntil(() => rewards != null || failedCode != null, 10));
 			Assert.Null(rewards);
 			Assert.Equal("31000102", failedCode);
-			Assert.Equal(1, server.Requests.Count(r => r.Contains("excuteGenerateUser")));
+			Assert.Single(server.Requests, r => r.Contains("excuteGenerateUser"));
 		}
-	}
-
-	// WWW waits on real HTTP, so frames are run with a little real time between them.
-	static bool RunUntil(Func<bool> cond)
-	{
-		for (int i = 0; i < 500 && !cond(); i++)
-		{
-			Player.Step();
-			Thread.Sleep(10);
-		}
-		return cond();
 	}
 }
