@@ -32,14 +32,14 @@ namespace UnityEngine
 				if (ReferenceEquals(t, this)) return;
 			GameObject go = mGameObject;
 			bool was = go.activeInHierarchy;
+			Transform root = this;
+			while (root.mParent != null) root = root.mParent;
+			bool inWorld = root.mGameObject.mInWorld;
 			Vector3 world = position;
 			if (mParent != null) mParent.mChildren.Remove(this);
 			mParent = value;
-			if (value != null)
-			{
-				value.mChildren.Add(this);
-				go.mInWorld = value.mGameObject.mInWorld;
-			}
+			if (value != null) value.mChildren.Add(this);
+			if (value == null) go.mInWorld = inWorld;
 			if (worldPositionStays) position = world;
 			if (was != go.activeInHierarchy) World.Refresh(go);
 		}

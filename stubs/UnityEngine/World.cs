@@ -29,8 +29,16 @@ namespace UnityEngine
 
 		// ---- life of the world ----
 
+		/// <summary>Ends the world as a quitting player does (OnDisable, OnDestroy, so scripts drop their static
+		/// event handlers); whatever those messages create is dropped without messages.</summary>
 		internal static void Reset()
 		{
+			for (int pass = 0; pass < 3; pass++)
+			{
+				GameObject[] roots = sObjects.FindAll(g => !g.mDestroyed && g.mTransform.mParent == null).ToArray();
+				if (roots.Length == 0) break;
+				foreach (GameObject go in roots) DestroyNow(go);
+			}
 			foreach (GameObject go in sObjects.ToArray())
 			{
 				go.mDestroyed = true;
