@@ -29,8 +29,6 @@ namespace UnityEngine
 
 		public static string version { get { return sVersion; } }
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-
 		public static int targetFrameRate { get; set; }
 
 		public static void OpenURL(string url)
@@ -62,8 +60,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
-
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English,
@@ -77,8 +73,6 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get { return true; } }
-
-		public float progress { get { return 1f; } }
 	}
 
 	public static class Screen
@@ -93,7 +87,6 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class QualitySettings

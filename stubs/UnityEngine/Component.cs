@@ -12,8 +12,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return mGameObject.mTransform; } }
 
-		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-
 		internal override string GetName() { return mGameObject != null ? mGameObject.name : mName; }
 
 		internal override void SetName(string value)
@@ -23,11 +21,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-
 		public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
-
-		public T GetComponentInChildren<T>(bool includeInactive) { return mGameObject.GetComponentInChildren<T>(includeInactive); }
 
 		public T[] GetComponentsInChildren<T>() { return mGameObject.GetComponentsInChildren<T>(); }
 
@@ -54,7 +48,5 @@ namespace UnityEngine
 				if (this is MonoBehaviour mb) World.Refresh(mb);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return mEnabled && mGameObject != null && mGameObject.activeInHierarchy; } }
 	}
 }

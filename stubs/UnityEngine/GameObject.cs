@@ -63,7 +63,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			Component c = Own(type);
 			if (c == null && mPlaceholder) c = World.AddFor(this, type);
@@ -77,11 +77,9 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			Component c = Below(typeof(T), includeInactive);
+			Component c = Below(typeof(T), false);
 			if (c == null && mPlaceholder) c = World.AddFor(this, typeof(T));
 			return (T)(object)c;
 		}

@@ -17,15 +17,9 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { World.StopCoroutines(this, routine); }
 
-		public void StopCoroutine(Coroutine routine) { World.StopCoroutines(this, routine); }
-
-		public void StopCoroutine(string methodName) { World.StopCoroutines(this, methodName); }
-
 		public void StopAllCoroutines() { World.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { World.Invoke(this, methodName, time); }
-
-		public void CancelInvoke() { World.CancelInvoke(this, null); }
 
 		public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
 	}

@@ -59,8 +59,6 @@ namespace UnityEngine
 		/// <summary>Destroyed at the end of the current frame (OnDisable/OnDestroy fire then).</summary>
 		public static void Destroy(Object obj) { World.Destroy(obj); }
 
-		public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
-
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object Instantiate(Object original) { return World.Instantiate(original, null); }
@@ -81,7 +79,5 @@ namespace UnityEngine
 		}
 
 		public static Object FindObjectOfType(Type type) { return World.FindObjectOfType(type); }
-
-		public static T FindObjectOfType<T>() where T : Object { return (T)World.FindObjectOfType(typeof(T)); }
 	}
 }

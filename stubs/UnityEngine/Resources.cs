@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		public static Object Load(string path) { return Load(path, null); }
 
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (path == null) return null;
@@ -77,8 +75,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(mBytes, skip, mBytes.Length - skip);
 			}
 		}
-
-		public byte[] bytes { get { return mBytes; } }
 	}
 
 	public class ScriptableObject : Object { }

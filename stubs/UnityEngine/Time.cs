@@ -10,11 +10,7 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return Player.FrameStep; } }
 
-		public static float unscaledDeltaTime { get { return Player.FrameStep; } }
-
-		public static float realtimeSinceStartup { get { return (float)sTime; } }
-
-		public static int frameCount { get { return sFrameCount; } }
+		internal static int frameCount { get { return sFrameCount; } }
 
 		internal static void Reset() { sTime = 0; sFrameCount = 0; }
 

@@ -1,11 +1,10 @@
 // Stand-in for UnityEngine.Transform: the hierarchy (parent, children, Find) and plain position/scale
 // values (no rotation maths; world position is the parent's position plus the scaled local position).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform mParent;
 		internal readonly List<Transform> mChildren = new List<Transform>();
@@ -20,12 +19,10 @@ namespace UnityEngine
 		public Transform parent
 		{
 			get { return mParent; }
-			set { SetParent(value); }
+			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform value) { SetParent(value, true); }
-
-		public void SetParent(Transform value, bool worldPositionStays)
+		internal void SetParent(Transform value, bool worldPositionStays)
 		{
 			if (ReferenceEquals(value, mParent)) return;
 			for (Transform t = value; t != null; t = t.mParent)
@@ -86,8 +83,6 @@ namespace UnityEngine
 		public void Translate(Vector3 translation, Space relativeTo) { localPosition = localPosition + translation; }
 
 		public void Translate(float x, float y, float z) { localPosition = localPosition + new Vector3(x, y, z); }
-
-		public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
 	}
 
 	public enum Space { World, Self }

@@ -24,7 +24,7 @@ namespace UnityEngine
 		AssetBundle mBundle;
 		Texture2D mTexture;
 
-		public string url { get; private set; }
+		internal string url { get; private set; }
 
 		public WWW(string url) : this(url, null, null) { }
 
