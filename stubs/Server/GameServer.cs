@@ -15,7 +15,7 @@ using System.Web;
 public sealed class GameServer : IDisposable
 {
 	public const string OK = "31000000";
-	const string BundlePath = "/CannedBoy_global/Android/", ImagePath = "/images/";
+	const string BundleDir = "/Android/", ImagePath = "/images/";
 	static readonly byte[] BlankPng = Convert.FromBase64String(
 		"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
 
@@ -89,10 +89,10 @@ public sealed class GameServer : IDisposable
 		byte[] reply;
 		try
 		{
-			if (path.StartsWith(BundlePath) && path.Length > BundlePath.Length)
+			if (path.Contains(BundleDir) && !path.EndsWith("/"))
 			{
 				type = "application/octet-stream";
-				reply = Encoding.ASCII.GetBytes("BLANKBUNDLE" + path.Substring(BundlePath.Length));
+				reply = Encoding.ASCII.GetBytes("BLANKBUNDLE" + path.Substring(path.LastIndexOf('/') + 1));
 			}
 			else if (path.StartsWith(ImagePath) && path.Length > ImagePath.Length)
 			{
@@ -124,24 +124,26 @@ public sealed class GameServer : IDisposable
 
 	JsonNode Route(string path, NameValueCollection q)
 	{
-		switch (path)
+		// Routed by the last part of the path: the game's hosts and folders differ per service.
+		switch (path.Substring(path.LastIndexOf('/') + 1))
 		{
-			case "/GetServerTimer":
+			case "GetServerTimer":
 				return new JsonObject { ["Item"] = new JsonArray(new JsonObject { ["servertime"] = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }) };
-			case "/products/excuteGetPackage.ctv": return Campaign("package", q);
-			case "/products/excuteGetBounus.ctv": return Campaign("bonus", q);
-			case "/products/canned/excuteGetCan.ctv": return Campaign("can", q);
-			case "/becomeCoupon/init/excuteGenerateUser.ctv":
+			case "excuteGetPackage.ctv": return Campaign("package", q);
+			case "excuteGetBounus.ctv": return Campaign("bonus", q);
+			case "excuteGetCan.ctv": return Campaign("can", q);
+			
+			case "excuteGenerateUser.ctv":
 				return Reply(OK, "success", "userId", Guid.NewGuid().ToString("N"));
-			case "/becomeCoupon/couponUs/excuteChkCoupon.ctv": return Coupon(q, false);
-			case "/becomeCoupon/couponUs/excuteUseCoupon.ctv": return Coupon(q, true);
-			case "/becomeCoupon/couponUs/excuteUseCouponConf.ctv":
+			case "excuteChkCoupon.ctv": return Coupon(q, false);
+			case "excuteUseCoupon.ctv": return Coupon(q, true);
+			case "excuteUseCouponConf.ctv":
 				lock (gate)
 					return usedCoupons.Contains(q["userId"] + "\n" + Code(q["couponNum"]))
 						? Reply(OK, "success", "certFlag", q["certFlag"] ?? "")
 						: Reply("31000104", "coupon not used");
-			case "/becomeEventNew/evt/excuteGetEvt.ctv": return Events(q["userId"]);
-			case "/becomeEventNew/evt/excuteConfEvtOne.ctv": return ConfirmEvent(q["userId"], q["evtId"]);
+			case "excuteGetEvt.ctv": return Events(q["userId"]);
+			case "excuteConfEvtOne.ctv": return ConfirmEvent(q["userId"], q["evtId"]);
 		}
 		return null;
 	}
