@@ -1,17 +1,27 @@
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
-/// The player's saved state, over PlayerPrefs. Long has no PlayerPrefs type, so it is kept as a string.
+/// The player's saved state, over PlayerPrefs. Every value is kept as a string, so a key can be read
+/// back as a string whatever its type (the cloud save packs and restores them so).
 /// </summary>
 public static class SecurityPlayerPrefs {
 	public static int GetInt(string key, int defaultValue)
 	{
-		return PlayerPrefs.GetInt(key, defaultValue);
+		int value;
+		return int.TryParse(PlayerPrefs.GetString(key, ""), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
 	public static float GetFloat(string key, float defaultValue)
 	{
-		return PlayerPrefs.GetFloat(key, defaultValue);
+		float value;
+		return float.TryParse(PlayerPrefs.GetString(key, ""), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+	}
+
+	public static long GetLong(string key, long defaultValue)
+	{
+		long value;
+		return long.TryParse(PlayerPrefs.GetString(key, ""), NumberStyles.Integer, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
 	public static string GetString(string key, string defaultValue)
@@ -19,30 +29,24 @@ public static class SecurityPlayerPrefs {
 		return PlayerPrefs.GetString(key, defaultValue);
 	}
 
-	public static long GetLong(string key, long defaultValue)
-	{
-		long value;
-		return long.TryParse(PlayerPrefs.GetString(key, ""), out value) ? value : defaultValue;
-	}
-
 	public static void SetInt(string key, int value)
 	{
-		PlayerPrefs.SetInt(key, value);
+		PlayerPrefs.SetString(key, value.ToString(CultureInfo.InvariantCulture));
 	}
 
 	public static void SetFloat(string key, float value)
 	{
-		PlayerPrefs.SetFloat(key, value);
+		PlayerPrefs.SetString(key, value.ToString(CultureInfo.InvariantCulture));
+	}
+
+	public static void SetLong(string key, long value)
+	{
+		PlayerPrefs.SetString(key, value.ToString(CultureInfo.InvariantCulture));
 	}
 
 	public static void SetString(string key, string value)
 	{
 		PlayerPrefs.SetString(key, value);
-	}
-
-	public static void SetLong(string key, long value)
-	{
-		PlayerPrefs.SetString(key, value.ToString());
 	}
 
 	public static void Save()

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.WWW, WWWForm, AssetBundle and Caching. WWW does real HTTP in a background task;
 // GAME_SERVER (read at Player.Start) replaces scheme, host and port of every URL, keeping path and query.
-// Player frames wait for requests in flight, so a download takes one frame of game time.
+// Player frames wait for requests in flight; a reply is seen (isDone) from the second frame on, and in
+// the frame between, progress is 1 while isDone is still false, as a finished download being unpacked.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,7 @@ namespace UnityEngine
 			mVersionFor = version;
 			mBytes = new byte[0];
 			mTask = Task.CompletedTask;
+			mDone = true;
 		}
 
 		/// <summary>An AssetBundle download; a bundle already cached for this version comes without network.</summary>
@@ -89,9 +91,11 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return mTask.IsCompleted; } }
+		bool mDone, mReceived;
 
-		public float progress { get { return isDone ? 1f : 0f; } }
+		public bool isDone { get { return mDone; } }
+
+		public float progress { get { return mTask.IsCompleted ? 1f : 0f; } }
 
 		public string error
 		{
@@ -139,12 +143,16 @@ namespace UnityEngine
 			lock (sPending)
 			{
 				list = sPending.ToArray();
-				sPending.Clear();
+				sPending.RemoveAll(w => w.mReceived);
 			}
 			if (list.Length == 0) return;
 			Task.WaitAll(list.Select(w => w.mTask).ToArray(), TimeSpan.FromSeconds(30));
 			foreach (WWW w in list)
+			{
+				if (!w.mReceived) { w.mReceived = true; continue; }
+				w.mDone = w.mTask.IsCompleted;
 				if (w.isDone && w.mError == null && w.mVersionFor >= 0) Caching.Remember(w.url, w.mVersionFor);
+			}
 		}
 	}
 
