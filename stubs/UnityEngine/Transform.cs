@@ -1,4 +1,5 @@
-// Stand-in for UnityEngine.Transform: the hierarchy (parent, children, Find) and plain position/scale
+// Stand-in for UnityEngine.Transform: the hierarchy (parent, children, Find; a placeholder's missing
+// children are added blank, as it answers for missing components) and plain position/scale
 // values (no rotation maths; world position is the parent's position plus the scaled local position).
 using System.Collections.Generic;
 
@@ -63,7 +64,20 @@ namespace UnityEngine
 
 		public int childCount { get { return mChildren.Count; } }
 
-		public Transform GetChild(int index) { return mChildren[index]; }
+		/// <summary>A placeholder answers for children the scene would hold by adding blank ones.</summary>
+		public Transform GetChild(int index)
+		{
+			while (index >= mChildren.Count && mGameObject.mPlaceholder) BlankChild("child" + mChildren.Count);
+			return mChildren[index];
+		}
+
+		Transform BlankChild(string name)
+		{
+			GameObject g = new GameObject(name);
+			g.mPlaceholder = true;
+			g.transform.SetParent(this, false);
+			return g.transform;
+		}
 
 		/// <summary>A child by name, or a path of names separated by '/'.</summary>
 		public Transform Find(string name)
@@ -74,8 +88,8 @@ namespace UnityEngine
 				Transform next = null;
 				foreach (Transform c in t.mChildren)
 					if (!c.mDestroyed && c.name == part) { next = c; break; }
-				if (next == null) return null;
-				t = next;
+				if (next == null && !t.mGameObject.mPlaceholder) return null;
+				t = next ?? t.BlankChild(part);
 			}
 			return t;
 		}
