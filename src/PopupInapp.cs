@@ -34,6 +34,11 @@ public class PopupInapp : Layer
 
 	public void popup(int index)
 	{
+		base.gameObject.SetActive(true);
+		mLayoutInappBox.SetActive(index < TYPE_ADVENTURE);
+		mLayoutAdventure.SetActive(index == TYPE_ADVENTURE);
+		mLayoutIncubator.SetActive(index == TYPE_INCUBATOR);
+		if(index < TYPE_ADVENTURE) mTabs[index].Set(true, true);
 	}
 
 	public void onClose()

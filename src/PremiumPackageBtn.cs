@@ -86,7 +86,7 @@ public class PremiumPackageBtn : MonoBehaviour {
 		} else if (_button.name.Equals("btn_premium_3")) {
 			str_buyCheck = string.Format (Prefs.PACKAGE_BUY, "3", packageData.goods_version);
 		} else if (_button.name.Equals("btn_premium_4")) {
-			str_buyCheck = string.Format (Prefs.PACKAGE_BUY, "3", packageData.goods_version);
+			str_buyCheck = string.Format (Prefs.PACKAGE_BUY, "4", packageData.goods_version);
 		}
 		
 		// A package already bought in this goods_version shows a toast instead of the popup.

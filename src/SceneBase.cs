@@ -856,7 +856,7 @@ public class SceneBase : Scene
             if (package != null)
             {
                 string key_pak = string.Format(Prefs.PACKAGE_BUY, "1", package.goods_version);
-                Prefs.SetBool(Prefs.PACKAGE_BUY, true);
+                Prefs.SetBool(key_pak, true);
             }
             mActionOK();
 
@@ -872,7 +872,7 @@ public class SceneBase : Scene
             if (package != null)
             {
                 string key_pak = string.Format(Prefs.PACKAGE_BUY, "2", package.goods_version);
-                Prefs.SetBool(Prefs.PACKAGE_BUY, true);
+                Prefs.SetBool(key_pak, true);
             }
             mActionOK();
 
@@ -886,7 +886,7 @@ public class SceneBase : Scene
             if (package != null)
             {
                 string key_pak = string.Format(Prefs.PACKAGE_BUY, "3", package.goods_version);
-                Prefs.SetBool(Prefs.PACKAGE_BUY, true);
+                Prefs.SetBool(key_pak, true);
             }
             mActionOK();
             StartCoroutine(CanOpen());
@@ -902,7 +902,7 @@ public class SceneBase : Scene
             if (package != null)
             {
                 string key_pak = string.Format(Prefs.PACKAGE_BUY, "4", package.goods_version);
-                Prefs.SetBool(Prefs.PACKAGE_BUY, true);
+                Prefs.SetBool(key_pak, true);
             }
             mActionOK();
 
