@@ -133,31 +133,6 @@ public class PopupEventCan : Layer {
 		int pick2 = pickCanForPer(percent); //뽑기
 		
 		int chIndex = result_ch_id[pick2];
-		DBCharecter database = Singleton<DBManager>.Instance.selectCharecter(chIndex);
-		if (database == null)
-		{
-			database = new DBCharecter();
-			database.chIndex = chIndex;
-			database.chClass = pick+1;
-			database.level = 1;
-			database.isNew = true;
-			Singleton<DBManager>.Instance.insert(database);
-		}
-		else
-		{
-			++database.level;
-			database.isNew = true;
-			database.chClass = pick+1;
-			Singleton<DBManager>.Instance.update(database);
-		}
-		
-		SceneBase.Instance.popupGetCharecter.popupAnimation(chIndex);
-		SceneBase.Instance.setDailyQuestData(QUEST_TYPE.USE_CAN, 1);
-		// 통조림 뽑기
-		SceneBase.Instance.setQuestData(QUEST_TYPE.TROPHY_USE_CAN);
-		// class 뽑기
-		SceneBase.Instance.setQuestData(QUEST_TYPE.TROPHY_USE_CAN + (pick+1));
-
 		int nPrice = mCanData.price;
 		switch (mCanData.price_type)
 		{
@@ -207,6 +182,31 @@ public class PopupEventCan : Layer {
 				break;
 			}
 		}
+		DBCharecter database = Singleton<DBManager>.Instance.selectCharecter(chIndex);
+		if (database == null)
+		{
+			database = new DBCharecter();
+			database.chIndex = chIndex;
+			database.chClass = pick+1;
+			database.level = 1;
+			database.isNew = true;
+			Singleton<DBManager>.Instance.insert(database);
+		}
+		else
+		{
+			++database.level;
+			database.isNew = true;
+			database.chClass = pick+1;
+			Singleton<DBManager>.Instance.update(database);
+		}
+		
+		SceneBase.Instance.popupGetCharecter.popupAnimation(chIndex);
+		SceneBase.Instance.setDailyQuestData(QUEST_TYPE.USE_CAN, 1);
+		// 통조림 뽑기
+		SceneBase.Instance.setQuestData(QUEST_TYPE.TROPHY_USE_CAN);
+		// class 뽑기
+		SceneBase.Instance.setQuestData(QUEST_TYPE.TROPHY_USE_CAN + (pick+1));
+
 		Singleton<EventManager>.Instance.refresh();
 
 		IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.retention("신비한 통조림 + 오프너");

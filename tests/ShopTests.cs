@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
 
@@ -54,15 +55,45 @@ public class ShopTests
 		Player.RunFrames(2);
 	}
 
+	/// <summary>The last toast shown says the key's text.</summary>
 	static bool Toasted(string key)
 	{
-		string text = Localization.Get(key);
-		return SceneBase.Instance.GetComponentsInChildren<PopupToast>(true).Any(t => t.mLabelText.text.Contains(text));
+		PopupToast last = SceneBase.Instance.GetComponentsInChildren<PopupToast>(true).LastOrDefault();
+		return last != null && last.mLabelText.text.Contains(Localization.Get(key));
 	}
 
 	static void NoErrors()
 	{
 		for (int i = 0; i < Debug.Lines.Count; i++) Assert.False(Debug.Lines[i].Contains("Exception"), string.Join("\n", Debug.Lines.Skip(Math.Max(0, i - 15)).Take(25)));
+	}
+
+
+	/// <summary>As TestGame.AtMain, but the servers' stand-in has no event can campaign.</summary>
+	static TestGame AtMainWithoutEventCan()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
+			File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
+		JsonNode campaigns = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "campaigns.json")));
+		campaigns["can"] = new JsonArray();
+		File.WriteAllText(Path.Combine(dir, "campaigns.json"), campaigns.ToJsonString());
+		TestGame game = new TestGame { Server = GameServer.Start(0, dir), DataPath = Path.Combine(dir, "game") };
+		Environment.SetEnvironmentVariable("GAME_SERVER", game.Server.Url);
+		Environment.SetEnvironmentVariable("GAME_DATA_PATH", game.DataPath);
+		Environment.SetEnvironmentVariable("GAME_LANGUAGE", "English");
+		Player.Start("Base");
+		Player.RunFrames(2);
+		game.ToMain();
+		return game;
+	}
+
+	/// <summary>The server campaigns as SceneMain's callbacks fetch them (package, bonus, can).</summary>
+	static CanData FetchEventCan()
+	{
+		GameObject.Find("Main").GetComponent<SceneMain>().CallBackBonus(null);
+		Assert.True(Player.RunUntil(() => NetWork_script.Instance.getCanData() != null, 10));
+		return NetWork_script.Instance.getCanData();
 	}
 
 	[Fact]
@@ -121,6 +152,287 @@ public class ShopTests
 			DBCharecter ch = Assert.Single(TestGame.DB.selectCharecters());
 			Assert.InRange(ch.chClass, 2, 5);
 			Assert.True(SceneBase.Instance.popupGetCharecter.gameObject.activeSelf);
+			NoErrors();
+		}
+	}
+
+	[Fact]
+	public void BuyTheServersEventCan()
+	{
+		using (TestGame game = AtMainWithoutEventCan())
+		{
+			Shop(1);
+			PrefabShopItem row = Row<PrefabShopItem>(Layout<LayoutShopCan>("Shop").mGrid, 5);
+			Assert.False(row.mBtnBuy.gameObject.activeSelf);
+			Assert.Equal("", row.mLabelPrice.text);
+		}
+		using (TestGame game = TestGame.AtMain())
+		{
+			CanData canData = FetchEventCan();
+			Shop(1);
+			PrefabShopItem row = Row<PrefabShopItem>(Layout<LayoutShopCan>("Shop").mGrid, 5);
+			Assert.True(row.mBtnBuy.gameObject.activeSelf);
+			Assert.Equal(canData.price.ToString(), row.mLabelPrice.text);
+
+			// In the shop: short of gems nothing, then a character from the can's lists.
+			Funds(0, canData.price - 1);
+			row.onBuy();
+			Confirm();
+			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.Empty(TestGame.DB.selectCharecters());
+			Funds(0, canData.price);
+			row.onBuy();
+			Confirm();
+			Assert.Equal(0, User.getGem());
+			int first = Assert.Single(TestGame.DB.selectCharecters()).chIndex;
+			Assert.Contains(canData.arCanList.Values.SelectMany(l => l), c => c.ch_id == first);
+
+			// The popup: the price is taken before the character is given.
+			PopupEventCan popup = SceneBase.Instance.popupEventCan;
+			popup.DataLoad(canData);
+			Assert.True(popup.gameObject.activeSelf);
+			popup.onClick(TestGame.Button("btn_buy"));
+			Confirm();
+			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.Single(TestGame.DB.selectCharecters());
+			Assert.Equal(1, TestGame.DB.selectCharecters()[0].level);
+			Funds(0, canData.price);
+			popup.onClick(TestGame.Button("btn_buy"));
+			Confirm();
+			Assert.Equal(0, User.getGem());
+			Assert.Equal(2, TestGame.DB.selectCharecters().Sum(c => c.level));
+
+			// "Don't show today".
+			popup.onClick(TestGame.Button("btn_check"));
+			Assert.True(popup.ob_check.activeSelf);
+			popup.onClick(TestGame.Button("btn_x"));
+			Assert.False(popup.gameObject.activeSelf);
+			Assert.True(Prefs.GetBool(string.Format(Prefs.PACKAGE_POPUP_OFF, "can", TimeManager.Instance.Now.ToString("yyyy-MM-dd"))));
+			NoErrors();
+		}
+	}
+
+	[Fact]
+	public void BuyAPetOrThePetPackage()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneShop shop = Shop(2);
+			Assert.True(shop.mTabs[1].value);
+			LayoutShopPet layout = Layout<LayoutShopPet>("Shop");
+			Assert.True(layout.mBtnPetPackage.activeSelf);
+			PrefabShopPet chick = Row<PrefabShopPet>(layout.mGrid, 0);
+			int price = ((DataShopPet)JsonDataManager.Instance.getShopPetInfo()[0]).price;
+
+			Funds(price - 1, 0);
+			chick.onBuy();
+			Confirm();
+			Assert.True(SceneBase.Instance.popupGuide.gameObject.activeSelf);
+			Assert.False(User.getPetBuy(0));
+
+			Funds(price, 0);
+			chick.onBuy();
+			Confirm();
+			Assert.True(User.getPetBuy(0));
+			Assert.Equal(0, User.getGold());
+			Assert.NotEqual("", User.getPetTime(0));
+			Assert.True(chick.mHave.activeSelf);
+			Assert.False(layout.mBtnPetPackage.activeSelf);
+			NoErrors();
+		}
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneShop shop = Shop(2);
+			Layout<LayoutShopPet>("Shop");
+			int pets = JsonDataManager.Instance.getShopPetInfo().Count;
+
+			Funds(0, 1999);
+			shop.onClickPet();
+			Confirm();
+			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.False(User.getPetBuy(0));
+
+			Funds(0, 2000);
+			int saves = Debug.Lines.Count(l => l.Contains("CreateNewSnapshot"));
+			shop.onClickPet();
+			Confirm();
+			Player.RunFor(1);
+			Assert.Equal(0, User.getGem());
+			Assert.All(Enumerable.Range(0, pets), i => Assert.True(User.getPetBuy(i)));
+			Assert.Equal(saves + 1, Debug.Lines.Count(l => l.Contains("CreateNewSnapshot")));
+			NoErrors();
+		}
+	}
+
+	[Fact]
+	public void BuyAndUseATheme()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneShop shop = Shop(3);
+			Assert.True(shop.mTabs[2].value);
+			LayoutShopThema layout = Layout<LayoutShopThema>("Shop");
+			PrefabShopThema first = Row<PrefabShopThema>(layout.mGrid, 0), fourth = Row<PrefabShopThema>(layout.mGrid, 3);
+			int price = ((DataShopThema)JsonDataManager.Instance.getShopThemaInfo()[3]).price;
+
+			Funds(0, price - 1);
+			fourth.onBuy();
+			Confirm();
+			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.False(User.getThemaBuy(3));
+
+			Funds(0, price);
+			fourth.onBuy();
+			Confirm();
+			Assert.True(User.getThemaBuy(3));
+			Assert.Equal(3, User.getThemaUse());
+			Assert.Equal(0, User.getGem());
+			Assert.True(fourth.mHave.activeSelf);
+			Assert.True(first.mUse.activeSelf);
+
+			// Switching between owned themes is free.
+			Funds(0, 10);
+			first.onUse();
+			Assert.Equal(0, User.getThemaUse());
+			fourth.onUse();
+			Assert.Equal(3, User.getThemaUse());
+			Assert.Equal(10, User.getGem());
+
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Town");
+			object bundle = typeof(SceneTown).GetField("mAssetBundle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+				.GetValue(GameObject.Find("Town").GetComponent<SceneTown>());
+			Assert.Same(AssetBundleManager.Instance.getAssetBundle(Strings.getAssetBundleFile(Strings.ASSETBUNDLE_THEMAS[3])), bundle);
+			NoErrors();
+		}
+	}
+
+	[Fact]
+	public void BuyAndEquipASkin()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneShop shop = Shop(4);
+			TestGame.DB.insert(new DBCharecter { chIndex = 0, chClass = 1, level = 1 });
+			TestGame.DB.insert(new DBCharecter { chIndex = 20, chClass = 1, level = 1 });
+			Assert.True(shop.mTabs[3].value);
+			LayoutShopSkin layout = Layout<LayoutShopSkin>("Shop");
+			PrefabShopSkinLeftItem owned = Row<PrefabShopSkinLeftItem>(layout.mGridLeft, 0), unowned = Row<PrefabShopSkinLeftItem>(layout.mGridLeft, 1);
+			Assert.Equal(Color.white, owned.mSpriteIcon.color);
+			Assert.Equal(Color.gray, unowned.mSpriteIcon.color);
+			Assert.False(unowned.GetComponent<UIButton>().enabled);
+
+			owned.onTouch();
+			Player.RunFrames(1);
+			PrefabShopSkinBottomItem[] skins = layout.mGridBottom.GetComponentsInChildren<PrefabShopSkinBottomItem>();
+			skins.First(b => b.mSkinIndex == 1).onTouch();
+			Assert.True(layout.mBtnBuy.activeSelf);
+			Funds(0, 99);
+			layout.onSkinBuy();
+			Confirm();
+			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.False(User.getBuySkin(0, 1));
+
+			Funds(0, 100);
+			layout.onSkinBuy();
+			Confirm();
+			Assert.Equal(0, User.getGem());
+			Assert.True(User.getBuySkin(0, 1));
+			Assert.Equal(1, User.getSkin(0));
+			Assert.True(layout.mBtnEquipIng.activeSelf);
+
+			// The default skin is owned: equipping it is free.
+			skins.First(b => b.mSkinIndex == 0).onTouch();
+			Assert.True(layout.mBtnEquip.activeSelf);
+			layout.onSkinEquip();
+			Assert.Equal(0, User.getSkin(0));
+
+			// An event skin is not for sale.
+			Row<PrefabShopSkinLeftItem>(layout.mGridLeft, 20).onTouch();
+			Assert.True(layout.mBtnNotBuy.activeSelf);
+			Assert.False(layout.mBtnBuy.activeSelf);
+			NoErrors();
+		}
+	}
+
+	[Fact]
+	public void PremiumAndFreeGoldButtons()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneShop shop = Shop(1);
+			LayoutShopPremium premium = Layout<LayoutShopPremium>("Shop");
+			// popupInapp.popup(i) is reached; its body is the in-app issue's.
+			shop.onPremium1();
+			shop.onPremium2();
+			shop.onPremium3();
+			premium.onBuy(TestGame.Button("1"));
+			Player.RunFrames(2);
+			NoErrors();
+
+			shop.onGoldFree1();
+			shop.onGoldFree2();
+			shop.onGoldFree3();
+			shop.onGoldFree4();
+			Assert.Equal(4, Debug.Lines.Count(l => l == "Day7OfferwallAds ShowOfferwall2"));
+		}
+	}
+
+	[Fact]
+	public void EventAltar()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			TestGame.Go(SceneManager.ACTION_PUSH, "Event");
+			SceneEvent altar = GameObject.Find("Event").GetComponent<SceneEvent>();
+
+			Funds(0, 19);
+			altar.OnBuyItemLevel1();
+			Confirm();
+			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.Empty(TestGame.DB.selectCans());
+
+			// Level 1: a can of the event group, 3 points: the first reward's skin.
+			Funds(0, 500);
+			altar.OnBuyItemLevel1();
+			Confirm();
+			DBCan can = Assert.Single(TestGame.DB.selectCans());
+			Assert.Equal(3, can.groupId);
+			Assert.Contains(can.canClass, new[] { 1, 3 });
+			Assert.Equal(480, User.getGem());
+			Assert.Equal(3, User.getEventPoint(3));
+			Assert.Equal("3", altar.LabelPoint.text);
+			Assert.True(User.getBuySkin(20, 1));
+
+			// Level 2 needs a free slot.
+			altar.OnBuyItemLevel2();
+			Assert.False(BuyPopup.gameObject.activeSelf);
+			Assert.True(Toasted("MENT_CANT_BUY_CAN"));
+
+			// Level 3: a character of the event group at once, 33 points.
+			altar.OnBuyItemLevel3();
+			Confirm();
+			DataChInfo got = DBManager.Instance.getChInfo(Assert.Single(TestGame.DB.selectCharecters()).chIndex);
+			Assert.Equal(3, got.group_id);
+			Assert.Equal(230, User.getGem());
+			Assert.Equal(36, User.getEventPoint(3));
+			Assert.True(User.getBuySkin(21, 1));
+
+			// Level 2 with a second slot: a can of class 3 to 5, 30 points.
+			User.setIncubatorUpgrade(4, 1);
+			altar.OnBuyItemLevel2();
+			Confirm();
+			Assert.Equal(2, TestGame.DB.selectCans().Count);
+			Assert.InRange(TestGame.DB.selectCans().Max(c => c.canClass), 3, 5);
+			Assert.Equal(30, User.getGem());
+			Assert.Equal(66, User.getEventPoint(3));
+			Assert.True(User.getBuySkin(22, 1));
+			Assert.False(User.getBuySkin(23, 1));
+
+			altar.OnBadge();
+			Assert.True(altar.PopupInfomation.gameObject.activeSelf);
+			altar.OnReward();
+			Assert.True(altar.PopupReward.gameObject.activeSelf);
+			Assert.Equal("66", altar.PopupReward.LabelPoint.text);
 			NoErrors();
 		}
 	}
