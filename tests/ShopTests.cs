@@ -67,7 +67,6 @@ public class ShopTests
 		for (int i = 0; i < Debug.Lines.Count; i++) Assert.False(Debug.Lines[i].Contains("Exception"), string.Join("\n", Debug.Lines.Skip(Math.Max(0, i - 15)).Take(25)));
 	}
 
-
 	/// <summary>As TestGame.AtMain, but the servers' stand-in has no event can campaign.</summary>
 	static TestGame AtMainWithoutEventCan()
 	{
@@ -123,13 +122,15 @@ public class ShopTests
 			Assert.True(SceneBase.Instance.popupGuide.gameObject.activeSelf);
 			Assert.Empty(TestGame.DB.selectCans());
 
+			// The second worker upgrade (x0.8) shortens the class's can time.
+			User.setIncubatorUpgrade(2, 1);
 			Funds(150, 0);
 			goldCan.onBuy();
 			Confirm();
 			Assert.Equal(50, User.getGold());
 			DBCan can = Assert.Single(TestGame.DB.selectCans());
 			Assert.Equal(1, can.canClass);
-			Assert.Equal(TimeSpan.FromMinutes(1), DateTime.Parse(can.endTime) - DateTime.Parse(can.createTime));
+			Assert.Equal(TimeSpan.FromSeconds(48), DateTime.Parse(can.endTime) - DateTime.Parse(can.createTime));
 			Assert.Equal(60, UTNotifications.Manager.Instance.Scheduled[can.canID].Seconds);
 			Assert.True(Toasted("MENT_ADD_CAN"));
 			Assert.Equal(2, User.getQuestProcess());
