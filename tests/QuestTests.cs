@@ -90,4 +90,95 @@ public class QuestTests
 			Assert.True(QuestPopup().mBtnAccept.activeSelf);
 		}
 	}
+
+	[Fact]
+	public void DailyQuestsCountAndPayOnce()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneIncubator incubator = AtIncubator();
+			List<DBDailyQuest> rows = TestGame.DB.selectDailyQuest();
+			Assert.Equal(5, rows.Count);
+			// The gold earned so far (the daily check's 1000...) counts toward "earn 3000 gold".
+			Assert.True(rows[3].currentCount >= 1000);
+			Assert.Equal(User.getGold(), rows[3].currentCount);
+
+			// An unfinished quest cannot be claimed: its row is locked and its button off.
+			incubator.onDailyQuest();
+			Player.RunFrames(2);
+			PopupDailyQuest popup = incubator.popupDailyQuest;
+			Assert.True(popup.gameObject.activeSelf);
+			PrefabDailyQuestItem cans = popup.mGrid.transform.Find("00").GetComponent<PrefabDailyQuestItem>();
+			Assert.Equal("0/3", cans.mLabelCount.text);
+			Assert.True(cans.mLock.activeSelf);
+			Assert.False(cans.mBtnReward.enabled);
+			popup.onClose();
+
+			// Three cans opened (special cans open at once) complete it and count toward "all done".
+			User.addGem(300);
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
+			for (int i = 0; i < 3; i++)
+				BuyCan(2);
+			rows = TestGame.DB.selectDailyQuest();
+			Assert.True(rows[0].isComplete);
+			Assert.Equal(1, rows[4].currentCount);
+
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Incubator");
+			incubator = GameObject.Find("Incubator").GetComponent<SceneIncubator>();
+			incubator.onDailyQuest();
+			Player.RunFrames(2);
+			cans = incubator.popupDailyQuest.mGrid.transform.Find("00").GetComponent<PrefabDailyQuestItem>();
+			Assert.False(cans.mLock.activeSelf);
+			Assert.True(cans.mBtnReward.enabled);
+			int gold = User.getGold();
+			cans.onReward();
+			Assert.Equal(gold + 300, User.getGold());
+			Assert.True(TestGame.DB.selectDailyQuest(0).isReward);
+			Assert.False(cans.mBtnReward.gameObject.activeSelf);
+			Assert.True(cans.mComplete.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void VideoAdsPayAndInterstitialsStopWhenBoughtOff()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneIncubator incubator = AtIncubator();
+			Player.RunFor(2);
+
+			// The floating video button: the ad is reported finished and pays gems, a ticket or gold.
+			int gold = User.getGold(), gems = User.getGem(), tickets = User.getTicket();
+			SceneBase.Instance.onClick_Video();
+			Assert.False(SceneBase.Instance.ob_Vidoe.activeSelf);
+			Assert.True(Player.RunUntil(() => User.getUnityAdCount() == 1, 2));
+			Assert.True(User.getGold() == gold + 200 || User.getGem() == gems + 10 || User.getTicket() == tickets + 1);
+
+			// The daily quests' video row plays ads up to five a day, then refuses.
+			VideoQuestItem video = Part<VideoQuestItem>(incubator.popupDailyQuest);
+			for (int i = 2; i <= 5; i++)
+			{
+				video.onReward();
+				Assert.True(Player.RunUntil(() => User.getUnityAdCount() == i, 2));
+			}
+			int shown = Logged("ShowVideoAd");
+			video.onReward();
+			Player.RunFrames(5);
+			Assert.Equal(shown, Logged("ShowVideoAd"));
+			Assert.Equal(5, User.getUnityAdCount());
+			incubator.onDailyQuest();
+			Assert.False(video.mBtnReward.gameObject.activeSelf);
+			Assert.True(video.mComplete.activeSelf);
+
+			// Interstitials: every third adventure start shows one, until ads are bought off.
+			int mids = Logged("ShowADMid");
+			for (int i = 0; i < 3; i++)
+				SceneBase.Instance.setMiddleCount(1);
+			Assert.Equal(mids + 1, Logged("ShowADMid"));
+			Day7InappManager.RaisePurchaseSucceeded("can_ruby_glo_11000");
+			for (int i = 0; i < 3; i++)
+				SceneBase.Instance.setMiddleCount(1);
+			Assert.Equal(mids + 1, Logged("ShowADMid"));
+		}
+	}
 }
