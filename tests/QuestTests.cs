@@ -181,4 +181,46 @@ public class QuestTests
 			Assert.Equal(mids + 1, Logged("ShowADMid"));
 		}
 	}
+
+	[Fact]
+	public void OfferwallPaysOnlyReportedPoints()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneIncubator incubator = AtIncubator();
+			Player.RunFor(2);
+			int gems = User.getGem();
+
+			// Opened from the daily quests, the low-gold hint, the shop and the gold popup: nothing paid.
+			int shown = Logged("ShowOfferwall2");
+			incubator.onDailyQuest();
+			incubator.popupDailyQuest.onGoldFree1();
+			SceneBase.Instance.popupGuide.popup();
+			SceneBase.Instance.popupGuide.onOfferWall();
+			SceneBase.Instance.popupGold.popupGold();
+			SceneBase.Instance.popupGold.onClose();
+			SceneBase.Instance.popupOKCancel.onOk();
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
+			GameObject.Find("Shop").GetComponent<SceneShop>().onGoldFree1();
+			Player.RunFor(2);
+			Assert.Equal(shown + 4, Logged("ShowOfferwall2"));
+			Assert.Equal(gems, User.getGem());
+			Assert.Equal(0, User.getBonusMisson());
+
+			// The offerwall reports 50 points: 50 gems and the bonus mission, worth 1000 gold once.
+			Day7OfferwallAds.RaiseOfferwallSuccess(50);
+			Assert.Equal(gems + 50, User.getGem());
+			Assert.Equal(1, User.getBonusMisson());
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Incubator");
+			incubator = GameObject.Find("Incubator").GetComponent<SceneIncubator>();
+			incubator.onDailyQuest();
+			BonusQuestItem bonus = Part<BonusQuestItem>(incubator.popupDailyQuest);
+			Assert.True(bonus.mBtnReward.enabled);
+			int gold = User.getGold();
+			bonus.onReward();
+			Assert.Equal(gold + 1000, User.getGold());
+			Assert.Equal(0, User.getBonusMisson());
+			Assert.False(bonus.mBtnReward.enabled);
+		}
+	}
 }
