@@ -223,4 +223,62 @@ public class QuestTests
 			Assert.False(bonus.mBtnReward.enabled);
 		}
 	}
+
+	static void LeaveAndResume()
+	{
+		Player.Pause(true);
+		Player.Pause(false);
+		Player.RunFrames(2);
+	}
+
+	[Fact]
+	public void ShareBoxPaysOnResumeOnce()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneIncubator incubator = AtIncubator();
+			Player.RunFor(2);
+			// The incubator's share panel, which the gem opener's popup also points at.
+			btnShareBox box = Part<btnShareBox>(incubator);
+			incubator.mPopupCanOpen.mShareBox = box;
+			int gold = User.getGold(), saves = Logged("ActionGameSaveResult: OK");
+
+			// Facebook: confirmed, the page opens, and the gold comes when the game resumes.
+			box.onClick_share(TestGame.Button("btn_facebook"));
+			Assert.True(SceneBase.Instance.popupOKCancel.gameObject.activeSelf);
+			SceneBase.Instance.popupOKCancel.onOk();
+			Assert.Equal(Strings.FACE_BOOK_EN, Application.OpenedURLs.Last());
+			Assert.Equal(gold, User.getGold());
+			LeaveAndResume();
+			Assert.Equal(gold + 300, User.getGold());
+			Assert.True(User.getSns(1));
+			Assert.False(box.ShareGoldBox[0].activeSelf);
+			Assert.True(Player.RunUntil(() => Logged("ActionGameSaveResult: OK") > saves, 3));
+
+			// Used once: the page opens again without asking, and pays nothing.
+			box.onClick_share(TestGame.Button("btn_facebook"));
+			Assert.False(SceneBase.Instance.popupOKCancel.gameObject.activeSelf);
+			Assert.Equal(2, Application.OpenedURLs.Count(u => u == Strings.FACE_BOOK_EN));
+			LeaveAndResume();
+			Assert.Equal(gold + 300, User.getGold());
+
+			// Declining uses the box up too.
+			box.onClick_share(TestGame.Button("btn_youtube"));
+			SceneBase.Instance.popupOKCancel.onCancel();
+			LeaveAndResume();
+			Assert.True(User.getSns(3));
+			Assert.False(box.ShareGoldBox[2].activeSelf);
+			Assert.DoesNotContain(Strings.TOUTUBE_SHARE_EN, Application.OpenedURLs);
+			Assert.Equal(gold + 300, User.getGold());
+
+			// The second gem opening of a session offers the image tweet: posted through Twitter, 300 gold.
+			box.TwitterSharePopup();
+			Assert.False(SceneBase.Instance.popupOKCancel.gameObject.activeSelf);
+			box.TwitterSharePopup();
+			SceneBase.Instance.popupOKCancel.onOk();
+			Assert.True(Player.RunUntil(() => User.getGold() == gold + 600, 3));
+			Assert.Equal(1, Logged("AndroidTwitterManager Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
+			Assert.True(User.getTwitterShare());
+		}
+	}
 }
