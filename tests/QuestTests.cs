@@ -281,4 +281,50 @@ public class QuestTests
 			Assert.True(User.getTwitterShare());
 		}
 	}
+
+	[Fact]
+	public void EventPagesPayOnceEach()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			Player.RunFor(2);
+			int gold = User.getGold();
+
+			// Main's event button: page 2 opens and pays when the game is left for it; 1 tweets the image.
+			GameObject.Find("Main").GetComponent<SceneMain>().onEvent();
+			PopupGold popupGold = SceneBase.Instance.popupGold;
+			Assert.True(popupGold.gameObject.activeSelf);
+			popupGold.OnEventItem(TestGame.Button("2"));
+			Assert.Equal("https://story.social.example/ch/samplegame", Application.OpenedURLs.Last());
+			LeaveAndResume();
+			Assert.Equal(gold + 300, User.getGold());
+			Assert.True(User.getSns(2));
+			Assert.True(popupGold.mSpriteCompletes[2].activeSelf);
+			popupGold.OnEventItem(TestGame.Button("1"));
+			Assert.True(Player.RunUntil(() => User.getSns(1), 3));
+			Assert.Equal(gold + 600, User.getGold());
+			Assert.Equal(1, Logged("SPTwitter Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
+			popupGold.onClose();
+			Assert.True(Player.RunUntil(() => !popupGold.gameObject.activeSelf, 3));
+
+			// PopupEvent's buttons: a page visit (slot 4) and the Twitter post (slot 1, already paid once).
+			PopupEvent popupEvent = Part<PopupEvent>(SceneBase.Instance);
+			popupEvent.popupAnimation();
+			Assert.True(popupEvent.mSpriteCompletes[1].activeSelf);
+			popupEvent.onTwitterView();
+			LeaveAndResume();
+			Assert.Equal(gold + 900, User.getGold());
+			Assert.True(User.getSns(4));
+			popupEvent.onClose();
+
+			// PopupYellowId: the link pays 200 gold when the game is left for it, and closes.
+			PopupYellowId yellow = Part<PopupYellowId>(SceneBase.Instance);
+			yellow.popupAnimation();
+			yellow.onLink();
+			LeaveAndResume();
+			Assert.Equal(gold + 1100, User.getGold());
+			Assert.False(yellow.gameObject.activeSelf);
+			Assert.False(User.getMainButtonActive(0));
+		}
+	}
 }
