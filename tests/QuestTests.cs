@@ -59,6 +59,7 @@ public class QuestTests
 			// The quest popup after the prologue: quest 1, buy a can; the back key does not close it.
 			PopupQuest popup = QuestPopup();
 			Assert.Contains("1.[-] Buy a can", popup.mLabelQuestTitle.text);
+			Assert.Equal(1, GameObject.Find("Incubator").GetComponent<SceneIncubator>().getLayerCount());
 			Input.QueueKeyDown(KeyCode.Escape);
 			Player.RunFrames(3);
 			Assert.True(popup.gameObject.activeSelf);
@@ -325,6 +326,52 @@ public class QuestTests
 			Assert.Equal(gold + 1100, User.getGold());
 			Assert.False(yellow.gameObject.activeSelf);
 			Assert.False(User.getMainButtonActive(0));
+		}
+	}
+
+	[Fact]
+	public void PicturesForPostsAndTheScreenshotKey()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			AtIncubator();
+			User.addGem(100);
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
+			BuyCan(2);
+
+			// A new character's card: Capture lays it out and the tweet carries its picture (5 points).
+			PopupGetCharecter got = SceneBase.Instance.popupGetCharecter;
+			Assert.True(got.gameObject.activeSelf);
+			Capture capture = SceneBase.Instance.TwitterCapture;
+			int points = User.getPoint(), posts = Logged("SPTwitter Post: ");
+			got.onTwitter();
+			Assert.True(Player.RunUntil(() => User.getPoint() == points + 5, 3));
+			Assert.Same(got.mSpriteCharecter.sprite2D, capture.SpriteCh.sprite2D);
+			Assert.Equal("I got " + got.mLabelTitle.text + ".", capture.LabelName.text);
+			Assert.Equal(posts + 1, Debug.Lines.Count(l => l.StartsWith("SPTwitter Post: ") && l.EndsWith("[image]")));
+			Assert.False(capture.GetCh.activeSelf);
+
+			// An illustration: its share image is captured from the screen and posted (5 points once).
+			DataChInfo chInfo = TestGame.DB.getChInfo(0);
+			SceneBase.Instance.popupIllustGet.showIllust(chInfo);
+			SceneBase.Instance.popupIllustGet.OnTwitter();
+			Assert.True(Player.RunUntil(() => User.getPoint() == points + 10, 3));
+			Assert.True(User.getIllustTwitter(chInfo.illust));
+			Assert.Equal(posts + 2, Debug.Lines.Count(l => l.StartsWith("SPTwitter Post: ") && l.EndsWith("[image]")));
+
+			// The K key: screenShot writes a PNG of its camera's view, sized by its collider.
+			GameObject shooter = new GameObject("ScreenShot");
+			shooter.AddComponent<Camera>();
+			shooter.AddComponent<BoxCollider>().size = new Vector3(72, 128, 1);
+			shooter.AddComponent<screenShot>();
+			Player.RunFrames(1);
+			Input.QueueKeyDown(KeyCode.K);
+			Player.RunFrames(2);
+			string file = Directory.GetFiles(game.DataPath, "screen_72x128_*.png").Single();
+			byte[] png = File.ReadAllBytes(file);
+			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4).ToArray());
+			Assert.Equal(72, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+			Assert.Equal(128, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
 		}
 	}
 }
