@@ -1,0 +1,377 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Quests, daily quests, video ads and interstitials, the offerwall, sharing for rewards and the
+/// pictures for posts, each from the handler its button (or the engine) calls.
+/// </summary>
+public class QuestTests
+{
+	static UserInfoManager User { get { return TestGame.User; } }
+
+	static int Logged(string text) { return Debug.Lines.Count(l => l.Contains(text)); }
+
+	static PopupQuest QuestPopup()
+	{
+		PopupQuest found = null;
+		Assert.True(Player.RunUntil(() => (found = SceneBase.Instance.GetComponentsInChildren<PopupQuest>().FirstOrDefault(p => p.gameObject.activeSelf)) != null, 5));
+		return found;
+	}
+
+	static SceneIncubator AtIncubator()
+	{
+		TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
+		// The first visit of the day shows the daily check, which deals out the daily quests.
+		Assert.True(Player.RunUntil(() => SceneBase.Instance.popupTodayCheck.gameObject.activeSelf, 5));
+		SceneBase.Instance.popupTodayCheck.onOk();
+		return GameObject.Find("Incubator").GetComponent<SceneIncubator>();
+	}
+
+	/// <summary>A part of a screen that no field points at: a child of the parent carrying T.</summary>
+	static T Part<T>(Component parent) where T : Component
+	{
+		GameObject go = new GameObject(typeof(T).Name);
+		go.transform.parent = parent.transform;
+		return go.AddComponent<T>();
+	}
+
+	static void BuyCan(int index)
+	{
+		GameObject.Find("Shop").SendMessage("buyCan", Singleton<JsonDataManager>.Instance.getShopCanInfo()[index]);
+		SceneBase.Instance.popupItemBuy.onBuy();
+	}
+
+	[Fact]
+	public void MainQuestLine()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			GameObject.Find("Main").GetComponent<SceneMain>().onStart();
+			Assert.True(Player.RunUntil(() => TestGame.Top == "Prologue", 10));
+			Player.RunFrames(10);
+			GameObject.Find("Prologue").SendMessage("onAnimationEnd");
+			Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
+
+			// The quest popup after the prologue: quest 1, buy a can; the back key does not close it.
+			PopupQuest popup = QuestPopup();
+			Assert.Contains("1.[-] Buy a can", popup.mLabelQuestTitle.text);
+			Assert.Equal(1, GameObject.Find("Incubator").GetComponent<SceneIncubator>().getLayerCount());
+			Input.QueueKeyDown(KeyCode.Escape);
+			Player.RunFrames(3);
+			Assert.True(popup.gameObject.activeSelf);
+			popup.onAccept();
+			Player.RunFrames(2);
+			Assert.True(popup == null);
+
+			// Buying the can in the shop completes it; the popup comes back and pays 100 gold.
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
+			BuyCan(0);
+			Assert.Equal(2, User.getQuestProcess());
+			int gold = User.getGold();
+			popup = QuestPopup();
+			Assert.True(popup.mBtnSuccess.activeSelf);
+			popup.onSuccess();
+			popup.SendMessage("onAnimationEnd");
+			Player.RunFrames(2);
+			Assert.Equal(gold + 100, User.getGold());
+			Assert.Equal(1, User.getQuestIndex());
+			Assert.Equal(0, User.getQuestCount());
+			Assert.Equal(1, User.getQuestProcess());
+
+			// The next quest (open a can) is offered, and the incubator's quest button shows it again.
+			popup = QuestPopup();
+			Assert.Contains("2.[-] Open a can", popup.mLabelQuestTitle.text);
+			popup.onAccept();
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Incubator");
+			GameObject.Find("Incubator").GetComponent<SceneIncubator>().onQuest();
+			Assert.True(QuestPopup().mBtnAccept.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void DailyQuestsCountAndPayOnce()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneIncubator incubator = AtIncubator();
+			List<DBDailyQuest> rows = TestGame.DB.selectDailyQuest();
+			Assert.Equal(5, rows.Count);
+			// The gold earned so far (the daily check's 1000...) counts toward "earn 3000 gold".
+			Assert.True(rows[3].currentCount >= 1000);
+			Assert.Equal(User.getGold(), rows[3].currentCount);
+
+			// An unfinished quest cannot be claimed: its row is locked and its button off.
+			incubator.onDailyQuest();
+			Player.RunFrames(2);
+			PopupDailyQuest popup = incubator.popupDailyQuest;
+			Assert.True(popup.gameObject.activeSelf);
+			PrefabDailyQuestItem cans = popup.mGrid.transform.Find("00").GetComponent<PrefabDailyQuestItem>();
+			Assert.Equal("0/3", cans.mLabelCount.text);
+			Assert.True(cans.mLock.activeSelf);
+			Assert.False(cans.mBtnReward.enabled);
+			popup.onClose();
+
+			// Three cans opened (special cans open at once) complete it and count toward "all done".
+			User.addGem(300);
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
+			for (int i = 0; i < 3; i++)
+				BuyCan(2);
+			rows = TestGame.DB.selectDailyQuest();
+			Assert.True(rows[0].isComplete);
+			Assert.Equal(1, rows[4].currentCount);
+
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Incubator");
+			incubator = GameObject.Find("Incubator").GetComponent<SceneIncubator>();
+			incubator.onDailyQuest();
+			Player.RunFrames(2);
+			cans = incubator.popupDailyQuest.mGrid.transform.Find("00").GetComponent<PrefabDailyQuestItem>();
+			Assert.False(cans.mLock.activeSelf);
+			Assert.True(cans.mBtnReward.enabled);
+			int gold = User.getGold();
+			cans.onReward();
+			Assert.Equal(gold + 300, User.getGold());
+			Assert.True(TestGame.DB.selectDailyQuest(0).isReward);
+			Assert.False(cans.mBtnReward.gameObject.activeSelf);
+			Assert.True(cans.mComplete.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void VideoAdsPayAndInterstitialsStopWhenBoughtOff()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneIncubator incubator = AtIncubator();
+			Player.RunFor(2);
+
+			// The floating video button: the ad is reported finished and pays gems, a ticket or gold.
+			int gold = User.getGold(), gems = User.getGem(), tickets = User.getTicket();
+			SceneBase.Instance.onClick_Video();
+			Assert.False(SceneBase.Instance.ob_Vidoe.activeSelf);
+			Assert.True(Player.RunUntil(() => User.getUnityAdCount() == 1, 2));
+			Assert.True(User.getGold() == gold + 200 || User.getGem() == gems + 10 || User.getTicket() == tickets + 1);
+
+			// The daily quests' video row plays ads up to five a day, then refuses.
+			VideoQuestItem video = Part<VideoQuestItem>(incubator.popupDailyQuest);
+			for (int i = 2; i <= 5; i++)
+			{
+				video.onReward();
+				Assert.True(Player.RunUntil(() => User.getUnityAdCount() == i, 2));
+			}
+			int shown = Logged("ShowVideoAd");
+			video.onReward();
+			Player.RunFrames(5);
+			Assert.Equal(shown, Logged("ShowVideoAd"));
+			Assert.Equal(5, User.getUnityAdCount());
+			incubator.onDailyQuest();
+			Assert.False(video.mBtnReward.gameObject.activeSelf);
+			Assert.True(video.mComplete.activeSelf);
+
+			// Interstitials: every third adventure start shows one, until ads are bought off.
+			int mids = Logged("ShowADMid");
+			for (int i = 0; i < 3; i++)
+				SceneBase.Instance.setMiddleCount(1);
+			Assert.Equal(mids + 1, Logged("ShowADMid"));
+			Day7InappManager.RaisePurchaseSucceeded("can_ruby_glo_11000");
+			for (int i = 0; i < 3; i++)
+				SceneBase.Instance.setMiddleCount(1);
+			Assert.Equal(mids + 1, Logged("ShowADMid"));
+		}
+	}
+
+	[Fact]
+	public void OfferwallPaysOnlyReportedPoints()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneIncubator incubator = AtIncubator();
+			Player.RunFor(2);
+			int gems = User.getGem();
+
+			// Opened from the daily quests, the low-gold hint, the shop and the gold popup: nothing paid.
+			int shown = Logged("ShowOfferwall2");
+			incubator.onDailyQuest();
+			incubator.popupDailyQuest.onGoldFree1();
+			SceneBase.Instance.popupGuide.popup();
+			SceneBase.Instance.popupGuide.onOfferWall();
+			SceneBase.Instance.popupGold.popupGold();
+			SceneBase.Instance.popupGold.onClose();
+			SceneBase.Instance.popupOKCancel.onOk();
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
+			GameObject.Find("Shop").GetComponent<SceneShop>().onGoldFree1();
+			Player.RunFor(2);
+			Assert.Equal(shown + 4, Logged("ShowOfferwall2"));
+			Assert.Equal(gems, User.getGem());
+			Assert.Equal(0, User.getBonusMisson());
+
+			// The offerwall reports 50 points: 50 gems and the bonus mission, worth 1000 gold once.
+			Day7OfferwallAds.RaiseOfferwallSuccess(50);
+			Assert.Equal(gems + 50, User.getGem());
+			Assert.Equal(1, User.getBonusMisson());
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Incubator");
+			incubator = GameObject.Find("Incubator").GetComponent<SceneIncubator>();
+			incubator.onDailyQuest();
+			BonusQuestItem bonus = Part<BonusQuestItem>(incubator.popupDailyQuest);
+			Assert.True(bonus.mBtnReward.enabled);
+			int gold = User.getGold();
+			bonus.onReward();
+			Assert.Equal(gold + 1000, User.getGold());
+			Assert.Equal(0, User.getBonusMisson());
+			Assert.False(bonus.mBtnReward.enabled);
+		}
+	}
+
+	static void LeaveAndResume()
+	{
+		Player.Pause(true);
+		Player.Pause(false);
+		Player.RunFrames(2);
+	}
+
+	[Fact]
+	public void ShareBoxPaysOnResumeOnce()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			SceneIncubator incubator = AtIncubator();
+			Player.RunFor(2);
+			// The incubator's share panel, which the gem opener's popup also points at.
+			btnShareBox box = Part<btnShareBox>(incubator);
+			incubator.mPopupCanOpen.mShareBox = box;
+			int gold = User.getGold(), saves = Logged("ActionGameSaveResult: OK");
+
+			// Facebook: confirmed, the page opens, and the gold comes when the game resumes.
+			box.onClick_share(TestGame.Button("btn_facebook"));
+			Assert.True(SceneBase.Instance.popupOKCancel.gameObject.activeSelf);
+			SceneBase.Instance.popupOKCancel.onOk();
+			Assert.Equal(Strings.FACE_BOOK_EN, Application.OpenedURLs.Last());
+			Assert.Equal(gold, User.getGold());
+			LeaveAndResume();
+			Assert.Equal(gold + 300, User.getGold());
+			Assert.True(User.getSns(1));
+			Assert.False(box.ShareGoldBox[0].activeSelf);
+			Assert.True(Player.RunUntil(() => Logged("ActionGameSaveResult: OK") > saves, 3));
+
+			// Used once: the page opens again without asking, and pays nothing.
+			box.onClick_share(TestGame.Button("btn_facebook"));
+			Assert.False(SceneBase.Instance.popupOKCancel.gameObject.activeSelf);
+			Assert.Equal(2, Application.OpenedURLs.Count(u => u == Strings.FACE_BOOK_EN));
+			LeaveAndResume();
+			Assert.Equal(gold + 300, User.getGold());
+
+			// Declining uses the box up too.
+			box.onClick_share(TestGame.Button("btn_youtube"));
+			SceneBase.Instance.popupOKCancel.onCancel();
+			LeaveAndResume();
+			Assert.True(User.getSns(3));
+			Assert.False(box.ShareGoldBox[2].activeSelf);
+			Assert.DoesNotContain(Strings.TOUTUBE_SHARE_EN, Application.OpenedURLs);
+			Assert.Equal(gold + 300, User.getGold());
+
+			// The second gem opening of a session offers the image tweet: posted through Twitter, 300 gold.
+			box.TwitterSharePopup();
+			Assert.False(SceneBase.Instance.popupOKCancel.gameObject.activeSelf);
+			box.TwitterSharePopup();
+			SceneBase.Instance.popupOKCancel.onOk();
+			Assert.True(Player.RunUntil(() => User.getGold() == gold + 600, 3));
+			Assert.Equal(1, Logged("AndroidTwitterManager Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
+			Assert.True(User.getTwitterShare());
+		}
+	}
+
+	[Fact]
+	public void EventPagesPayOnceEach()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			Player.RunFor(2);
+			int gold = User.getGold();
+
+			// Main's event button: page 2 opens and pays when the game is left for it; 1 tweets the image.
+			GameObject.Find("Main").GetComponent<SceneMain>().onEvent();
+			PopupGold popupGold = SceneBase.Instance.popupGold;
+			Assert.True(popupGold.gameObject.activeSelf);
+			popupGold.OnEventItem(TestGame.Button("2"));
+			Assert.Equal("https://story.social.example/ch/samplegame", Application.OpenedURLs.Last());
+			LeaveAndResume();
+			Assert.Equal(gold + 300, User.getGold());
+			Assert.True(User.getSns(2));
+			Assert.True(popupGold.mSpriteCompletes[2].activeSelf);
+			popupGold.OnEventItem(TestGame.Button("1"));
+			Assert.True(Player.RunUntil(() => User.getSns(1), 3));
+			Assert.Equal(gold + 600, User.getGold());
+			Assert.Equal(1, Logged("SPTwitter Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
+			popupGold.onClose();
+			Assert.True(Player.RunUntil(() => !popupGold.gameObject.activeSelf, 3));
+
+			// PopupEvent's buttons: a page visit (slot 4) and the Twitter post (slot 1, already paid once).
+			PopupEvent popupEvent = Part<PopupEvent>(SceneBase.Instance);
+			popupEvent.popupAnimation();
+			Assert.True(popupEvent.mSpriteCompletes[1].activeSelf);
+			popupEvent.onTwitterView();
+			LeaveAndResume();
+			Assert.Equal(gold + 900, User.getGold());
+			Assert.True(User.getSns(4));
+			popupEvent.onClose();
+
+			// PopupYellowId: the link pays 200 gold when the game is left for it, and closes.
+			PopupYellowId yellow = Part<PopupYellowId>(SceneBase.Instance);
+			yellow.popupAnimation();
+			yellow.onLink();
+			LeaveAndResume();
+			Assert.Equal(gold + 1100, User.getGold());
+			Assert.False(yellow.gameObject.activeSelf);
+			Assert.False(User.getMainButtonActive(0));
+		}
+	}
+
+	[Fact]
+	public void PicturesForPostsAndTheScreenshotKey()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			AtIncubator();
+			User.addGem(100);
+			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
+			BuyCan(2);
+
+			// A new character's card: Capture lays it out and the tweet carries its picture (5 points).
+			PopupGetCharecter got = SceneBase.Instance.popupGetCharecter;
+			Assert.True(got.gameObject.activeSelf);
+			Capture capture = SceneBase.Instance.TwitterCapture;
+			int points = User.getPoint(), posts = Logged("SPTwitter Post: ");
+			got.onTwitter();
+			Assert.True(Player.RunUntil(() => User.getPoint() == points + 5, 3));
+			Assert.Same(got.mSpriteCharecter.sprite2D, capture.SpriteCh.sprite2D);
+			Assert.Equal("I got " + got.mLabelTitle.text + ".", capture.LabelName.text);
+			Assert.Equal(posts + 1, Debug.Lines.Count(l => l.StartsWith("SPTwitter Post: ") && l.EndsWith("[image]")));
+			Assert.False(capture.GetCh.activeSelf);
+
+			// An illustration: its share image is captured from the screen and posted (5 points once).
+			DataChInfo chInfo = TestGame.DB.getChInfo(0);
+			SceneBase.Instance.popupIllustGet.showIllust(chInfo);
+			SceneBase.Instance.popupIllustGet.OnTwitter();
+			Assert.True(Player.RunUntil(() => User.getPoint() == points + 10, 3));
+			Assert.True(User.getIllustTwitter(chInfo.illust));
+			Assert.Equal(posts + 2, Debug.Lines.Count(l => l.StartsWith("SPTwitter Post: ") && l.EndsWith("[image]")));
+
+			// The K key: screenShot writes a PNG of its camera's view, sized by its collider.
+			GameObject shooter = new GameObject("ScreenShot");
+			shooter.AddComponent<Camera>();
+			shooter.AddComponent<BoxCollider>().size = new Vector3(72, 128, 1);
+			shooter.AddComponent<screenShot>();
+			Player.RunFrames(1);
+			Input.QueueKeyDown(KeyCode.K);
+			Player.RunFrames(2);
+			string file = Directory.GetFiles(game.DataPath, "screen_72x128_*.png").Single();
+			byte[] png = File.ReadAllBytes(file);
+			Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, png.Take(4).ToArray());
+			Assert.Equal(72, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+			Assert.Equal(128, (png[20] << 24) | (png[21] << 16) | (png[22] << 8) | png[23]);
+		}
+	}
+}
