@@ -17,7 +17,6 @@ public class AdventureTests
 	/// and opens the adventure screen from the bottom bar.</summary>
 	static SceneAdventure ToAdventure(params int[] chIndexes)
 	{
-		Debug.Lines.Clear();
 		TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
 		PopupTodayCheck todayCheck = SceneBase.Instance.popupTodayCheck;
 		Assert.True(Player.RunUntil(() => todayCheck.gameObject.activeSelf, 10));
