@@ -131,8 +131,12 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		/// <summary>No physics: nothing is hit.</summary>
-		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance) { return new RaycastHit2D[0]; }
+		/// <summary>No physics: only a tapped object's Collider2D is hit (Input.QueueTap).</summary>
+		public static RaycastHit2D[] GetRayIntersectionAll(Ray ray, float distance)
+		{
+			Collider2D hit = Input.Tapped == null ? null : Input.Tapped.GetComponent<Collider2D>();
+			return hit == null ? new RaycastHit2D[0] : new[] { new RaycastHit2D { collider = hit } };
+		}
 	}
 
 	public class AudioSource : Behaviour

@@ -1,5 +1,7 @@
 // Stand-in for UnityEngine.Input: nothing is pressed unless a test queues a key (Input.QueueKeyDown, not
-// Unity API), which is down for the next frame. The mouse stays at the middle of the screen.
+// Unity API), which is down for the next frame, or a tap (Input.QueueTap, not Unity API): the button is down
+// on the next frame, over the tapped object (Physics2D hits it), and up on the frame after. The mouse stays
+// at the middle of the screen.
 using System;
 using System.Collections.Generic;
 
@@ -24,17 +26,29 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static bool GetMouseButtonDown(int button) { return false; }
+		static GameObject sTapQueued;
+		static bool sUp;
 
-		public static bool GetMouseButtonUp(int button) { return false; }
+		/// <summary>The object under a tap during its frame (hit by Physics2D), else null.</summary>
+		internal static GameObject Tapped { get; private set; }
 
-		internal static void Reset() { sQueued.Clear(); sDown.Clear(); }
+		/// <summary>Not Unity API: a tap on target (it needs its Collider2D, as the prefab has).</summary>
+		public static void QueueTap(GameObject target) { sTapQueued = target; }
+
+		public static bool GetMouseButtonDown(int button) { return button == 0 && Tapped != null; }
+
+		public static bool GetMouseButtonUp(int button) { return button == 0 && sUp; }
+
+		internal static void Reset() { sQueued.Clear(); sDown.Clear(); sTapQueued = null; Tapped = null; sUp = false; }
 
 		internal static void BeginFrame()
 		{
 			sDown.Clear();
 			sDown.AddRange(sQueued);
 			sQueued.Clear();
+			sUp = Tapped != null;
+			Tapped = sTapQueued;
+			sTapQueued = null;
 		}
 	}
 

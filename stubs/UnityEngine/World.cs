@@ -14,6 +14,11 @@ namespace UnityEngine
 		/// (at most [6]) and stays within loops that pair an array's Length with a 7-entry table
 		/// (SceneIncubator's share boxes and Integers.GOLD_SHERE[index + 1]).</summary>
 		internal const int PlaceholderCount = 7;
+		/// <summary>Arrays the missing scenes and prefabs size by their content: the count a field name carries
+		/// (SceneTalk.m2Buttons, m3Buttons: the 2- and 3-way choices), a library page's six slots (SceneLibrary
+		/// pages six), and PopupBuildInfo's two story tabs (a building has levels 0 and 1 in build_info).</summary>
+		static readonly Dictionary<string, int> sArrayCounts = new Dictionary<string, int> {
+			{ "SceneTalk.m2Buttons", 2 }, { "SceneTalk.m3Buttons", 3 }, { "PrefabLibraryPage.mItems", 6 }, { "PopupBuildInfo.mTabButtons", 2 } };
 		/// <summary>How deep placeholder components get their own fields filled.</summary>
 		internal const int MaxFillDepth = 4;
 
@@ -298,7 +303,8 @@ namespace UnityEngine
 					Array a = v as Array;
 					if (IsRef(et))
 					{
-						if (a == null || a.Length == 0) a = Array.CreateInstance(et, PlaceholderCount);
+						if (a == null || a.Length == 0)
+							a = Array.CreateInstance(et, sArrayCounts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n) ? n : PlaceholderCount);
 						for (int i = 0; i < a.Length; i++)
 							if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(MakeRef(et, f.Name + i, c, depth), i);
 						f.SetValue(c, a);
