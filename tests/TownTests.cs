@@ -90,4 +90,87 @@ public class TownTests
 			NoExceptions();
 		}
 	}
+
+	[Fact]
+	public void OpenTreasureBoxes()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			Own(0, 1, 2);
+			SceneBase.Instance.initDailyQuest();
+			User.setTreasureBoxTime(Ago(12));
+			TestGame.Go(SceneManager.ACTION_PUSH, "Town");
+			Assert.True(Player.RunUntil(() => InTown("TreasureBox(Clone)").Count == 8, 5));
+			List<GameObject> boxes = InTown("TreasureBox(Clone)");
+			// As the scene and the prefab hold them: the layers sit in a panel; a box has its tag, script and collider.
+			foreach (GameObject layer in Town.mLayerCharecters) layer.AddComponent<UIPanel>();
+			int ads = Debug.Lines.Count(l => l.Contains("ShowADMid"));
+
+			for (int i = 0; i < 8; i++)
+			{
+				boxes[i].tag = "TreasureBox";
+				TreasureBox box = boxes[i].GetComponent<TreasureBox>();
+				boxes[i].AddComponent<BoxCollider2D>();
+				if (i == 7) StartQuest(16);
+				Player.RunFrames(1);
+				int gold = User.getGold(), gem = User.getGem();
+				Input.QueueTap(boxes[i]);
+				Player.RunFrames(3);
+				int addedGold = User.getGold() - gold, addedGem = User.getGem() - gem;
+				// About 10 gold per owned character (20-38 for 3), or rarely 1-9 gems.
+				Assert.True(addedGem == 0 ? addedGold >= 20 && addedGold <= 38 : addedGold == 0 && addedGem <= 9);
+				Assert.True(box.mIsOpen);
+				Assert.Equal("+" + (addedGold + addedGem), box.mLabelText.text);
+				Assert.Equal(7 - i, User.getTreasureBoxCount());
+			}
+			Assert.Equal(2, User.getQuestProcess());
+			Assert.True(TestGame.DB.selectDailyQuest(2).isComplete);
+			Assert.Equal(ads + 1, Debug.Lines.Count(l => l.Contains("ShowADMid")));
+			Player.RunFor(3);
+			Assert.All(boxes, b => Assert.True(b == null));
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void CollectPetRewards()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			for (int i = 0; i < 6; i++)
+			{
+				User.setPetBuy(i, true);
+				User.setPetTime(i, Ago(5));
+			}
+			TestGame.Go(SceneManager.ACTION_PUSH, "Town");
+			string[] names = { "TownChick", "TownRabbit", "TownCat", "TownHamster", "TownRaccoon", "TownDog" };
+			TownPet[] pets = names.Select(n => InTown(n + "(Clone)").Single().GetComponent<TownPet>()).ToArray();
+			// The reward icon starts hidden in the prefab; the minute check shows it once the wait is over.
+			foreach (TownPet pet in pets) pet.mObjectEmoticon.SetActive(false);
+			Player.RunFor(61);
+
+			for (int i = 0; i < 6; i++)
+			{
+				Assert.True(pets[i].mObjectEmoticon.activeSelf);
+				int gold = User.getGold(), gem = User.getGem(), ticket = User.getTicket();
+				pets[i].onIconTouch();
+				int[] added = { User.getGold() - gold, User.getGem() - gem, User.getTicket() - ticket };
+				switch (i)
+				{
+					case 0: Assert.Equal(new[] { 100, 0, 0 }, added); break;
+					case 1: Assert.Equal(new[] { 0, 0, 1 }, added); break;
+					case 2: Assert.InRange(added[1], 3, 5); break;
+					case 3: Assert.InRange(added[0], 299, 300); break;
+					case 4: Assert.Equal(new[] { 0, 10, 0 }, added); break;
+					case 5: Assert.True(added[0] >= 200 && added[0] <= 300 || added[1] >= 8 && added[1] <= 12 || added[2] == 1); break;
+				}
+				Assert.False(pets[i].mObjectEmoticon.activeSelf);
+				Assert.True(Singleton<TimeManager>.Instance.Now - DateTime.Parse(User.getPetTime(i)) < TimeSpan.FromMinutes(1));
+			}
+			// The timers start again: no icon comes back at the next check.
+			Player.RunFor(61);
+			Assert.All(pets, p => Assert.False(p.mObjectEmoticon.activeSelf));
+			NoExceptions();
+		}
+	}
 }
