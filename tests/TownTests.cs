@@ -41,6 +41,25 @@ public class TownTests
 		return found;
 	}
 
+	public static bool Toast(string text)
+	{
+		return SceneBase.Instance.GetComponentsInChildren<PopupToast>().Any(t => t.mLabelText.text == text);
+	}
+
+	/// <summary>Goes to the town; its building buttons are named by their index, as in the scene.</summary>
+	static void ToTown()
+	{
+		TestGame.Go(SceneManager.ACTION_PUSH, "Town");
+		for (int i = 0; i < Town.mBuildings.Length; i++)
+		{
+			Town.mBuildings[i].name = i.ToString();
+			Town.mBuildings[i].GetComponent<ButtonTown>();
+		}
+		Player.RunFrames(1);
+	}
+
+	static ButtonTown Building(int index) { return Town.mBuildings[index].GetComponent<ButtonTown>(); }
+
 	/// <summary>No script threw (the engine logs what a handler throws).</summary>
 	public static void NoExceptions() { Assert.DoesNotContain(Debug.Lines, l => l.Contains("Exception")); }
 
@@ -170,6 +189,113 @@ public class TownTests
 			// The timers start again: no icon comes back at the next check.
 			Player.RunFor(61);
 			Assert.All(pets, p => Assert.False(p.mObjectEmoticon.activeSelf));
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void BuyBuildings()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			Own(0);
+			ToTown();
+			Town.onUpgrade();
+			Player.RunFrames(2);
+			Transform grid = Town.mPopupTownUpgrade.mGrid.transform;
+			Assert.Equal(8, grid.childCount);
+			PrefabTownUpgradeItem library = grid.GetChild(0).GetComponent<PrefabTownUpgradeItem>();
+			PrefabTownUpgradeItem locked = grid.GetChild(2).GetComponent<PrefabTownUpgradeItem>();
+			// Locked until enough characters: building 2 opens at 2.
+			Assert.True(locked.mGray.activeSelf);
+			Assert.False(locked.mBuy.activeSelf);
+			Assert.Equal("Opens when you have 2 characters.", locked.mLabelDesc.text);
+
+			// Not enough gold: the low-gold guide, nothing bought.
+			User.minusGold(User.getGold());
+			library.onBuy();
+			SceneBase.Instance.popupItemBuy.onBuy();
+			Assert.True(SceneBase.Instance.popupGuide.gameObject.activeSelf);
+			Assert.Equal(0, User.getTownBuildInfo(0));
+			SceneBase.Instance.popupGuide.gameObject.SetActive(false);
+
+			User.addGold(1500);
+			StartQuest(8);
+			library.onBuy();
+			SceneBase.Instance.popupItemBuy.onBuy();
+			Assert.Equal(1000, User.getGold());
+			Assert.Equal(1, User.getTownBuildInfo(0));
+			Assert.True(library.mEnd.activeSelf);
+			Assert.True(Toast("You bought Library."));
+			Assert.Equal(2, User.getQuestProcess());
+			Town.mPopupTownUpgrade.onClose();
+
+			// PopupBuildInfo's locked tab opens PopupBuildBuy for building 1 (1000 gold).
+			Building(1).onBuildTouch();
+			PopupBuildInfo info = Town.mPopupBuildInfo;
+			Assert.True(info.gameObject.activeSelf);
+			Assert.False(info.mTabButtons[1].mEnable);
+			User.minusGold(1);
+			info.onTab(info.mTabButtons[1].gameObject);
+			info.mPopupBuildBoy.onBuy();
+			Assert.True(SceneBase.Instance.popupGuide.gameObject.activeSelf);
+			Assert.Equal(0, User.getTownBuildInfo(1));
+
+			User.addGold(1);
+			info.onTab(info.mTabButtons[1].gameObject);
+			info.mPopupBuildBoy.onBuy();
+			Assert.Equal(0, User.getGold());
+			Assert.Equal(1, User.getTownBuildInfo(1));
+			Assert.True(info.mTabButtons[1].mEnable);
+			Assert.True(Toast("You bought Building 1."));
+			NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void OpenBuildingsAndStories()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			Own(0);
+			ToTown();
+
+			// A locked building shows when it opens.
+			Building(7).onBuildTouch();
+			Assert.True(Toast("Opens when you have 7 characters."));
+			Assert.False(Town.mPopupBuildInfo.gameObject.activeSelf);
+
+			// Building 1 with its story closed (it needs characters 1 and 7).
+			Building(1).onBuildTouch();
+			PopupBuildInfo info = Town.mPopupBuildInfo;
+			Assert.Equal("Building 1", info.mLabelTitle.text);
+			PrefabBuildButton story = info.mTabButtons[0].mButtons[0];
+			Assert.Equal("Building 1 Story", story.mLabelName.text);
+			Assert.False(story.mButton.enabled);
+			Assert.True(story.mDisable.activeSelf);
+			info.onClose();
+
+			// With character 7 too, the story opens with its new mark (on the building too, at the next visit).
+			Own(6);
+			TestGame.Go(SceneManager.ACTION_POP, "Main");
+			ToTown();
+			ButtonTown building = Building(1);
+			Assert.True(building.mSpriteNew.gameObject.activeSelf);
+			building.onBuildTouch();
+			info = Town.mPopupBuildInfo;
+			story = info.mTabButtons[0].mButtons[0];
+			Assert.True(story.mButton.enabled);
+			Assert.True(story.mNew.activeSelf);
+			story.onShow();
+			Assert.True(Player.RunUntil(() => GameObject.Find("Talk") != null, 10));
+			Assert.Equal("Xml/EN/build1_1", GameObject.Find("Talk").GetComponent<Scene>().getData("filepath"));
+			Assert.False(TestGame.DB.selectBuildStory(1, 0)[0].isNew);
+			Assert.False(building.mSpriteNew.gameObject.activeSelf);
+
+			// Building 0 is the library.
+			TestGame.Go(SceneManager.ACTION_POP, "Town");
+			Building(0).onBuildTouch();
+			Assert.True(Player.RunUntil(() => TestGame.Top == "Library", 10));
 			NoExceptions();
 		}
 	}
