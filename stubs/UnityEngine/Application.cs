@@ -69,10 +69,13 @@ namespace UnityEngine
 		ChineseTraditional, Unknown
 	}
 
-	/// <summary>A scene load; the stand-in loads at once, so it is done when returned.</summary>
+	/// <summary>A scene load; the stand-in makes the scene at once (Awake, OnEnable), and it is done from the next
+	/// frame on, after the scene's Start, as Unity finishes an async load in a later frame.</summary>
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
+		internal int mDoneFrame;
+
+		public bool isDone { get { return Time.frameCount >= mDoneFrame; } }
 	}
 
 	public static class Screen

@@ -16,10 +16,11 @@ namespace UnityEngine
 		internal const int PlaceholderCount = 7;
 		/// <summary>Arrays the missing scenes and prefabs size by their content: the count a field name carries
 		/// (SceneTalk.m2Buttons, m3Buttons: the 2- and 3-way choices), a library page's six slots (SceneLibrary
-		/// pages six), and the town's buildings by build_info: SceneTown's eight buildings, PopupBuildInfo's two
-		/// story tabs (a building has levels 0 and 1).</summary>
+		/// pages six), PopupChInfo's six episodes (talk files ch<N>_1..6), and the town's buildings by build_info:
+		/// SceneTown's eight buildings, PopupBuildInfo's two story tabs (a building has levels 0 and 1).</summary>
 		static readonly Dictionary<string, int> sArrayCounts = new Dictionary<string, int> {
 			{ "SceneTalk.m2Buttons", 2 }, { "SceneTalk.m3Buttons", 3 }, { "PrefabLibraryPage.mItems", 6 },
+			{ "PopupChInfo.mBtnEpisode", 6 }, { "PopupChInfo.mEpisodeCheck", 6 }, { "PopupChInfo.mEpisodeNew", 6 },
 			{ "SceneTown.mBuildings", 8 }, { "PopupBuildInfo.mTabButtons", 2 } };
 		/// <summary>How deep placeholder components get their own fields filled.</summary>
 		internal const int MaxFillDepth = 4;
@@ -597,7 +598,7 @@ namespace UnityEngine
 			sScenes.Add(root);
 			if (type == null) Debug.LogError("Scene '" + name + "' couldn't be loaded: no class Scene" + name);
 			else AddComponent(root, type, true, 0);
-			return new AsyncOperation();
+			return new AsyncOperation { mDoneFrame = Time.frameCount + 1 };
 		}
 
 		internal static bool UnloadScene(string name)
