@@ -135,7 +135,7 @@ public class LibraryTests
 			Assert.True(info.mEpisodeNew[0].activeSelf);
 			info.onEpisode(TestGame.Button("0"));
 			Assert.False(User.getChStoryNew(0, 0));
-			Assert.True(Player.RunUntil(() => GameObject.Find("Talk") != null, 10));
+			Assert.Equal("Xml/EN/ch1_1", TownTests.SceneData("Talk", "filepath"));
 			Player.RunFor(2);
 			SceneTalk talk = GameObject.Find("Talk").GetComponent<SceneTalk>();
 

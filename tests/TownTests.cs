@@ -60,6 +60,13 @@ public class TownTests
 
 	static ButtonTown Building(int index) { return Town.mBuildings[index].GetComponent<ButtonTown>(); }
 
+	/// <summary>Waits until scene `name` is loaded and has its data; returns the value of `key`.</summary>
+	public static object SceneData(string name, string key)
+	{
+		Assert.True(Player.RunUntil(() => GameObject.Find(name) != null && GameObject.Find(name).GetComponent<Scene>().getData(key) != null, 10));
+		return GameObject.Find(name).GetComponent<Scene>().getData(key);
+	}
+
 	/// <summary>No script threw (the engine logs what a handler throws).</summary>
 	public static void NoExceptions() { Assert.DoesNotContain(Debug.Lines, l => l.Contains("Exception")); }
 
@@ -102,8 +109,7 @@ public class TownTests
 			foreach (KeyValuePair<Action, int> shop in new Dictionary<Action, int> { { () => Town.onPet(), 2 }, { () => Town.onTheme(), 3 }, { () => Town.onSkin(), 4 } })
 			{
 				shop.Key();
-				Assert.True(Player.RunUntil(() => GameObject.Find("Shop") != null, 10));
-				Assert.Equal(shop.Value, GameObject.Find("Shop").GetComponent<Scene>().getData("index"));
+				Assert.Equal(shop.Value, SceneData("Shop", "index"));
 				TestGame.Go(SceneManager.ACTION_REPLACE, "Town");
 			}
 			NoExceptions();
@@ -287,8 +293,7 @@ public class TownTests
 			Assert.True(story.mButton.enabled);
 			Assert.True(story.mNew.activeSelf);
 			story.onShow();
-			Assert.True(Player.RunUntil(() => GameObject.Find("Talk") != null, 10));
-			Assert.Equal("Xml/EN/build1_1", GameObject.Find("Talk").GetComponent<Scene>().getData("filepath"));
+			Assert.Equal("Xml/EN/build1_1", SceneData("Talk", "filepath"));
 			Assert.False(TestGame.DB.selectBuildStory(1, 0)[0].isNew);
 			Assert.False(building.mSpriteNew.gameObject.activeSelf);
 
