@@ -41,7 +41,7 @@ public class TownTests
 		return found;
 	}
 
-	public static bool Toast(string text)
+	internal static bool Toast(string text)
 	{
 		return SceneBase.Instance.GetComponentsInChildren<PopupToast>().Any(t => t.mLabelText.text == text);
 	}
@@ -61,14 +61,14 @@ public class TownTests
 	static ButtonTown Building(int index) { return Town.mBuildings[index].GetComponent<ButtonTown>(); }
 
 	/// <summary>Waits until scene `name` is loaded and has its data; returns the value of `key`.</summary>
-	public static object SceneData(string name, string key)
+	internal static object SceneData(string name, string key)
 	{
 		Assert.True(Player.RunUntil(() => GameObject.Find(name) != null && GameObject.Find(name).GetComponent<Scene>().getData(key) != null, 10));
 		return GameObject.Find(name).GetComponent<Scene>().getData(key);
 	}
 
 	/// <summary>No script threw (the engine logs what a handler throws).</summary>
-	public static void NoExceptions() { Assert.DoesNotContain(Debug.Lines, l => l.Contains("Exception")); }
+	internal static void NoExceptions() { Assert.DoesNotContain(Debug.Lines, l => l.Contains("Exception")); }
 
 	[Fact]
 	public void VisitTheTown()
