@@ -18,11 +18,22 @@ public class IncubatorTests
 	static bool Toasted(string key) { return Player.Dump().Contains(Localization.Get(key)); }
 	static int Saves() { return Debug.Lines.Count(l => l.Contains("CreateNewSnapshot")); }
 
-	/// <summary>Main's start button, the prologue seen: the incubator is pushed.</summary>
+	/// <summary>Main's start button, the prologue seen, up to the incubator on top. The stand-in leaves scene and
+	/// prefab content blank; what the entry's event packages count on is put in before the scene starts: the
+	/// four premium buttons, the package popup's background and the package prefab's three item rows.</summary>
 	static void Start()
 	{
 		User.setPrologue(true);
+		PrefabEventPackage prefab = ((GameObject)Resources.Load("Prefab/prefab_EventPackage")).GetComponent<PrefabEventPackage>();
+		prefab.Label_name = prefab.Label_name.Take(3).ToArray();
+		prefab.Label_number = prefab.Label_number.Take(3).ToArray();
+		if (Base.popupEventPackage.transform.Find("sprite_bg") == null)
+			new GameObject("sprite_bg").transform.parent = Base.popupEventPackage.transform;
 		GameObject.Find("Main").GetComponent<SceneMain>().onStart();
+		Assert.True(Player.RunUntil(() => GameObject.Find("Incubator") != null, 10));
+		for (int i = 0; i < 4; i++)
+			new GameObject("btn_premium_" + (i + 1)).AddComponent<PremiumPackageBtn>().transform.parent = Incubator.GridPremium.transform;
+		Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
 	}
 
 	/// <summary>Goes to the incubator (the daily check already done today unless asked, no time event) and
@@ -33,19 +44,18 @@ public class IncubatorTests
 			User.lastTodayCheck(Singleton<TimeManager>.Instance.Date.ToString());
 		User.setCheckEvent(false);
 		Start();
-		Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
 		Player.RunFrames(10);
 		CloseLayers();
 		return Incubator;
 	}
 
 	/// <summary>Closes the top scene's layers one by one as the player would (the buttons of those that refuse the
-	/// back key) until none is left; gives the names of the layers closed.</summary>
-	static List<string> CloseLayers()
+	/// back key) until none is left or the popup waited for shows; gives the names of the layers closed.</summary>
+	static List<string> CloseLayers(Component waitFor = null)
 	{
 		List<string> closed = new List<string>();
 		System.Reflection.FieldInfo field = typeof(Scene).GetField("mLayerList", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-		for (int i = 0; i < 40; i++)
+		for (int i = 0; i < 40 && !(waitFor != null && Shown(waitFor)); i++)
 		{
 			List<Layer> layers = (List<Layer>)field.GetValue(TestGame.Scenes.lastScene());
 			if (layers.Count == 0)
@@ -95,7 +105,8 @@ public class IncubatorTests
 			int gold = User.getGold(), gem = User.getGem();
 
 			Start();
-			Assert.True(Player.RunUntil(() => Shown(Base.popupTodayCheck), 10));
+			CloseLayers(Base.popupTodayCheck);
+			Assert.True(Shown(Base.popupTodayCheck));
 			Assert.Equal(gold + 1000, User.getGold());
 			Assert.Equal(Singleton<TimeManager>.Instance.Date.ToString(), User.getTodayCheck());
 			List<DBDailyQuest> daily = TestGame.DB.selectDailyQuest();
@@ -107,7 +118,7 @@ public class IncubatorTests
 			Assert.False(User.getLowGoldPopup());
 
 			Base.popupTodayCheck.onOk();
-			Player.RunFrames(3);
+			CloseLayers(Base.popupGemParty);
 			Assert.True(Shown(Base.popupGemParty));
 			Assert.Equal(gem + 200, User.getGem());
 			Base.popupGemParty.onOk();
@@ -117,7 +128,6 @@ public class IncubatorTests
 			Assert.True(Player.RunUntil(() => TestGame.Top == "Main", 10));
 			Player.RunFrames(10);
 			Start();
-			Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
 			Player.RunFrames(10);
 			Assert.False(Shown(Base.popupTodayCheck));
 			Assert.Equal(gold + 1000, User.getGold());
@@ -139,19 +149,9 @@ public class IncubatorTests
 			User.lastTodayCheck(Singleton<TimeManager>.Instance.Date.ToString());
 			int gold = User.getGold(), gem = User.getGem(), saves = Saves();
 
-			// The scene's and prefab's content that the code counts on: the premium buttons, the package popup's
-			// background, and the package prefab's three item rows.
-			PrefabEventPackage prefab = ((GameObject)Resources.Load("Prefab/prefab_EventPackage")).GetComponent<PrefabEventPackage>();
-			prefab.Label_name = prefab.Label_name.Take(3).ToArray();
-			prefab.Label_number = prefab.Label_number.Take(3).ToArray();
 			Start();
-			Assert.True(Player.RunUntil(() => GameObject.Find("Incubator") != null, 10));
-			Transform grid = Incubator.GridPremium.transform;
-			for (int i = 0; i < 4; i++)
-				new GameObject("btn_premium_" + (i + 1)).AddComponent<PremiumPackageBtn>().transform.parent = grid;
-			new GameObject("sprite_bg").transform.parent = Base.popupEventPackage.transform;
-			Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
 			Player.RunFrames(10);
+			Transform grid = Incubator.GridPremium.transform;
 
 			Assert.True(Player.RunUntil(() => User.getGold() == gold + 500, 10));
 			Assert.Equal(gem + 5, User.getGem());
