@@ -364,7 +364,7 @@ public class IncubatorTests
 			Base.popupItemBuy.onBuy();
 			Assert.Equal(1, User.getIncubatorUpgrade(4));
 			Assert.Equal(0, User.getGold());
-			Assert.True(Slot(1).mBtnCan.gameObject.activeSelf == false && !Slot(1).mBuy.activeSelf);
+			Assert.True(Slot(1).mShop.activeSelf);   // an empty slot, leading to the shop
 			Assert.True(Slot(2).mBuy.activeSelf);
 
 			// Slot 3 costs 100 gems.
@@ -397,7 +397,7 @@ public class IncubatorTests
 			Assert.Equal(4, User.getIncubatorUpgrade(4));
 			Assert.Equal(0, User.getGem());
 			Assert.False(User.getInappPackageEnable(5));
-			Assert.True(Slot(4).mBtnCan != null && !Slot(4).mBuy.activeSelf);
+			Assert.True(Slot(4).mShop.activeSelf);
 			Assert.True(Player.RunUntil(() => Saves() > saves, 10));
 
 			// Offered only while one slot is owned.
