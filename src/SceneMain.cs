@@ -55,6 +55,7 @@ public class SceneMain : Scene {
         yield return new WaitForEndOfFrame();
 
         string Date = TimeManager.Instance.Date.ToString();       
+        StartCoroutine(NetWork_script.Instance.PackageCheck(CallBackPackage));
         
         Day7OfferwallAds.Instance.ShowPopup("littlecannedboyglobal");
         SceneBase.Instance.TestCode(1);

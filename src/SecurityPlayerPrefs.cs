@@ -1,17 +1,21 @@
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
-/// The player's saved state, over PlayerPrefs. Long has no PlayerPrefs type, so it is kept as a string.
+/// The player's saved state, over PlayerPrefs. Every value is kept as a string, so any key also reads back
+/// with GetString (the cloud save reads and restores every saved key so).
 /// </summary>
 public static class SecurityPlayerPrefs {
 	public static int GetInt(string key, int defaultValue)
 	{
-		return PlayerPrefs.GetInt(key, defaultValue);
+		int value;
+		return int.TryParse(PlayerPrefs.GetString(key, ""), out value) ? value : defaultValue;
 	}
 
 	public static float GetFloat(string key, float defaultValue)
 	{
-		return PlayerPrefs.GetFloat(key, defaultValue);
+		float value;
+		return float.TryParse(PlayerPrefs.GetString(key, ""), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
 	}
 
 	public static string GetString(string key, string defaultValue)
@@ -27,12 +31,12 @@ public static class SecurityPlayerPrefs {
 
 	public static void SetInt(string key, int value)
 	{
-		PlayerPrefs.SetInt(key, value);
+		PlayerPrefs.SetString(key, value.ToString());
 	}
 
 	public static void SetFloat(string key, float value)
 	{
-		PlayerPrefs.SetFloat(key, value);
+		PlayerPrefs.SetString(key, value.ToString("R", CultureInfo.InvariantCulture));
 	}
 
 	public static void SetString(string key, string value)
