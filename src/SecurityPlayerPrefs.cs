@@ -1,21 +1,17 @@
 using UnityEngine;
-using System.Globalization;
 
 /// <summary>
-/// The player's saved state, over PlayerPrefs. Every value is kept as a string, so any key also reads back
-/// with GetString (the cloud save reads and restores every saved key so).
+/// The player's saved state, over PlayerPrefs. Long has no PlayerPrefs type, so it is kept as a string.
 /// </summary>
 public static class SecurityPlayerPrefs {
 	public static int GetInt(string key, int defaultValue)
 	{
-		int value;
-		return int.TryParse(PlayerPrefs.GetString(key, ""), out value) ? value : defaultValue;
+		return PlayerPrefs.GetInt(key, defaultValue);
 	}
 
 	public static float GetFloat(string key, float defaultValue)
 	{
-		float value;
-		return float.TryParse(PlayerPrefs.GetString(key, ""), NumberStyles.Float, CultureInfo.InvariantCulture, out value) ? value : defaultValue;
+		return PlayerPrefs.GetFloat(key, defaultValue);
 	}
 
 	public static string GetString(string key, string defaultValue)
@@ -31,12 +27,12 @@ public static class SecurityPlayerPrefs {
 
 	public static void SetInt(string key, int value)
 	{
-		PlayerPrefs.SetString(key, value.ToString());
+		PlayerPrefs.SetInt(key, value);
 	}
 
 	public static void SetFloat(string key, float value)
 	{
-		PlayerPrefs.SetString(key, value.ToString("R", CultureInfo.InvariantCulture));
+		PlayerPrefs.SetFloat(key, value);
 	}
 
 	public static void SetString(string key, string value)
