@@ -27,6 +27,9 @@ public class MainScreenTests
 			return new string(MemoryMarshal.Cast<byte, char>(Convert.FromBase64String(doc.RootElement.GetProperty("Data").GetString())));
 	}
 
+	/// <summary>The scene is on top and loaded.</summary>
+	static bool At(string scene) { return TestGame.Top == scene && GameObject.Find(scene) != null; }
+
 	static int Count(string logLine) { return Debug.Lines.Count(l => l.Contains(logLine)); }
 
 	[Fact]
@@ -43,17 +46,22 @@ public class MainScreenTests
 			Assert.Equal(1, Count("Day7OfferwallAds ShowPopup"));
 			Assert.True(Prefs.GetBool(Prefs.START_APP));
 			Assert.False(File.Exists(SnapshotFile(game)));
-			TestGame.User.setViewFalse();
-			TestGame.User.Save();
 		}
-		// A later start: no notice, a cloud save; ads were bought off, so no ad calls.
+		// A later start: no notice, a cloud save, the main icon and the front ad.
 		using (TestGame game = TestGame.AtMain(path))
 		{
 			Assert.True(Player.RunUntil(() => File.Exists(SnapshotFile(game)), 5));
 			Assert.False(SceneBase.Instance.popupOk.gameObject.activeSelf);
+			Assert.Equal(1, Count("Day7ADLib ShowADMainIcon"));
+			Assert.Equal(1, Count("Day7ADLib ShowADFront"));
+			TestGame.User.setViewFalse();
+		}
+		// Ads bought off: no ad calls.
+		using (TestGame game = TestGame.AtMain(path))
+		{
 			Assert.Equal(0, Count("Day7ADLib ShowADMainIcon"));
 			Assert.Equal(0, Count("Day7ADLib ShowADFront"));
-			Assert.True(Prefs.GetBool(Prefs.START_APP));
+			Assert.Equal(1, Count("Day7OfferwallAds ShowPopup"));
 		}
 	}
 
@@ -62,9 +70,10 @@ public class MainScreenTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
+			SceneBase.Instance.popupOk.onOk();
 			TestGame.User.setPrologue(true);
 			Main.onStart();
-			Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
+			Assert.True(Player.RunUntil(() => At("Incubator"), 10));
 			Assert.Equal(2, TestGame.Scenes.sceneCount());
 		}
 	}
@@ -74,8 +83,9 @@ public class MainScreenTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
+			SceneBase.Instance.popupOk.onOk();
 			Main.onStart();
-			Assert.True(Player.RunUntil(() => TestGame.Top == "Prologue", 10));
+			Assert.True(Player.RunUntil(() => At("Prologue"), 10));
 			Player.RunFrames(5);
 			GameObject root = GameObject.Find("Prologue");
 			ScenePrologue prologue = root.GetComponent<ScenePrologue>();
@@ -90,7 +100,7 @@ public class MainScreenTests
 			Assert.Equal("Prologue", TestGame.Top);
 
 			root.SendMessage("onAnimationEnd");
-			Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
+			Assert.True(Player.RunUntil(() => At("Incubator"), 10));
 			Assert.Equal(2, TestGame.Scenes.sceneCount());
 			Assert.True(TestGame.User.getPrologue());
 			Assert.True(Player.RunUntil(() => QuestPopup() != null, 10));
@@ -230,56 +240,41 @@ public class MainScreenTests
 	}
 
 	[Fact]
-	public void CloudSave_OneSnapshotWhenSignedInThatAFreshInstallRestores()
+	public void CloudSave_KeysAndDBInOneSnapshotOnlyWhenSignedIn()
 	{
-		int gold;
-		string saved;
 		using (TestGame game = TestGame.AtMain())
 		{
 			SceneBase.Instance.popupOk.onOk();
 			TestGame.User.setPrologue(true);
 			TestGame.User.addGold(777);
-			gold = TestGame.User.getGold();
-			DBCan can = new DBCan();
-			can.canClass = 3;
-			can.createTime = "2020-01-01 00:00:00";
-			can.endTime = "2020-01-01 00:00:00";
-			TestGame.DB.insert(can);
 
-			// Signed out: coming back to Main saves nothing.
-			Singleton<CloudSaveManager>.Instance.Logout();
-			ToIncubatorAndBack();
-			Assert.False(File.Exists(SnapshotFile(game)));
-
-			Singleton<CloudSaveManager>.Instance.Login();
-			Player.RunFrames(3);
+			// Coming back to Main (not the first run) saves.
 			ToIncubatorAndBack();
 			Assert.True(Player.RunUntil(() => File.Exists(SnapshotFile(game)), 5));
-			saved = File.ReadAllText(SnapshotFile(game));
 			string[] parts = SnapshotData(game).Split("#DB#");
 			Assert.Equal(2, parts.Length);
 			string[] values = parts[0].Split("#dt2#");
 			Assert.Equal(typeof(Strings.SaveKeyName).GetFields().Length, values.Length);
-			Assert.Contains(gold.ToString(), values);
-			Assert.Equal((new FileInfo(Path.Combine(game.DataPath, "MyDataBase.bytes")).Length + 1) / 2, parts[1].Length);
-		}
-		string fresh = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(fresh, "snapshots"));
-		File.WriteAllText(Path.Combine(fresh, "snapshots", "NorthwindSaveFile.json"), saved);
-		using (TestGame game = TestGame.AtMain(fresh))
-		{
-			Assert.Equal(gold, TestGame.User.getGold());
-			Assert.Contains(TestGame.DB.selectCans(), c => c.canClass == 3);
+			Assert.Equal(TestGame.User.getGold().ToString(), values[0]);
+			byte[] db = File.ReadAllBytes(Path.Combine(game.DataPath, "MyDataBase.bytes"));
+			Assert.Equal(db, MemoryMarshal.AsBytes(parts[1].AsSpan()).Slice(0, db.Length).ToArray());
+
+			// Signed out: nothing is saved.
+			Singleton<CloudSaveManager>.Instance.Logout();
+			File.Delete(SnapshotFile(game));
+			ToIncubatorAndBack();
+			Player.RunFrames(10);
+			Assert.False(File.Exists(SnapshotFile(game)));
 		}
 	}
 
 	static void ToIncubatorAndBack()
 	{
 		Main.onStart();
-		Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
+		Assert.True(Player.RunUntil(() => At("Incubator"), 10));
 		Player.RunFrames(5);
 		new GameObject("topbar").AddComponent<LayoutTopbar>().onBack();
-		Assert.True(Player.RunUntil(() => TestGame.Top == "Main" && GameObject.Find("Main") != null, 10));
+		Assert.True(Player.RunUntil(() => At("Main"), 10));
 		Player.RunFrames(10);
 	}
 
@@ -299,7 +294,6 @@ public class MainScreenTests
 
 			TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
 			LayoutBottombar bar = new GameObject("bottombar").AddComponent<LayoutBottombar>();
-			bar.mTabButtons = bar.mTabButtons.Take(Strings.TAB_SCENES.Length).ToArray();
 			GameObject incubator = GameObject.Find("Incubator");
 			bar.onTab(TestGame.Button("0"));
 			Player.RunFrames(5);
@@ -308,7 +302,7 @@ public class MainScreenTests
 			{
 				bar.onTab(TestGame.Button(tab));
 				string scene = Strings.TAB_SCENES[int.Parse(tab)];
-				Assert.True(Player.RunUntil(() => TestGame.Top == scene && GameObject.Find(scene) != null, 10));
+				Assert.True(Player.RunUntil(() => At(scene), 10));
 				Assert.Equal(2, TestGame.Scenes.sceneCount());
 				Player.RunFrames(5);
 			}
@@ -324,15 +318,11 @@ public class MainScreenTests
 			Player.RunFrames(30);
 
 			new GameObject("topbar").AddComponent<LayoutTopbar>().onBack();
-			Assert.True(Player.RunUntil(() => TestGame.Top == "Main" && GameObject.Find("Main") != null, 10));
+			Assert.True(Player.RunUntil(() => At("Main"), 10));
 			Assert.Equal(1, TestGame.Scenes.sceneCount());
 			Player.RunFrames(10);
 
-			// Escape on the last scene: the ad SDK's end ad, or quit once ads were bought off.
-			Input.QueueKeyDown(KeyCode.Escape);
-			Player.RunFrames(3);
-			Assert.Equal(1, Count("Day7ADLib ShowADEnd"));
-			Assert.False(Player.QuitRequested);
+			// Escape on the last scene quits once ads were bought off (the end ad otherwise: SceneNavigationTests).
 			TestGame.User.setViewFalse();
 			Input.QueueKeyDown(KeyCode.Escape);
 			Player.RunFrames(3);

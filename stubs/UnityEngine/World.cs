@@ -16,9 +16,11 @@ namespace UnityEngine
 		internal const int PlaceholderCount = 7;
 		/// <summary>Arrays the missing scenes and prefabs size by their content: the count a field name carries
 		/// (SceneTalk.m2Buttons, m3Buttons: the 2- and 3-way choices), a library page's six slots (SceneLibrary
-		/// pages six), and PopupBuildInfo's two story tabs (a building has levels 0 and 1 in build_info).</summary>
+		/// pages six), PopupBuildInfo's two story tabs (a building has levels 0 and 1 in build_info), an event package's three
+		/// item lines (PrefabEventPackage.Point has three columns) and the bottom bar's five tabs (Strings.TAB_SCENES).</summary>
 		static readonly Dictionary<string, int> sArrayCounts = new Dictionary<string, int> {
-			{ "SceneTalk.m2Buttons", 2 }, { "SceneTalk.m3Buttons", 3 }, { "PrefabLibraryPage.mItems", 6 }, { "PopupBuildInfo.mTabButtons", 2 } };
+			{ "SceneTalk.m2Buttons", 2 }, { "SceneTalk.m3Buttons", 3 }, { "PrefabLibraryPage.mItems", 6 }, { "PopupBuildInfo.mTabButtons", 2 },
+			{ "PrefabEventPackage.Label_name", 3 }, { "PrefabEventPackage.Label_number", 3 }, { "LayoutBottombar.mTabButtons", 5 } };
 		/// <summary>How deep placeholder components get their own fields filled.</summary>
 		internal const int MaxFillDepth = 4;
 
