@@ -17,6 +17,7 @@ public class AdventureTests
 	/// and opens the adventure screen from the bottom bar.</summary>
 	static SceneAdventure ToAdventure(params int[] chIndexes)
 	{
+		TestGame.CampaignPopupsShown();
 		TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
 		PopupTodayCheck todayCheck = SceneBase.Instance.popupTodayCheck;
 		Assert.True(Player.RunUntil(() => todayCheck.gameObject.activeSelf, 10));

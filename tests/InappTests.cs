@@ -255,7 +255,7 @@ public class InappTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			FetchCampaigns(false);
+			SceneBase.Instance.PackagePopupOFF = true;
 			TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
 			Base.popupTodayCheck.onOk();
 			popupEventBonus bonus = Base.mPopupEventBonus;
@@ -280,6 +280,7 @@ public class InappTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
+			TestGame.CampaignPopupsShown();
 			TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
 			Base.popupTodayCheck.onOk();
 			PopupInapp popup = Base.popupInapp;

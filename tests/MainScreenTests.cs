@@ -84,6 +84,7 @@ public class MainScreenTests
 		using (TestGame game = TestGame.AtMain())
 		{
 			SceneBase.Instance.popupOk.onOk();
+			TestGame.CampaignPopupsShown();
 			Main.onStart();
 			Assert.True(Player.RunUntil(() => At("Prologue"), 10));
 			Player.RunFrames(5);
@@ -103,6 +104,11 @@ public class MainScreenTests
 			Assert.True(Player.RunUntil(() => At("Incubator"), 10));
 			Assert.Equal(2, TestGame.Scenes.sceneCount());
 			Assert.True(TestGame.User.getPrologue());
+			// The day's first visit shows the daily check and the in-app offer first; the quest popup follows.
+			Assert.True(Player.RunUntil(() => SceneBase.Instance.popupTodayCheck.gameObject.activeSelf, 10));
+			SceneBase.Instance.popupTodayCheck.onOk();
+			Assert.True(Player.RunUntil(() => SceneBase.Instance.popupInapp.gameObject.activeSelf, 10));
+			SceneBase.Instance.popupInapp.onClose();
 			Assert.True(Player.RunUntil(() => QuestPopup() != null, 10));
 		}
 	}

@@ -24,6 +24,7 @@ public class QuestTests
 
 	static SceneIncubator AtIncubator()
 	{
+		TestGame.CampaignPopupsShown();
 		TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
 		// The first visit of the day shows the daily check, which deals out the daily quests.
 		Assert.True(Player.RunUntil(() => SceneBase.Instance.popupTodayCheck.gameObject.activeSelf, 5));
@@ -50,11 +51,16 @@ public class QuestTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
+			TestGame.CampaignPopupsShown();
 			GameObject.Find("Main").GetComponent<SceneMain>().onStart();
 			Assert.True(Player.RunUntil(() => TestGame.Top == "Prologue", 10));
 			Player.RunFrames(10);
 			GameObject.Find("Prologue").SendMessage("onAnimationEnd");
 			Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
+			Assert.True(Player.RunUntil(() => SceneBase.Instance.popupTodayCheck.gameObject.activeSelf, 10));
+			SceneBase.Instance.popupTodayCheck.onOk();
+			Assert.True(Player.RunUntil(() => SceneBase.Instance.popupInapp.gameObject.activeSelf, 10));
+			SceneBase.Instance.popupInapp.onClose();
 
 			// The quest popup after the prologue: quest 1, buy a can; the back key does not close it.
 			PopupQuest popup = QuestPopup();

@@ -55,6 +55,15 @@ public sealed class TestGame : IDisposable
 		Player.RunFrames(10);
 	}
 
+	/// <summary>The campaign popups (event packages, bonus, event can) as already shown this session, so the
+	/// incubator opens with its own popups only.</summary>
+	public static void CampaignPopupsShown()
+	{
+		SceneBase.Instance.PackagePopupOFF = true;
+		SceneBase.Instance.PopupEventBonusOFF = true;
+		SceneBase.Instance.PopupEventCanOFF = true;
+	}
+
 	/// <summary>Runs the scene action and waits until the scene is on top and started.</summary>
 	public static void Go(int action, string scene, System.Collections.Generic.Dictionary<string, object> data = null)
 	{
