@@ -41,10 +41,10 @@ public class Day7ADLib : MonoBehaviour
 	public void Init(Brand brand, Orientation orientation, Vector2 resolution, SystemLanguage language)
 	{
 		Debug.Log(string.Format("Day7ADLib Init {0} {1} {2}", brand, orientation, language));
-		Day7StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
 			initSuccess = true;
-			foreach (Action<bool> h in Day7StandIn.Live(InitAdComplete)) h(true);
+			foreach (Action<bool> h in PluginAnswers.Live(InitAdComplete)) h(true);
 		});
 	}
 

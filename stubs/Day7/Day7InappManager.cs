@@ -26,6 +26,6 @@ public class Day7InappManager : MonoBehaviour
 	{
 		Product product = new Product();
 		product.product_id = productId;
-		foreach (Action<Product> h in Day7StandIn.Live(PurchaseSucceedEvent)) h(product);
+		foreach (Action<Product> h in PluginAnswers.Live(PurchaseSucceedEvent)) h(product);
 	}
 }

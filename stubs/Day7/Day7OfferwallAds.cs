@@ -30,6 +30,6 @@ public class Day7OfferwallAds
 	/// <summary>Test-only: raises Event_OfferwallSuccess(point).</summary>
 	public static void RaiseOfferwallSuccess(int point)
 	{
-		foreach (Action<int> h in Day7StandIn.Live(Event_OfferwallSuccess)) h(point);
+		foreach (Action<int> h in PluginAnswers.Live(Event_OfferwallSuccess)) h(point);
 	}
 }

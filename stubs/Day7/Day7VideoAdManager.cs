@@ -12,9 +12,9 @@ public class Day7VideoAdManager : MonoBehaviour
 	public void ShowVideoAd()
 	{
 		Debug.Log("Day7VideoAdManager ShowVideoAd");
-		Day7StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action h in Day7StandIn.Live(Day7VideoAdFinished)) h();
+			foreach (Action h in PluginAnswers.Live(Day7VideoAdFinished)) h();
 		});
 	}
 }

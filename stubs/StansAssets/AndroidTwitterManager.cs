@@ -14,27 +14,27 @@ public class AndroidTwitterManager : Singleton<AndroidTwitterManager>
 	public void Init(string consumerKey, string consumerSecret)
 	{
 		Debug.Log("AndroidTwitterManager Init");
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<TWResult> h in StandIn.Live(OnTwitterInitedAction)) h(new TWResult(true));
+			foreach (Action<TWResult> h in PluginAnswers.Live(OnTwitterInitedAction)) h(new TWResult(true));
 		});
 	}
 
 	public void AuthenticateUser()
 	{
 		Debug.Log("AndroidTwitterManager AuthenticateUser");
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<TWResult> h in StandIn.Live(OnAuthCompleteAction)) h(new TWResult(true));
+			foreach (Action<TWResult> h in PluginAnswers.Live(OnAuthCompleteAction)) h(new TWResult(true));
 		});
 	}
 
 	public void Post(string status, Texture2D texture)
 	{
 		Debug.Log("AndroidTwitterManager Post: " + status + (texture != null ? " [image]" : ""));
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<TWResult> h in StandIn.Live(OnPostingCompleteAction)) h(new TWResult(true));
+			foreach (Action<TWResult> h in PluginAnswers.Live(OnPostingCompleteAction)) h(new TWResult(true));
 		});
 	}
 }

@@ -56,13 +56,13 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection>
 			return;
 		}
 		state = GPConnectionState.STATE_CONNECTING;
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
 			state = GPConnectionState.STATE_CONNECTED;
-			foreach (Action h in StandIn.Live(ActionPlayerConnected)) h();
+			foreach (Action h in PluginAnswers.Live(ActionPlayerConnected)) h();
 			GooglePlayConnectionResult result = new GooglePlayConnectionResult();
 			result.code = GP_ConnectionResultCode.SUCCESS;
-			foreach (Action<GooglePlayConnectionResult> h in StandIn.Live(ActionConnectionResultReceived)) h(result);
+			foreach (Action<GooglePlayConnectionResult> h in PluginAnswers.Live(ActionConnectionResultReceived)) h(result);
 		});
 	}
 
@@ -70,6 +70,6 @@ public class GooglePlayConnection : Singleton<GooglePlayConnection>
 	{
 		Debug.Log("GooglePlayConnection Disconnect");
 		state = GPConnectionState.STATE_DISCONNECTED;
-		foreach (Action h in StandIn.Live(ActionPlayerDisconnected)) h();
+		foreach (Action h in PluginAnswers.Live(ActionPlayerDisconnected)) h();
 	}
 }

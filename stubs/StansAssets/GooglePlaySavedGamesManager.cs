@@ -57,9 +57,9 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
 			}
 		}
 		GooglePlayResult result = new GooglePlayResult(ok, ok ? "OK" : "Not connected");
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<GooglePlayResult> h in StandIn.Live(ActionAvailableGameSavesLoaded)) h(result);
+			foreach (Action<GooglePlayResult> h in PluginAnswers.Live(ActionAvailableGameSavesLoaded)) h(result);
 		});
 	}
 
@@ -77,9 +77,9 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
 		{
 			result = new GP_SpanshotLoadResult(false, Connected ? "Snapshot not found: " + name : "Not connected", null);
 		}
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<GP_SpanshotLoadResult> h in StandIn.Live(ActionGameSaveLoaded)) h(result);
+			foreach (Action<GP_SpanshotLoadResult> h in PluginAnswers.Live(ActionGameSaveLoaded)) h(result);
 		});
 	}
 
@@ -98,9 +98,9 @@ public class GooglePlaySavedGamesManager : Singleton<GooglePlaySavedGamesManager
 		{
 			result = new GP_SpanshotLoadResult(false, "Not connected", null);
 		}
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<GP_SpanshotLoadResult> h in StandIn.Live(ActionGameSaveResult)) h(result);
+			foreach (Action<GP_SpanshotLoadResult> h in PluginAnswers.Live(ActionGameSaveResult)) h(result);
 		});
 	}
 

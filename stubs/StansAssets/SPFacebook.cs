@@ -23,10 +23,10 @@ public class SPFacebook : Singleton<SPFacebook>
 	public void Login()
 	{
 		Debug.Log("SPFacebook Login");
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
 			loggedIn = true;
-			foreach (Action<FB_Result> h in StandIn.Live(OnAuthCompleteAction)) h(new FB_Result(true));
+			foreach (Action<FB_Result> h in PluginAnswers.Live(OnAuthCompleteAction)) h(new FB_Result(true));
 		});
 	}
 
@@ -34,9 +34,9 @@ public class SPFacebook : Singleton<SPFacebook>
 		string picture, string actionName, string actionLink, string reference)
 	{
 		Debug.Log("SPFacebook FeedShare: " + link + " | " + linkName + " | " + linkCaption + " | " + linkDescription);
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<FB_PostResult> h in StandIn.Live(OnPostingCompleteAction)) h(new FB_PostResult(true));
+			foreach (Action<FB_PostResult> h in PluginAnswers.Live(OnPostingCompleteAction)) h(new FB_PostResult(true));
 		});
 	}
 }

@@ -21,19 +21,19 @@ public class SPTwitter : Singleton<SPTwitter>
 	public void Init()
 	{
 		Debug.Log("SPTwitter Init");
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<TWResult> h in StandIn.Live(OnTwitterInitedAction)) h(new TWResult(true));
+			foreach (Action<TWResult> h in PluginAnswers.Live(OnTwitterInitedAction)) h(new TWResult(true));
 		});
 	}
 
 	public void AuthenticateUser()
 	{
 		Debug.Log("SPTwitter AuthenticateUser");
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
 			authed = true;
-			foreach (Action<TWResult> h in StandIn.Live(OnAuthCompleteAction)) h(new TWResult(true));
+			foreach (Action<TWResult> h in PluginAnswers.Live(OnAuthCompleteAction)) h(new TWResult(true));
 		});
 	}
 
@@ -45,9 +45,9 @@ public class SPTwitter : Singleton<SPTwitter>
 	public void Post(string status, Texture2D texture)
 	{
 		Debug.Log("SPTwitter Post: " + status + (texture != null ? " [image]" : ""));
-		StandIn.NextFrame(this, () =>
+		PluginAnswers.NextFrame(this, () =>
 		{
-			foreach (Action<TWResult> h in StandIn.Live(OnPostingCompleteAction)) h(new TWResult(true));
+			foreach (Action<TWResult> h in PluginAnswers.Live(OnPostingCompleteAction)) h(new TWResult(true));
 		});
 	}
 }

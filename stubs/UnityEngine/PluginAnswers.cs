@@ -1,14 +1,14 @@
-// Part of the Day7 SDK stand-in (not its API): helpers for the plug-in answers. The SDK answers on
-// a later frame, so answers are raised on the next frame. Static-event handlers whose target is a
-// destroyed Unity object (left behind by an earlier run of the world) are skipped.
+// Part of the engine stand-in (not Unity API), shared by the plug-in stand-ins (Day7, Stan's Assets): a
+// native plug-in answers on a later frame, so answers are raised on the next frame. Event handlers whose
+// target is a destroyed Unity object (left behind by an earlier run of the world) are skipped.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Day7AdPlugin
+namespace UnityEngine
 {
-	internal static class Day7StandIn
+	internal static class PluginAnswers
 	{
 		public static void NextFrame(MonoBehaviour host, Action action)
 		{
