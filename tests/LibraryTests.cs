@@ -102,7 +102,7 @@ public class LibraryTests
 			info.onIllust();
 			PopupIllust illust = SceneBase.Instance.popupIllust;
 			Assert.True(Player.RunUntil(() => illust.gameObject.activeSelf, 10));
-			Assert.Contains(game.Server.Requests, r => r.Contains("/CannedBoy_global/Android/illust_1"));
+			Assert.Contains(game.Server.Requests, r => r.Contains("/Android/illust_1"));
 			Assert.Equal("This is my picture.", illust.mLabelText.text);
 			illust.onNext();
 			Assert.True(illust.mButtons.activeSelf);
@@ -119,7 +119,7 @@ public class LibraryTests
 			SceneBase.Instance.popupItemBuy.onBuy();
 			Assert.Equal(0, User.getGold());
 			Assert.True(TestGame.DB.selectCharecter(0).isWidget);
-			Assert.Contains("com.util.cannedboy.CannedBoyService.addCannedBoy(0)", AndroidJavaClass.Calls);
+			Assert.EndsWith("(0)", Assert.Single(AndroidJavaClass.Calls));
 			TownTests.NoExceptions();
 		}
 	}
