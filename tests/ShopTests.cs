@@ -362,11 +362,16 @@ public class ShopTests
 		{
 			SceneShop shop = Shop(1);
 			LayoutShopPremium premium = Layout<LayoutShopPremium>("Shop");
-			// popupInapp.popup(i) is reached; its body is the in-app issue's.
+			// Each opens the in-app offer popup on its tab.
+			PopupInapp inapp = SceneBase.Instance.popupInapp;
 			shop.onPremium1();
-			shop.onPremium2();
+			Assert.True(inapp.gameObject.activeSelf && inapp.mLayoutInappBox.activeSelf);
+			inapp.onClose();
 			shop.onPremium3();
-			premium.onBuy(TestGame.Button("1"));
+			Assert.True(inapp.gameObject.activeSelf && inapp.mLayoutInappBox.activeSelf);
+			inapp.onClose();
+			premium.onBuy(TestGame.Button("3"));
+			Assert.True(inapp.gameObject.activeSelf && inapp.mLayoutAdventure.activeSelf);
 			Player.RunFrames(2);
 			NoErrors();
 
