@@ -22,6 +22,16 @@ public abstract class UITweener : MonoBehaviour
 		return comp;
 	}
 
+	/// <summary>Called by Begin once from and to are set: a zero duration jumps to the end at once.</summary>
+	protected void EndIfInstant()
+	{
+		if (duration <= 0f)
+		{
+			Sample(1f, true);
+			enabled = false;
+		}
+	}
+
 	public void SetOnFinished(EventDelegate.Callback del)
 	{
 		EventDelegate.Set(onFinished, del);
