@@ -37,18 +37,10 @@ public class InappTests
 		Assert.True(Player.RunUntil(() => NetWork_script.Instance.getCanData() != null, 10));
 	}
 
-	/// <summary>Pushes the Incubator with the scene and prefab content EventPackage expects: four
-	/// PremiumPackageBtn under GridPremium, "sprite_bg" first under popupEventPackage, and three
-	/// name/number labels on prefab_EventPackage.</summary>
+	/// <summary>Pushes the Incubator with the scene content EventPackage expects: four named
+	/// PremiumPackageBtn under GridPremium and "sprite_bg" first under popupEventPackage.</summary>
 	static SceneIncubator ToIncubatorWithPackages()
 	{
-		GameObject prefab = Resources.Load("Prefab/prefab_EventPackage") as GameObject;
-		if (prefab.GetComponent<PrefabEventPackage>().Label_number.Length != 3)
-		{
-			PrefabEventPackage p = prefab.GetComponent<PrefabEventPackage>();
-			p.Label_name = p.Label_name.Take(3).ToArray();
-			p.Label_number = p.Label_number.Take(3).ToArray();
-		}
 		new GameObject("sprite_bg").transform.parent = Base.popupEventPackage.transform;
 
 		Assert.True(TestGame.Scenes.action(SceneManager.ACTION_PUSH, "Incubator"));

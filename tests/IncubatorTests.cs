@@ -18,15 +18,12 @@ public class IncubatorTests
 	static bool Toasted(string key) { return Player.Dump().Contains(Localization.Get(key)); }
 	static int Saves() { return Debug.Lines.Count(l => l.Contains("CreateNewSnapshot")); }
 
-	/// <summary>Main's start button, the prologue seen, up to the incubator on top. The stand-in leaves scene and
-	/// prefab content blank; what the entry's event packages count on is put in before the scene starts: the
-	/// four premium buttons, the package popup's background and the package prefab's three item rows.</summary>
+	/// <summary>Main's start button, the prologue seen, up to the incubator on top. The stand-in leaves scene
+	/// content blank; what the entry's event packages count on is put in before the scene starts: the four
+	/// named premium buttons and the package popup's background as its first child.</summary>
 	static void Start()
 	{
 		User.setPrologue(true);
-		PrefabEventPackage prefab = ((GameObject)Resources.Load("Prefab/prefab_EventPackage")).GetComponent<PrefabEventPackage>();
-		prefab.Label_name = prefab.Label_name.Take(3).ToArray();
-		prefab.Label_number = prefab.Label_number.Take(3).ToArray();
 		if (Base.popupEventPackage.transform.Find("sprite_bg") == null)
 			new GameObject("sprite_bg").transform.parent = Base.popupEventPackage.transform;
 		GameObject.Find("Main").GetComponent<SceneMain>().onStart();
