@@ -37,24 +37,18 @@ public class InappTests
 		Assert.True(Player.RunUntil(() => NetWork_script.Instance.getCanData() != null, 10));
 	}
 
-	/// <summary>Pushes the Incubator with the scene content EventPackage expects: four named
-	/// PremiumPackageBtn under GridPremium and "sprite_bg" first under popupEventPackage.</summary>
+	/// <summary>Pushes the Incubator, whose entry builds the event packages.</summary>
 	static SceneIncubator ToIncubatorWithPackages()
 	{
-		new GameObject("sprite_bg").transform.parent = Base.popupEventPackage.transform;
+		TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
+		return GameObject.Find("Incubator").GetComponent<SceneIncubator>();
+	}
 
-		Assert.True(TestGame.Scenes.action(SceneManager.ACTION_PUSH, "Incubator"));
-		Assert.True(Player.RunUntil(() => GameObject.Find("Incubator") != null, 10));
-		SceneIncubator incubator = GameObject.Find("Incubator").GetComponent<SceneIncubator>();
-		for (int i = 1; i <= 4; i++)
-		{
-			GameObject btn = new GameObject("btn_premium_" + i);
-			btn.transform.parent = incubator.GridPremium.transform;
-			btn.AddComponent<PremiumPackageBtn>();
-		}
-		Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
-		Player.RunFrames(10);
-		return incubator;
+	/// <summary>The top bar of a tab scene (the shop), as the player reaches it.</summary>
+	static LayoutTopbar Topbar()
+	{
+		if (TestGame.Top != "Shop") TestGame.Go(SceneManager.ACTION_PUSH, "Shop");
+		return TestGame.InScene<LayoutTopbar>("Shop");
 	}
 
 	static GameObject EventPopup(int n) { return Base.popupEventPackage.transform.Find("btn_premium_" + n).gameObject; }
@@ -71,7 +65,7 @@ public class InappTests
 		using (TestGame game = TestGame.AtMain())
 		{
 			PopupGold popup = Base.popupGold;
-			new GameObject("topbar").AddComponent<LayoutTopbar>().onGold();
+			Topbar().onGold();
 			Assert.True(Player.RunUntil(() => Base.popupInapp.gameObject.activeSelf, 5));
 			Assert.True(popup.mTabGold.activeSelf);
 			// The first gold/gem popup offers the box tab once, when it has slid in.
@@ -96,7 +90,7 @@ public class InappTests
 			Player.RunFor(1);
 			Assert.False(popup.gameObject.activeSelf);
 
-			new GameObject("topbar").AddComponent<LayoutTopbar>().onTicket();
+			Topbar().onTicket();
 			Assert.True(popup.gameObject.activeSelf && popup.mTabGold.activeSelf);
 			popup.onClose();
 			Player.RunFor(1);
@@ -117,7 +111,7 @@ public class InappTests
 			guide.popup();
 			guide.onAdventure();
 			Assert.True(Player.RunUntil(() => TestGame.Top == "Adventure", 10));
-			Assert.Equal(1, TestGame.Scenes.sceneCount());
+			Assert.Equal(2, TestGame.Scenes.sceneCount());
 		}
 	}
 
@@ -128,7 +122,7 @@ public class InappTests
 		{
 			FetchCampaigns();
 			PopupGold popup = Base.popupGold;
-			new GameObject("topbar").AddComponent<LayoutTopbar>().onGem();
+			Topbar().onGem();
 			Player.RunFrames(5);
 			Assert.True(popup.mTabGem.activeSelf);
 			Assert.True(popup.ob_EventMesBox.activeSelf);
@@ -281,10 +275,7 @@ public class InappTests
 			Assert.True(popup.mLayoutInappBox.activeSelf && popup.mTabs[PopupInapp.TYPE_RUBY].value);
 			Assert.False(popup.mLayoutAdventure.activeSelf || popup.mLayoutIncubator.activeSelf);
 
-			// The tab's layout, as the scene holds it in the box.
-			GameObject layout = new GameObject("LayoutInapp1");
-			layout.transform.parent = popup.mLayoutInappBox.transform;
-			layout.AddComponent<LayoutInapp1>().onBuy();
+			popup.mLayoutInappBox.GetComponentInChildren<LayoutInapp1>().onBuy();
 			Assert.Equal(1, StoreAsked("rubyparty30_5500"));
 			Assert.False(popup.gameObject.activeSelf);
 
@@ -306,7 +297,7 @@ public class InappTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			new GameObject("topbar").AddComponent<LayoutTopbar>().onPoint();
+			Topbar().onPoint();
 			Player.RunFrames(5);
 			PopupPointBuy popup = Base.popupPointBuy;
 			Assert.True(popup.gameObject.activeSelf);

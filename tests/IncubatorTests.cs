@@ -18,19 +18,12 @@ public class IncubatorTests
 	static bool Toasted(string key) { return Player.Dump().Contains(Localization.Get(key)); }
 	static int Saves() { return Debug.Lines.Count(l => l.Contains("CreateNewSnapshot")); }
 
-	/// <summary>Main's start button, the prologue seen, up to the incubator on top. The stand-in leaves scene
-	/// content blank; what the entry's event packages count on is put in before the scene starts: the four
-	/// named premium buttons and the package popup's background as its first child.</summary>
+	/// <summary>Main's start button, the prologue seen, up to the incubator on top.</summary>
 	static void Start()
 	{
 		User.setPrologue(true);
-		if (Base.popupEventPackage.transform.Find("sprite_bg") == null)
-			new GameObject("sprite_bg").transform.parent = Base.popupEventPackage.transform;
 		GameObject.Find("Main").GetComponent<SceneMain>().onStart();
-		Assert.True(Player.RunUntil(() => GameObject.Find("Incubator") != null, 10));
-		for (int i = 0; i < 4; i++)
-			new GameObject("btn_premium_" + (i + 1)).AddComponent<PremiumPackageBtn>().transform.parent = Incubator.GridPremium.transform;
-		Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
+		Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator" && GameObject.Find("Incubator") != null, 10));
 	}
 
 	/// <summary>Goes to the incubator (the daily check already done today unless asked, no time event) and
@@ -296,7 +289,6 @@ public class IncubatorTests
 			User.setQuestProcess(1);
 			SceneIncubator incubator = Enter();
 			PopupIncubatorUpgrade popup = incubator.mPopupIncubatorUpgrade;
-			popup.mUpgradeItems = popup.mUpgradeItems.Take(5).ToArray();   // the popup holds one item a category
 			incubator.onIncubatorUpgrade();
 			Player.RunFrames(3);
 			Assert.True(Shown(popup));

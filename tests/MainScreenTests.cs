@@ -279,7 +279,7 @@ public class MainScreenTests
 		Main.onStart();
 		Assert.True(Player.RunUntil(() => At("Incubator"), 10));
 		Player.RunFrames(5);
-		new GameObject("topbar").AddComponent<LayoutTopbar>().onBack();
+		TestGame.InScene<LayoutTopbar>("Incubator").onBack();
 		Assert.True(Player.RunUntil(() => At("Main"), 10));
 		Player.RunFrames(10);
 	}
@@ -299,15 +299,16 @@ public class MainScreenTests
 			Assert.Equal("Main", TestGame.Top);
 
 			TestGame.Go(SceneManager.ACTION_PUSH, "Incubator");
-			LayoutBottombar bar = new GameObject("bottombar").AddComponent<LayoutBottombar>();
 			GameObject incubator = GameObject.Find("Incubator");
-			bar.onTab(TestGame.Button("0"));
+			string current = "Incubator";
+			Action<int> tab = n => { LayoutBottombar bar = TestGame.InScene<LayoutBottombar>(current); bar.onTab(bar.mTabButtons[n].gameObject); };
+			tab(0);
 			Player.RunFrames(5);
 			Assert.True(ReferenceEquals(incubator, GameObject.Find("Incubator")));
-			foreach (string tab in new[] { "1", "2", "3", "4", "0" })
+			foreach (int n in new[] { 1, 2, 3, 4, 0 })
 			{
-				bar.onTab(TestGame.Button(tab));
-				string scene = Strings.TAB_SCENES[int.Parse(tab)];
+				tab(n);
+				string scene = current = Strings.TAB_SCENES[n];
 				Assert.True(Player.RunUntil(() => At(scene), 10));
 				Assert.Equal(2, TestGame.Scenes.sceneCount());
 				Player.RunFrames(5);
@@ -323,7 +324,7 @@ public class MainScreenTests
 			QuestPopup().onClose();
 			Player.RunFrames(30);
 
-			new GameObject("topbar").AddComponent<LayoutTopbar>().onBack();
+			TestGame.InScene<LayoutTopbar>("Incubator").onBack();
 			Assert.True(Player.RunUntil(() => At("Main"), 10));
 			Assert.Equal(1, TestGame.Scenes.sceneCount());
 			Player.RunFrames(10);

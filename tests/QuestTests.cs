@@ -32,14 +32,6 @@ public class QuestTests
 		return GameObject.Find("Incubator").GetComponent<SceneIncubator>();
 	}
 
-	/// <summary>A part of a screen that no field points at: a child of the parent carrying T.</summary>
-	static T Part<T>(Component parent) where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.transform.parent = parent.transform;
-		return go.AddComponent<T>();
-	}
-
 	static void BuyCan(int index)
 	{
 		GameObject.Find("Shop").SendMessage("buyCan", Singleton<JsonDataManager>.Instance.getShopCanInfo()[index]);
@@ -162,7 +154,7 @@ public class QuestTests
 			Assert.True(User.getGold() == gold + 200 || User.getGem() == gems + 10 || User.getTicket() == tickets + 1);
 
 			// The daily quests' video row plays ads up to five a day, then refuses.
-			VideoQuestItem video = Part<VideoQuestItem>(incubator.popupDailyQuest);
+			VideoQuestItem video = TestGame.InScene<VideoQuestItem>("Incubator");
 			for (int i = 2; i <= 5; i++)
 			{
 				video.onReward();
@@ -221,7 +213,7 @@ public class QuestTests
 			TestGame.Go(SceneManager.ACTION_REPLACE, "Incubator");
 			incubator = GameObject.Find("Incubator").GetComponent<SceneIncubator>();
 			incubator.onDailyQuest();
-			BonusQuestItem bonus = Part<BonusQuestItem>(incubator.popupDailyQuest);
+			BonusQuestItem bonus = TestGame.InScene<BonusQuestItem>("Incubator");
 			Assert.True(bonus.mBtnReward.enabled);
 			int gold = User.getGold();
 			bonus.onReward();
@@ -245,9 +237,8 @@ public class QuestTests
 		{
 			SceneIncubator incubator = AtIncubator();
 			Player.RunFor(2);
-			// The incubator's share panel, which the gem opener's popup also points at.
-			btnShareBox box = Part<btnShareBox>(incubator);
-			incubator.mPopupCanOpen.mShareBox = box;
+			// The incubator's share panel, which the gem opener's popup points at.
+			btnShareBox box = incubator.mPopupCanOpen.mShareBox;
 			int gold = User.getGold(), saves = Logged("ActionGameSaveResult: OK");
 
 			// Facebook: confirmed, the page opens, and the gold comes when the game resumes.
@@ -315,7 +306,7 @@ public class QuestTests
 			Assert.True(Player.RunUntil(() => !popupGold.gameObject.activeSelf, 3));
 
 			// PopupEvent's buttons: a page visit (slot 4) and the Twitter post (slot 1, already paid once).
-			PopupEvent popupEvent = Part<PopupEvent>(SceneBase.Instance);
+			PopupEvent popupEvent = TestGame.InScene<PopupEvent>("Base");
 			popupEvent.popupAnimation();
 			Assert.True(popupEvent.mSpriteCompletes[1].activeSelf);
 			popupEvent.onTwitterView();
@@ -325,7 +316,7 @@ public class QuestTests
 			popupEvent.onClose();
 
 			// PopupYellowId: the link pays 200 gold when the game is left for it, and closes.
-			PopupYellowId yellow = Part<PopupYellowId>(SceneBase.Instance);
+			PopupYellowId yellow = TestGame.InScene<PopupYellowId>("Base");
 			yellow.popupAnimation();
 			yellow.onLink();
 			LeaveAndResume();

@@ -8,9 +8,7 @@ using Xunit;
 
 /// <summary>
 /// The shop (cans, the server's event can, pets, themes, skins, premium and free-gold buttons) and
-/// the event altar, played from "Base" through the player. The shop's tab layouts are scene content
-/// that no field of SceneShop names, so each test places the one it needs under the scene root, as
-/// the scene holds it.
+/// the event altar, played from "Base" through the player, on the tab layouts the shop scene holds.
 /// </summary>
 public class ShopTests
 {
@@ -23,17 +21,6 @@ public class ShopTests
 	{
 		TestGame.Go(SceneManager.ACTION_PUSH, "Shop", Tab(index));
 		return GameObject.Find("Shop").GetComponent<SceneShop>();
-	}
-
-	/// <summary>A tab layout of the scene under its root (with the scroll view it sits on), started.</summary>
-	static T Layout<T>(string scene) where T : Component
-	{
-		GameObject go = new GameObject(typeof(T).Name);
-		go.transform.parent = GameObject.Find(scene).transform;
-		go.AddComponent<UIScrollView>();
-		T layout = go.AddComponent<T>();
-		Player.RunFrames(2);
-		return layout;
 	}
 
 	static T Row<T>(Component grid, int index) where T : Component
@@ -112,7 +99,7 @@ public class ShopTests
 			shop = Shop(1);
 			Assert.Equal("", shop.mLabelTalk.text);
 
-			LayoutShopCan layout = Layout<LayoutShopCan>("Shop");
+			LayoutShopCan layout = TestGame.InScene<LayoutShopCan>("Shop");
 			PrefabShopItem goldCan = Row<PrefabShopItem>(layout.mGrid, 0);
 
 			// Not enough gold: the low-gold guide, no can.
@@ -163,7 +150,7 @@ public class ShopTests
 		using (TestGame game = AtMainWithoutEventCan())
 		{
 			Shop(1);
-			PrefabShopItem row = Row<PrefabShopItem>(Layout<LayoutShopCan>("Shop").mGrid, 5);
+			PrefabShopItem row = Row<PrefabShopItem>(TestGame.InScene<LayoutShopCan>("Shop").mGrid, 5);
 			Assert.False(row.mBtnBuy.gameObject.activeSelf);
 			Assert.Equal("", row.mLabelPrice.text);
 		}
@@ -171,7 +158,7 @@ public class ShopTests
 		{
 			CanData canData = FetchEventCan();
 			Shop(1);
-			PrefabShopItem row = Row<PrefabShopItem>(Layout<LayoutShopCan>("Shop").mGrid, 5);
+			PrefabShopItem row = Row<PrefabShopItem>(TestGame.InScene<LayoutShopCan>("Shop").mGrid, 5);
 			Assert.True(row.mBtnBuy.gameObject.activeSelf);
 			Assert.Equal(canData.price.ToString(), row.mLabelPrice.text);
 
@@ -220,7 +207,7 @@ public class ShopTests
 		{
 			SceneShop shop = Shop(2);
 			Assert.True(shop.mTabs[1].value);
-			LayoutShopPet layout = Layout<LayoutShopPet>("Shop");
+			LayoutShopPet layout = TestGame.InScene<LayoutShopPet>("Shop");
 			Assert.True(layout.mBtnPetPackage.activeSelf);
 			PrefabShopPet chick = Row<PrefabShopPet>(layout.mGrid, 0);
 			int price = ((DataShopPet)JsonDataManager.Instance.getShopPetInfo()[0]).price;
@@ -244,7 +231,7 @@ public class ShopTests
 		using (TestGame game = TestGame.AtMain())
 		{
 			SceneShop shop = Shop(2);
-			Layout<LayoutShopPet>("Shop");
+			TestGame.InScene<LayoutShopPet>("Shop");
 			int pets = JsonDataManager.Instance.getShopPetInfo().Count;
 
 			Funds(0, 1999);
@@ -272,7 +259,7 @@ public class ShopTests
 		{
 			SceneShop shop = Shop(3);
 			Assert.True(shop.mTabs[2].value);
-			LayoutShopThema layout = Layout<LayoutShopThema>("Shop");
+			LayoutShopThema layout = TestGame.InScene<LayoutShopThema>("Shop");
 			PrefabShopThema first = Row<PrefabShopThema>(layout.mGrid, 0), fourth = Row<PrefabShopThema>(layout.mGrid, 3);
 			int price = ((DataShopThema)JsonDataManager.Instance.getShopThemaInfo()[3]).price;
 
@@ -312,11 +299,11 @@ public class ShopTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			SceneShop shop = Shop(4);
 			TestGame.DB.insert(new DBCharecter { chIndex = 0, chClass = 1, level = 1 });
 			TestGame.DB.insert(new DBCharecter { chIndex = 20, chClass = 1, level = 1 });
+			SceneShop shop = Shop(4);
 			Assert.True(shop.mTabs[3].value);
-			LayoutShopSkin layout = Layout<LayoutShopSkin>("Shop");
+			LayoutShopSkin layout = TestGame.InScene<LayoutShopSkin>("Shop");
 			PrefabShopSkinLeftItem owned = Row<PrefabShopSkinLeftItem>(layout.mGridLeft, 0), unowned = Row<PrefabShopSkinLeftItem>(layout.mGridLeft, 1);
 			Assert.Equal(Color.white, owned.mSpriteIcon.color);
 			Assert.Equal(Color.gray, unowned.mSpriteIcon.color);
@@ -361,7 +348,7 @@ public class ShopTests
 		using (TestGame game = TestGame.AtMain())
 		{
 			SceneShop shop = Shop(1);
-			LayoutShopPremium premium = Layout<LayoutShopPremium>("Shop");
+			LayoutShopPremium premium = TestGame.InScene<LayoutShopPremium>("Shop");
 			// Each opens the in-app offer popup on its tab.
 			PopupInapp inapp = SceneBase.Instance.popupInapp;
 			shop.onPremium1();

@@ -39,6 +39,9 @@ public sealed class TestGame : IDisposable
 
 	public static string Top { get { return Scenes.sceneCount() > 0 ? Scenes.lastSceneName() : null; } }
 
+	/// <summary>A part that the loaded scene holds (its top or bottom bar, a tab layout, a popup), inactive ones too.</summary>
+	public static T InScene<T>(string scene) { return GameObject.Find(scene).GetComponentsInChildren<T>(true)[0]; }
+
 	/// <summary>A button as the handlers see it: a GameObject with the button's name.</summary>
 	public static GameObject Button(string name) { return new GameObject(name); }
 

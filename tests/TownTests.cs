@@ -46,17 +46,7 @@ public class TownTests
 		return SceneBase.Instance.GetComponentsInChildren<PopupToast>().Any(t => t.mLabelText.text == text);
 	}
 
-	/// <summary>Goes to the town; its building buttons are named by their index, as in the scene.</summary>
-	static void ToTown()
-	{
-		TestGame.Go(SceneManager.ACTION_PUSH, "Town");
-		for (int i = 0; i < Town.mBuildings.Length; i++)
-		{
-			Town.mBuildings[i].name = i.ToString();
-			Town.mBuildings[i].GetComponent<ButtonTown>();
-		}
-		Player.RunFrames(1);
-	}
+	static void ToTown() { TestGame.Go(SceneManager.ACTION_PUSH, "Town"); }
 
 	static ButtonTown Building(int index) { return Town.mBuildings[index].GetComponent<ButtonTown>(); }
 
@@ -95,8 +85,7 @@ public class TownTests
 			Assert.Single(InTown("TownChick(Clone)"));
 			Assert.Single(InTown("TownHamster(Clone)"));
 
-			// Town talk shows while a character is on screen (the renderer's visibility message).
-			foreach (TownCharecter c in chs) c.SendMessage("OnBecameVisible");
+			// Town talk shows while a character is on screen.
 			Assert.True(Player.RunUntil(() => chs.Any(c => c.mLabelText.text != ""), 600));
 
 			// The review prompt at the review count; OK opens the store page.
@@ -127,15 +116,11 @@ public class TownTests
 			TestGame.Go(SceneManager.ACTION_PUSH, "Town");
 			Assert.True(Player.RunUntil(() => InTown("TreasureBox(Clone)").Count == 8, 5));
 			List<GameObject> boxes = InTown("TreasureBox(Clone)");
-			// As the scene and the prefab hold them: the layers sit in a panel; a box has its tag, script and collider.
-			foreach (GameObject layer in Town.mLayerCharecters) layer.AddComponent<UIPanel>();
 			int ads = Debug.Lines.Count(l => l.Contains("ShowADMid"));
 
 			for (int i = 0; i < 8; i++)
 			{
-				boxes[i].tag = "TreasureBox";
 				TreasureBox box = boxes[i].GetComponent<TreasureBox>();
-				boxes[i].AddComponent<BoxCollider2D>();
 				if (i == 7) StartQuest(16);
 				Player.RunFrames(1);
 				int gold = User.getGold(), gem = User.getGem();
@@ -170,8 +155,7 @@ public class TownTests
 			TestGame.Go(SceneManager.ACTION_PUSH, "Town");
 			string[] names = { "TownChick", "TownRabbit", "TownCat", "TownHamster", "TownRaccoon", "TownDog" };
 			TownPet[] pets = names.Select(n => InTown(n + "(Clone)").Single().GetComponent<TownPet>()).ToArray();
-			// The reward icon starts hidden in the prefab; the minute check shows it once the wait is over.
-			foreach (TownPet pet in pets) pet.mObjectEmoticon.SetActive(false);
+			// The reward icon starts hidden; the check shows it once the wait is over.
 			Player.RunFor(61);
 
 			for (int i = 0; i < 6; i++)

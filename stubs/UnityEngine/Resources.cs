@@ -44,7 +44,9 @@ namespace UnityEngine
 				}
 				if (type == null || type == typeof(Object)) type = typeof(GameObject);
 			}
-			return Placeholder.Asset(type, name);
+			Object made = Placeholder.Asset(type, name);
+			if (made is GameObject prefab) World.Content(path, prefab, 0);
+			return made;
 		}
 
 		static string TextFile(string path)

@@ -24,7 +24,29 @@ namespace UnityEngine
 			{ "SceneTalk.m2Buttons", 2 }, { "SceneTalk.m3Buttons", 3 }, { "PrefabLibraryPage.mItems", 6 },
 			{ "PopupChInfo.mBtnEpisode", 6 }, { "PopupChInfo.mEpisodeCheck", 6 }, { "PopupChInfo.mEpisodeNew", 6 },
 			{ "SceneTown.mBuildings", 8 }, { "PopupBuildInfo.mTabButtons", 2 },
-			{ "PrefabEventPackage.Label_name", 3 }, { "PrefabEventPackage.Label_number", 3 }, { "LayoutBottombar.mTabButtons", 5 } };
+			{ "PrefabEventPackage.Label_name", 3 }, { "PrefabEventPackage.Label_number", 3 }, { "LayoutBottombar.mTabButtons", 5 },
+			{ "PopupIncubatorUpgrade.mUpgradeItems", 5 }, { "PrefabPointPage.mItems", 6 } };
+		/// <summary>What the missing scenes (by name), prefabs (by Resources path) and the objects behind a field
+		/// ("Type.field", given the array index) hold that no field names but a job needs: the tab scenes' top and
+		/// bottom bars, the shop's and the in-app popup's tab layouts, the daily quests' video and bonus rows, the
+		/// inspector-only popups of Base, the event packages' background (first) and premium buttons, buttons
+		/// named by their index, the share box in the incubator rather than in its popup, the town's panels, boxes
+		/// and hidden pet icons, and a renderer on the town characters.</summary>
+		static readonly Dictionary<string, Action<GameObject, int>> sContent = new Dictionary<string, Action<GameObject, int>> {
+			{ "Base", (g, i) => { Part(g, "PopupEvent", "PopupEvent"); Part(g, "PopupYellowId", "PopupYellowId"); } },
+			{ "Incubator", Bars }, { "Town", Bars }, { "Adventure", Bars }, { "Event", Bars },
+			{ "Shop", (g, i) => { Bars(g, i); foreach (string l in new[] { "LayoutShopPremium", "LayoutShopCan", "LayoutShopPet", "LayoutShopThema", "LayoutShopSkin" }) Part(g, l, l); } },
+			{ "PopupInapp.mLayoutInappBox", (g, i) => { foreach (string l in new[] { "LayoutInapp1", "LayoutInapp2", "LayoutInapp3" }) Part(g, l, l); } },
+			{ "SceneIncubator.popupDailyQuest", (g, i) => { Part(g, "VideoQuestItem", "VideoQuestItem"); Part(g, "BonusQuestItem", "BonusQuestItem"); } },
+			{ "SceneBase.popupEventPackage", (g, i) => Part(g, "sprite_bg") },
+			{ "SceneIncubator.GridPremium", (g, i) => { for (int n = 1; n <= 4; n++) Part(g, "btn_premium_" + n, "PremiumPackageBtn"); } },
+			{ "LayoutBottombar.mTabButtons", (g, i) => g.mName = i.ToString() },
+			{ "SceneTown.mBuildings", (g, i) => { g.mName = i.ToString(); Part(g, null, "ButtonTown"); } },
+			{ "PopupCanOpen.mShareBox", (g, i) => { Transform t = g.mTransform; while (t.mParent != null) t = t.mParent; g.mTransform.SetParent(t, false); } },
+			{ "SceneTown.mLayerCharecters", (g, i) => Part(g, null, "UIPanel") },
+			{ "TownPet.mObjectEmoticon", (g, i) => g.mActiveSelf = false },
+			{ "Prefab/TreasureBox", (g, i) => { g.tag = "TreasureBox"; Part(g, null, "TreasureBox", "BoxCollider2D"); } },
+			{ "Prefab/SpineCharecter", (g, i) => Part(g, null, "MeshRenderer") } };
 		/// <summary>How deep placeholder components get their own fields filled.</summary>
 		internal const int MaxFillDepth = 4;
 
@@ -214,6 +236,7 @@ namespace UnityEngine
 			{
 				b.mOnEnabled = true;
 				Send(b, "OnEnable");
+				if (go.Own(typeof(Renderer)) != null) Send(b, "OnBecameVisible");
 			}
 			else if (!should && b.mOnEnabled)
 			{
@@ -312,7 +335,7 @@ namespace UnityEngine
 						if (a == null || a.Length == 0)
 							a = Array.CreateInstance(et, sArrayCounts.TryGetValue(f.DeclaringType.Name + "." + f.Name, out int n) ? n : PlaceholderCount);
 						for (int i = 0; i < a.Length; i++)
-							if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(MakeRef(et, f.Name + i, c, depth), i);
+							if (Object.IsNull(a.GetValue(i) as Object)) a.SetValue(MakeRef(et, f.Name + i, c, depth, f.DeclaringType.Name + "." + f.Name, i), i);
 						f.SetValue(c, a);
 					}
 					else if (a == null) f.SetValue(c, Array.CreateInstance(et, 0));
@@ -325,18 +348,45 @@ namespace UnityEngine
 					{
 						if (l.Count == 0) for (int i = 0; i < PlaceholderCount; i++) l.Add(null);
 						for (int i = 0; i < l.Count; i++)
-							if (Object.IsNull(l[i] as Object)) l[i] = MakeRef(et, f.Name + i, c, depth);
+							if (Object.IsNull(l[i] as Object)) l[i] = MakeRef(et, f.Name + i, c, depth, f.DeclaringType.Name + "." + f.Name, i);
 					}
 					f.SetValue(c, l);
 				}
 				else if (IsRef(ft))
 				{
-					if (Object.IsNull(v as Object)) f.SetValue(c, MakeRef(ft, f.Name, c, depth));
+					if (Object.IsNull(v as Object)) f.SetValue(c, MakeRef(ft, f.Name, c, depth, f.DeclaringType.Name + "." + f.Name, 0));
 				}
 			}
 		}
 
-		static object MakeRef(Type ft, string name, Component owner, int depth)
+		/// <summary>A scene's, prefab's or field's content from sContent, if it has any.</summary>
+		internal static void Content(string key, GameObject g, int index)
+		{
+			if (sContent.TryGetValue(key, out Action<GameObject, int> content)) content(g, index);
+		}
+
+		static void Bars(GameObject scene, int index) { Part(scene, "Topbar", "LayoutTopbar"); Part(scene, "Bottombar", "LayoutBottombar"); }
+
+		/// <summary>Adds the components (by type name) to a new placeholder child of parent named name, or to
+		/// parent itself when name is null; a popup (a Layer) starts inactive.</summary>
+		static GameObject Part(GameObject parent, string name, params string[] components)
+		{
+			GameObject g = parent;
+			if (name != null)
+			{
+				g = new GameObject(name) { mPlaceholder = true };
+				g.mTransform.SetParent(parent.mTransform, false);
+			}
+			foreach (string c in components)
+			{
+				Type t = FindType(c, typeof(Component));
+				if (Derives(t, "Layer")) g.mActiveSelf = false;
+				AddComponent(g, t, true, 0);
+			}
+			return g;
+		}
+
+		static object MakeRef(Type ft, string name, Component owner, int depth, string key, int index)
 		{
 			if (IsAssetRef(ft))
 			{
@@ -367,6 +417,7 @@ namespace UnityEngine
 			g.mPlaceholder = true;
 			if (Derives(ft, "Layer")) g.mActiveSelf = false;
 			g.mTransform.SetParent(owner.transform, false);
+			Content(key, g, index);
 			if (ft == typeof(GameObject)) return g;
 			if (ft == typeof(Transform)) return g.mTransform;
 			return AddComponent(g, ft, true, depth + 1);
@@ -601,6 +652,7 @@ namespace UnityEngine
 			sScenes.Add(root);
 			if (type == null) Debug.LogError("Scene '" + name + "' couldn't be loaded: no class Scene" + name);
 			else AddComponent(root, type, true, 0);
+			Content(name, root, 0);
 			return new AsyncOperation { mDoneFrame = Time.frameCount + 1 };
 		}
 
