@@ -235,6 +235,8 @@ public class QuestTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
+			DateTime now = Singleton<TimeManager>.Instance.Now;
+			TestGame.DB.insert(new DBCan { createTime = now.ToString(), endTime = now.AddMinutes(10).ToString(), canClass = 1 });
 			SceneIncubator incubator = AtIncubator();
 			Player.RunFor(2);
 			// The incubator's share panel, which the gem opener's popup points at.
@@ -269,10 +271,13 @@ public class QuestTests
 			Assert.DoesNotContain(Strings.TOUTUBE_SHARE_EN, Application.OpenedURLs);
 			Assert.Equal(gold + 300, User.getGold());
 
-			// The second gem opening of a session offers the image tweet: posted through Twitter, 300 gold.
-			box.TwitterSharePopup();
-			Assert.False(SceneBase.Instance.popupOKCancel.gameObject.activeSelf);
-			box.TwitterSharePopup();
+			// The second gem opening of a session offers the image tweet: posted through Twitter once the
+			// gem popup has closed, 300 gold.
+			SceneBase.Instance.mTwitterIndex = 1;
+			User.addGem(100);
+			incubator.onCanOpen();
+			incubator.mPopupCanOpen.onBuy();
+			Assert.False(incubator.mPopupCanOpen.gameObject.activeSelf);
 			SceneBase.Instance.popupOKCancel.onOk();
 			Assert.True(Player.RunUntil(() => User.getGold() == gold + 600, 3));
 			Assert.Equal(1, Logged("AndroidTwitterManager Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
