@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 /// <summary>
 /// Asks the event server for this user's events while UserInfoManager's check-event flag is set
 /// (SceneBase sets it on launch and resume). Each event is confirmed on the server first, so it is
-/// not sent again, and then reported through OnHasEvent. Errors are logged, never thrown.
+/// not sent again, and then reported through OnHasEvent.
 /// </summary>
 public class TimeEventManager : SA.Common.Pattern.Singleton<TimeEventManager>
 {
@@ -60,16 +60,7 @@ public class TimeEventManager : SA.Common.Pattern.Singleton<TimeEventManager>
 				continue;
 
 			if (OnHasEvent != null)
-			{
-				try
-				{
-					OnHasEvent(eventData);
-				}
-				catch (Exception e)
-				{
-					Debug.LogError("OnHasEvent:" + e);
-				}
-			}
+				OnHasEvent(eventData);
 		}
 		mIsChecking = false;
 	}

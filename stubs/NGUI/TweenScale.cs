@@ -14,8 +14,7 @@ public class TweenScale : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = new Vector3(from.x + (to.x - from.x) * factor, from.y + (to.y - from.y) * factor,
-			from.z + (to.z - from.z) * factor);
+		value = from + (to - from) * factor;
 	}
 
 	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)

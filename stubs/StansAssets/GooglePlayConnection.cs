@@ -10,7 +10,6 @@ using UnityEngine;
 
 public enum GPConnectionState
 {
-	STATE_UNCONFIGURED,
 	STATE_DISCONNECTED,
 	STATE_CONNECTING,
 	STATE_CONNECTED

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.PlayerPrefs: int/float/string values kept in <persistentDataPath>/prefs.json,
+// Stand-in for UnityEngine.PlayerPrefs: int/string values kept in <persistentDataPath>/prefs.json,
 // read at Player.Start and written on every change.
 using System.Collections.Generic;
 using System.Globalization;
@@ -40,8 +40,6 @@ namespace UnityEngine
 			Save();
 		}
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-
 		public static int GetInt(string key, int defaultValue)
 		{
 			string v = Get(key, 'i');
@@ -50,37 +48,12 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) { Set(key, 'i', value.ToString(CultureInfo.InvariantCulture)); }
 
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			string v = Get(key, 'f');
-			return v == null ? defaultValue : float.Parse(v, CultureInfo.InvariantCulture);
-		}
-
-		public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
-
-		public static string GetString(string key) { return GetString(key, ""); }
-
 		public static string GetString(string key, string defaultValue)
 		{
 			return Get(key, 's') ?? defaultValue;
 		}
 
 		public static void SetString(string key, string value) { Set(key, 's', value ?? ""); }
-
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-		public static void DeleteKey(string key)
-		{
-			if (Values.Remove(key)) Save();
-		}
-
-		public static void DeleteAll()
-		{
-			Values.Clear();
-			Save();
-		}
 
 		public static void Save()
 		{
