@@ -908,6 +908,32 @@ public class SceneBase : Scene
 
             pachageName = Localization.Get("ITEM_NAME_6", true);
         }
+        else if ("rubyparty30_5500".Equals(key))
+        {
+            Singleton<UserInfoManager>.Instance.setEveryDayEndTime(Singleton<TimeManager>.Instance.Now.AddDays(30).ToString());
+            pachageName = Localization.Get("TEST_LAYOUT_INAPP", true);
+        }
+        else if (key.StartsWith("bless_trip_"))
+        {
+            int adventureSize = Singleton<UserInfoManager>.Instance.getAdventureSize();
+            value = new int[] { 800, 900, 1000, 1200 }[adventureSize];
+            Singleton<UserInfoManager>.Instance.addGem(value);
+            Singleton<UserInfoManager>.Instance.setAdventureSize(adventureSize + 1);
+            pachageName = string.Format(Localization.Get("TEXT_BLEES_ITEM_TITLE_4", true), 5 - adventureSize, value);
+        }
+        else if (key.StartsWith("bless_incuslot_"))
+        {
+            int upgrade = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(4);
+            value = new int[] { 10000, 12000, 17000 }[upgrade];
+            Singleton<UserInfoManager>.Instance.addGold(value);
+            Singleton<UserInfoManager>.Instance.addIncubatorUpgrade(4);
+            pachageName = string.Format(Localization.Get("TEXT_BLEES_ITEM_TITLE_5", true), 4 - upgrade, value);
+        }
+
+        if (key.StartsWith("rubyparty30_") || key.StartsWith("bless_") || key.StartsWith("giftbox_"))
+        {
+            Singleton<UserInfoManager>.Instance.setInappBuy(key, true);
+        }
 
         Singleton<EventManager>.Instance.refresh();
 
@@ -1198,6 +1224,7 @@ public class SceneBase : Scene
         }
 
         Singleton<UserInfoManager>.Instance.setUnityAdCount(Singleton<UserInfoManager>.Instance.getUnityAdCount() + 1);
+        Singleton<UserInfoManager>.Instance.setVideoMisson(Singleton<UserInfoManager>.Instance.getVideoMisson() + 1);
 
         StartCoroutine(UIReplash(msg));
     }

@@ -287,6 +287,10 @@ public class InappTests
 			layout.AddComponent<LayoutInapp1>().onBuy();
 			Assert.Equal(1, StoreAsked("rubyparty30_5500"));
 			Assert.False(popup.gameObject.activeSelf);
+			// Paid, it is marked bought and its daily gems run for 30 days.
+			Day7InappManager.RaisePurchaseSucceeded("rubyparty30_5500");
+			Assert.True(User.getInappBuy("rubyparty30_5500"));
+			Assert.Equal(30, Math.Round(DateTime.Parse(User.getEveryDayEndTime()).Subtract(TimeManager.Instance.Now).TotalDays));
 
 			popup.popup(PopupInapp.TYPE_ADVENTURE);
 			Assert.True(popup.mLayoutAdventure.activeSelf);
@@ -298,6 +302,12 @@ public class InappTests
 			adventure.onBuy();
 			Assert.Equal(1, StoreAsked("bless_trip_1_16500"));
 			Assert.False(popup.gameObject.activeSelf);
+			// Paid, the first tier adds an adventure slot and its 800 gems.
+			int gems = User.getGem();
+			Day7InappManager.RaisePurchaseSucceeded("bless_trip_1_16500");
+			Assert.Equal(1, User.getAdventureSize());
+			Assert.Equal(gems + 800, User.getGem());
+			Assert.True(User.getInappBuy("bless_trip_1_16500"));
 		}
 	}
 

@@ -143,6 +143,16 @@ public class QuestTests
 			Assert.True(TestGame.DB.selectDailyQuest(0).isReward);
 			Assert.False(cans.mBtnReward.gameObject.activeSelf);
 			Assert.True(cans.mComplete.activeSelf);
+
+			// The video row plays a video; the watched video arms it, and its claim pays 300 gold.
+			VideoQuestItem video = Part<VideoQuestItem>(incubator.popupDailyQuest);
+			video.onReward();
+			Assert.True(Player.RunUntil(() => User.getVideoMisson() == 1, 2));
+			Assert.Equal("1/1", video.mLabelCount.text);
+			gold = User.getGold();
+			video.onReward();
+			Assert.Equal(gold + 300, User.getGold());
+			Assert.Equal(0, User.getVideoMisson());
 		}
 	}
 
@@ -161,13 +171,15 @@ public class QuestTests
 			Assert.True(Player.RunUntil(() => User.getUnityAdCount() == 1, 2));
 			Assert.True(User.getGold() == gold + 200 || User.getGem() == gems + 10 || User.getTicket() == tickets + 1);
 
-			// The daily quests' video row plays ads up to five a day, then refuses.
+			// The daily quests' video row claims each watched video, plays ads up to five a day, then refuses.
 			VideoQuestItem video = Part<VideoQuestItem>(incubator.popupDailyQuest);
 			for (int i = 2; i <= 5; i++)
 			{
 				video.onReward();
+				video.onReward();
 				Assert.True(Player.RunUntil(() => User.getUnityAdCount() == i, 2));
 			}
+			video.onReward();
 			int shown = Logged("ShowVideoAd");
 			video.onReward();
 			Player.RunFrames(5);
