@@ -51,23 +51,10 @@ public class AdventureTests
 		return scene.mPopupAdventure;
 	}
 
-	static bool Toasted(string key)
-	{
-		return SceneBase.Instance.GetComponentsInChildren<PopupToast>().Any(t => t.mLabelText.text == Localization.Get(key));
-	}
-
-	static void NoErrors()
-	{
-		string error = Debug.Lines.FirstOrDefault(l => l.Contains("Exception"));
-		if (error != null) Assert.Fail(string.Join("\n", Debug.Lines.Skip(Math.Max(0, Debug.Lines.IndexOf(error) - 5)).Take(8)));
-	}
-
 	static void OnQuest(int type)
 	{
-		User.setQuestIndex(Enumerable.Range(0, Singleton<JsonDataManager>.Instance.getQuestCount())
+		TestGame.StartQuest(Enumerable.Range(0, Singleton<JsonDataManager>.Instance.getQuestCount())
 			.First(i => Singleton<JsonDataManager>.Instance.getQuestInfo(i).type == type));
-		User.setQuestProcess(1);
-		User.setQuestCount(0);
 	}
 
 	/// <summary>The gold lines of the log: each within the class's range, summing to the gold found.</summary>
@@ -102,7 +89,7 @@ public class AdventureTests
 			Assert.Equal("2", popup.mLabelGem.text);
 			popup.onStart();
 			buy.onBuy();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Equal(0, DB.selectCharecter(0).status);
 
 			SetGems(100);
@@ -139,10 +126,10 @@ public class AdventureTests
 
 			// Three slots are taken: the fourth start shows the toast and closes the popup.
 			Touch(scene, 2).onStart();
-			Assert.True(Toasted("MENT_ADVENTURE_CANT_START"));
+			Assert.True(TestGame.Toasted("MENT_ADVENTURE_CANT_START"));
 			Assert.False(popup.gameObject.activeSelf);
 			Assert.Equal(0, DB.selectCharecter(2).status);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -169,7 +156,7 @@ public class AdventureTests
 			AssertGold(running, 11, 17);
 			Assert.Equal(DB.selectAdventureLog(13).Count, Touch(scene, 13).mTextList.lines.Count);
 			Assert.Equal("2/3", scene.mLabelText.text);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -187,7 +174,7 @@ public class AdventureTests
 
 			SetGems(1);
 			popup.onUseGem();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.False(SceneBase.Instance.popupItemBuy.gameObject.activeSelf);
 
 			SetGems(10);
@@ -200,7 +187,7 @@ public class AdventureTests
 			Assert.True(Player.RunUntil(() => popup.gameObject.activeSelf && popup.mBtnGet.gameObject.activeSelf, 5));
 			// The remaining 25 minutes were run at once: class 1 finds 20 - 4..2 gold a win.
 			AssertGold(DB.selectCharecter(0), 16, 22);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -239,7 +226,7 @@ public class AdventureTests
 			Assert.True(Player.RunUntil(() => !got.gameObject.activeSelf, 5));
 			Player.RunFrames(10);
 			Assert.Equal(levels + 2, DB.selectCharecters().Sum(c => c.level));
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -265,10 +252,10 @@ public class AdventureTests
 			Assert.False(scene.mBtnAdventurePackage.activeSelf);
 
 			scene.onAdventureSizeBuy();
-			Assert.True(Toasted("MENT_ADVENTURE_CANT_SIZE"));
+			Assert.True(TestGame.Toasted("MENT_ADVENTURE_CANT_SIZE"));
 			Assert.False(SceneBase.Instance.popupItemBuy.gameObject.activeSelf);
 			Assert.Equal(5, User.getAdventureSize());
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -286,9 +273,9 @@ public class AdventureTests
 			Assert.Equal(5, User.getAdventureSize());
 			Assert.Equal(200, User.getGem());
 			Assert.Equal("0/8", scene.mLabelText.text);
-			Assert.True(Toasted("MENT_ADVENTURE_SLOT"));
+			Assert.True(TestGame.Toasted("MENT_ADVENTURE_SLOT"));
 			Assert.False(scene.mBtnAdventurePackage.activeSelf);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 }

@@ -14,18 +14,10 @@ public class InappTests
 	static UserInfoManager User { get { return TestGame.User; } }
 	static SceneBase Base { get { return SceneBase.Instance; } }
 
-	/// <summary>Toasts now on screen with this text.</summary>
-	static int Toasts(string text)
-	{
-		return Base.GetComponentsInChildren<PopupToast>().Count(t => t.mLabelText.text == text);
-	}
-
 	static int StoreAsked(string productId)
 	{
-		return Debug.Lines.Count(l => l.Contains("Day7InappManager InappPurchase " + productId));
+		return TestGame.Logged("Day7InappManager InappPurchase " + productId);
 	}
-
-	static int CloudSaves() { return Debug.Lines.Count(l => l.Contains("CreateNewSnapshot")); }
 
 	/// <summary>Nothing on this branch starts PackageCheck yet (issue 8 wires it): the test starts it on
 	/// Main with SceneMain's callback, which chains the bonus and can checks as SceneMain does.</summary>
@@ -76,7 +68,7 @@ public class InappTests
 			PrefabShopGoldGemItem item = popup.mGridGold.transform.GetChild(0).GetComponent<PrefabShopGoldGemItem>();
 			item.onBuy();
 			Player.RunFrames(2);
-			Assert.Equal(1, Toasts(Localization.Get("MENT_LOW_GEM")));
+			Assert.Equal(1, TestGame.Toasts(Localization.Get("MENT_LOW_GEM")));
 			Assert.False(Base.popupItemBuy.gameObject.activeSelf);
 			Assert.Equal(0, User.getGold());
 
@@ -133,13 +125,13 @@ public class InappTests
 			Assert.Equal(1, StoreAsked("can_ruby_glo_5500"));
 			Assert.Equal(0, User.getGem());
 
-			int saves = CloudSaves();
+			int saves = TestGame.Logged("CreateNewSnapshot");
 			Day7InappManager.RaisePurchaseSucceeded("can_ruby_glo_5500");
 			// 100 gems from shop_gem plus the server's bonus for product 1 (10 gems).
 			Assert.Equal(110, User.getGem());
-			Assert.Equal(1, Toasts(string.Format(Localization.Get("MENT_BUY_COMPLETE"), string.Format(Localization.Get("ITEM_NAME_2"), 100))));
+			Assert.Equal(1, TestGame.Toasts(string.Format(Localization.Get("MENT_BUY_COMPLETE"), string.Format(Localization.Get("ITEM_NAME_2"), 100))));
 			Player.RunFor(1);
-			Assert.Equal(saves + 1, CloudSaves());
+			Assert.Equal(saves + 1, TestGame.Logged("CreateNewSnapshot"));
 			Assert.False(User.getViewFalse());
 
 			popup.mGridGem.transform.GetChild(1).GetComponent<PrefabShopGoldGemItem>().onBuy();
@@ -173,7 +165,7 @@ public class InappTests
 
 			popup.ThousandPackageBuy();
 			Assert.Equal(1, StoreAsked("can_ruby_glo_099"));
-			Assert.Equal(1, Toasts(Localization.Get("INAPP_BUY_MENT")));
+			Assert.Equal(1, TestGame.Toasts(Localization.Get("INAPP_BUY_MENT")));
 		}
 	}
 
@@ -202,7 +194,7 @@ public class InappTests
 			// Bought in this goods_version: its button answers with the toast, not the popup.
 			Premium(incubator, 1);
 			Assert.False(EventPopup(1).activeSelf);
-			Assert.Equal(1, Toasts(Localization.Get("INAPP_BUY_MENT")));
+			Assert.Equal(1, TestGame.Toasts(Localization.Get("INAPP_BUY_MENT")));
 
 			EventPopup(4).GetComponent<PrefabEventPackage>().onClick(TestGame.Button("btn_buy"));
 			Day7InappManager.RaisePurchaseSucceeded("can_selectpack_glo_8800");
@@ -210,7 +202,7 @@ public class InappTests
 			Assert.False(EventPopup(4).activeSelf);
 			Premium(incubator, 4);
 			Assert.False(EventPopup(4).activeSelf);
-			Assert.Equal(2, Toasts(Localization.Get("INAPP_BUY_MENT")));
+			Assert.Equal(2, TestGame.Toasts(Localization.Get("INAPP_BUY_MENT")));
 
 			// Not bought: closed with X, its button shows it again.
 			EventPopup(3).GetComponent<PrefabEventPackage>().onClick(TestGame.Button("btn_x"));
@@ -316,7 +308,7 @@ public class InappTests
 
 			item.onTouch();
 			Player.RunFrames(2);
-			Assert.Equal(1, Toasts(Localization.Get("MENT_LOW_POINT")));
+			Assert.Equal(1, TestGame.Toasts(Localization.Get("MENT_LOW_POINT")));
 			Assert.False(Base.popupItemBuy.gameObject.activeSelf);
 
 			User.addPoint(ch.point_price * 2);

@@ -15,8 +15,6 @@ public class IncubatorTests
 	static SceneIncubator Incubator { get { return GameObject.Find("Incubator").GetComponent<SceneIncubator>(); } }
 	static PrefabCan Slot(int i) { return GameObject.Find(string.Format("Incubator/mGrid/{0:D2}", i)).GetComponent<PrefabCan>(); }
 	static bool Shown(Component popup) { return popup.gameObject.activeSelf; }
-	static bool Toasted(string key) { return Player.Dump().Contains(Localization.Get(key)); }
-	static int Saves() { return Debug.Lines.Count(l => l.Contains("CreateNewSnapshot")); }
 
 	/// <summary>Main's start button, the prologue seen, up to the incubator on top.</summary>
 	static void Start()
@@ -137,7 +135,7 @@ public class IncubatorTests
 			Assert.True(Player.RunUntil(() => NetWork_script.Instance.getCanData() != null, 10));
 			Prefs.SetBool(string.Format(Prefs.PACKAGE_POPUP_OFF, "can", Now.ToString("yyyy-MM-dd")), true);
 			User.lastTodayCheck(Singleton<TimeManager>.Instance.Date.ToString());
-			int gold = User.getGold(), gem = User.getGem(), saves = Saves();
+			int gold = User.getGold(), gem = User.getGem(), saves = TestGame.Logged("CreateNewSnapshot");
 
 			Start();
 			Player.RunFrames(10);
@@ -145,7 +143,7 @@ public class IncubatorTests
 
 			Assert.True(Player.RunUntil(() => User.getGold() == gold + 500, 10));
 			Assert.Equal(gem + 5, User.getGem());
-			Assert.True(Toasted("COUPON_SUCCESS"));
+			Assert.True(TestGame.Toasted("COUPON_SUCCESS"));
 
 			Transform packages = Base.popupEventPackage.transform;
 			Assert.True(packages.Find("sprite_bg").gameObject.activeSelf);
@@ -168,7 +166,7 @@ public class IncubatorTests
 
 			Assert.Contains(game.Server.Requests, r => r.Contains("excuteGetEvt"));
 			Assert.Contains(game.Server.Requests, r => r.Contains("excuteConfEvtOne") && r.Contains("evtId=EVT_WELCOME"));
-			Assert.True(Player.RunUntil(() => Saves() > saves, 10));
+			Assert.True(Player.RunUntil(() => TestGame.Logged("CreateNewSnapshot") > saves, 10));
 		}
 	}
 
@@ -259,7 +257,7 @@ public class IncubatorTests
 			Assert.True(Shown(incubator.mPopupCanOpen));
 			Assert.Equal("10", incubator.mPopupCanOpen.mLabelPrice.text);
 			incubator.mPopupCanOpen.onBuy();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.False(TestGame.DB.selectCans()[0].isEnd);
 			Assert.Equal(5, User.getGem());
 
@@ -321,7 +319,7 @@ public class IncubatorTests
 			// Not enough: Bucket 3 (100 gems) shows the toast, Worker 2 (800 gold) the gold guide.
 			popup.mUpgradeItems[1].onBuy();
 			Base.popupItemBuy.onBuy();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Equal(1, User.getIncubatorUpgrade(1));
 			User.minusGold(User.getGold());
 			popup.mUpgradeItems[2].onBuy();
@@ -359,7 +357,7 @@ public class IncubatorTests
 			// Slot 3 costs 100 gems.
 			Slot(2).onBuy();
 			Base.popupItemBuy.onBuy();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Equal(1, User.getIncubatorUpgrade(4));
 		}
 	}
@@ -376,18 +374,18 @@ public class IncubatorTests
 			incubator.onClick_SlotPackage();
 			Assert.Equal("1000", Base.popupItemBuy.mLabelCost.text);
 			Base.popupItemBuy.onBuy();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Equal(0, User.getIncubatorUpgrade(4));
 
 			User.addGem(1000);
-			int saves = Saves();
+			int saves = TestGame.Logged("CreateNewSnapshot");
 			incubator.onClick_SlotPackage();
 			Base.popupItemBuy.onBuy();
 			Assert.Equal(4, User.getIncubatorUpgrade(4));
 			Assert.Equal(0, User.getGem());
 			Assert.False(User.getInappPackageEnable(5));
 			Assert.True(Slot(4).mShop.activeSelf);
-			Assert.True(Player.RunUntil(() => Saves() > saves, 10));
+			Assert.True(Player.RunUntil(() => TestGame.Logged("CreateNewSnapshot") > saves, 10));
 
 			// Offered only while one slot is owned.
 			incubator.onClick_SlotPackage();
@@ -498,7 +496,7 @@ public class IncubatorTests
 			popup.OnTwitter();
 			Player.RunFor(1);
 			Assert.Equal(point + 5, User.getPoint());
-			Assert.True(Toasted("TEXT_TWITTER_SUCCESS"));
+			Assert.True(TestGame.Toasted("TEXT_TWITTER_SUCCESS"));
 		}
 	}
 }

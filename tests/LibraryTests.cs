@@ -11,19 +11,6 @@ public class LibraryTests
 {
 	static UserInfoManager User { get { return TestGame.User; } }
 
-	static void Own(int chIndex, int level)
-	{
-		TestGame.DB.insert(new DBCharecter { chIndex = chIndex, chClass = TestGame.DB.getChInfo(chIndex).chclass, level = level, isNew = true });
-		Player.RunFrames(20);
-	}
-
-	static void StartQuest(int index)
-	{
-		User.setQuestIndex(index);
-		User.setQuestCount(0);
-		User.setQuestProcess(1);
-	}
-
 	/// <summary>The library opened on a character ("Library" {index}); its info popup.</summary>
 	static PopupChInfo LibraryAt(int chIndex)
 	{
@@ -37,15 +24,13 @@ public class LibraryTests
 		return library.mGrid.transform.GetChild(page).GetComponent<PrefabLibraryPage>().mItems;
 	}
 
-	static bool Toast(string text) { return TownTests.Toast(text); }
-
 	[Fact]
 	public void OpenTheLibrary()
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			Own(0, 1);
-			Own(15, 1);
+			TestGame.Own(0, 1);
+			TestGame.Own(15, 1);
 			// From the character popup: the library opens with the character's info.
 			SceneBase.Instance.popupGetCharecter.popupAnimation(0);
 			SceneBase.Instance.popupGetCharecter.onLibrary();
@@ -72,7 +57,7 @@ public class LibraryTests
 			Assert.False(owned.mObjectCheck.activeSelf);
 			Assert.False(TestGame.DB.selectCharecter(0).isNew);
 			Assert.Equal("Character 1", library.GetComponentInChildren<PopupChInfo>().mLabelName.text);
-			TownTests.NoExceptions();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -81,11 +66,11 @@ public class LibraryTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			Own(0, 1);
+			TestGame.Own(0, 1);
 			PopupChInfo info = LibraryAt(0);
 			// Below the class's illustration level (15 for class 1).
 			info.onIllust();
-			Assert.True(Toast("The illustration is still locked."));
+			Assert.True(TestGame.Toasts("The illustration is still locked.") > 0);
 			Assert.True(info.mBtnEpisode[0].enabled);
 			Assert.False(info.mBtnEpisode[1].enabled);
 			info.onClose();
@@ -112,7 +97,7 @@ public class LibraryTests
 			User.minusGold(User.getGold());
 			info.onWidget();
 			SceneBase.Instance.popupItemBuy.onBuy();
-			Assert.True(Toast("Not enough gold."));
+			Assert.True(TestGame.Toasts("Not enough gold.") > 0);
 			Assert.False(TestGame.DB.selectCharecter(0).isWidget);
 			User.addGold(500);
 			info.onWidget();
@@ -120,7 +105,7 @@ public class LibraryTests
 			Assert.Equal(0, User.getGold());
 			Assert.True(TestGame.DB.selectCharecter(0).isWidget);
 			Assert.EndsWith("(0)", Assert.Single(AndroidJavaClass.Calls));
-			TownTests.NoExceptions();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -129,9 +114,9 @@ public class LibraryTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			Own(0, 1);
+			TestGame.Own(0, 1);
 			PopupChInfo info = LibraryAt(0);
-			StartQuest(6);
+			TestGame.StartQuest(6);
 			Assert.True(info.mEpisodeNew[0].activeSelf);
 			info.onEpisode(TestGame.Button("0"));
 			Assert.False(User.getChStoryNew(0, 0));
@@ -176,14 +161,14 @@ public class LibraryTests
 			Assert.Equal(2, User.getQuestProcess());
 
 			// A building's story counts quest 1102.
-			StartQuest(9);
+			TestGame.StartQuest(9);
 			TestGame.Go(SceneManager.ACTION_PUSHFORADD, "Talk", new Dictionary<string, object> { { "filepath", "Xml/EN/build1_1" } });
 			talk = GameObject.Find("Talk").GetComponent<SceneTalk>();
 			Assert.Equal("A story of Character 1 and Character 7.", talk.mLabelText.text);
 			talk.onNext();
 			Assert.True(Player.RunUntil(() => TestGame.Top == "Library", 10));
 			Assert.Equal(2, User.getQuestProcess());
-			TownTests.NoExceptions();
+			TestGame.NoExceptions();
 		}
 	}
 }

@@ -15,9 +15,6 @@ public class MainScreenTests
 {
 	static SceneMain Main { get { return GameObject.Find("Main").GetComponent<SceneMain>(); } }
 
-	/// <summary>The text is on screen (a label of an active object, e.g. a toast).</summary>
-	static bool Shown(string key) { return Player.Dump().Contains(Localization.Get(key)); }
-
 	static string SnapshotFile(TestGame game) { return Path.Combine(game.DataPath, "snapshots", "NorthwindSaveFile.json"); }
 
 	/// <summary>The snapshot's data as the game saved it (the stand-in keeps it as UTF-16 bytes in base64).</summary>
@@ -30,8 +27,6 @@ public class MainScreenTests
 	/// <summary>The scene is on top and loaded.</summary>
 	static bool At(string scene) { return TestGame.Top == scene && GameObject.Find(scene) != null; }
 
-	static int Count(string logLine) { return Debug.Lines.Count(l => l.Contains(logLine)); }
-
 	[Fact]
 	public void EnterMain_FirstRunNoticeThenCloudSaveAndAds()
 	{
@@ -41,9 +36,9 @@ public class MainScreenTests
 			path = game.DataPath;
 			Assert.True(SceneBase.Instance.popupOk.gameObject.activeSelf);
 			Assert.Equal(Localization.Get("TEXT_NAME_18"), SceneBase.Instance.popupOk.mLabelText.text);
-			Assert.Equal(1, Count("Day7ADLib ShowADMainIcon"));
-			Assert.Equal(0, Count("Day7ADLib ShowADFront"));
-			Assert.Equal(1, Count("Day7OfferwallAds ShowPopup"));
+			Assert.Equal(1, TestGame.Logged("Day7ADLib ShowADMainIcon"));
+			Assert.Equal(0, TestGame.Logged("Day7ADLib ShowADFront"));
+			Assert.Equal(1, TestGame.Logged("Day7OfferwallAds ShowPopup"));
 			Assert.True(Prefs.GetBool(Prefs.START_APP));
 			Assert.False(File.Exists(SnapshotFile(game)));
 		}
@@ -52,16 +47,16 @@ public class MainScreenTests
 		{
 			Assert.True(Player.RunUntil(() => File.Exists(SnapshotFile(game)), 5));
 			Assert.False(SceneBase.Instance.popupOk.gameObject.activeSelf);
-			Assert.Equal(1, Count("Day7ADLib ShowADMainIcon"));
-			Assert.Equal(1, Count("Day7ADLib ShowADFront"));
+			Assert.Equal(1, TestGame.Logged("Day7ADLib ShowADMainIcon"));
+			Assert.Equal(1, TestGame.Logged("Day7ADLib ShowADFront"));
 			TestGame.User.setViewFalse();
 		}
 		// Ads bought off: no ad calls.
 		using (TestGame game = TestGame.AtMain(path))
 		{
-			Assert.Equal(0, Count("Day7ADLib ShowADMainIcon"));
-			Assert.Equal(0, Count("Day7ADLib ShowADFront"));
-			Assert.Equal(1, Count("Day7OfferwallAds ShowPopup"));
+			Assert.Equal(0, TestGame.Logged("Day7ADLib ShowADMainIcon"));
+			Assert.Equal(0, TestGame.Logged("Day7ADLib ShowADFront"));
+			Assert.Equal(1, TestGame.Logged("Day7OfferwallAds ShowPopup"));
 		}
 	}
 
@@ -159,7 +154,7 @@ public class MainScreenTests
 			Assert.Equal(new[] { Strings.GREATION_GUIDE_EN, "http://admin.provider.example/provision/provision.php?lang=en" }, Application.OpenedURLs);
 
 			setting.onClick();
-			Assert.True(Player.RunUntil(() => File.Exists(SnapshotFile(game)) && Shown("TEXT_NAME_17"), 5));
+			Assert.True(Player.RunUntil(() => File.Exists(SnapshotFile(game)) && TestGame.Toasted("TEXT_NAME_17"), 5));
 		}
 	}
 
@@ -176,7 +171,7 @@ public class MainScreenTests
 				Player.RunFrames(2);
 				coupon.mLabelCoupon.text = code;
 				coupon.onInputOK();
-				return Player.RunUntil(() => !coupon.gameObject.activeSelf || Shown("TEXT_MENT_1_3"), 10);
+				return Player.RunUntil(() => !coupon.gameObject.activeSelf || TestGame.Toasted("TEXT_MENT_1_3"), 10);
 			};
 
 			Assert.False(enter(""));
@@ -190,7 +185,7 @@ public class MainScreenTests
 			Assert.True(enter("POINTTICKET"));
 			Assert.Equal(new[] { gold + 1000, gem + 10, point + 50, ticket + 3 },
 				new[] { TestGame.User.getGold(), TestGame.User.getGem(), TestGame.User.getPoint(), TestGame.User.getTicket() });
-			Assert.True(Shown("COUPON_SUCCESS"));
+			Assert.True(TestGame.Toasted("COUPON_SUCCESS"));
 			Assert.True(Player.RunUntil(() => File.Exists(SnapshotFile(game)), 5));
 
 			Player.RunFor(3);

@@ -13,8 +13,6 @@ public class QuestTests
 {
 	static UserInfoManager User { get { return TestGame.User; } }
 
-	static int Logged(string text) { return Debug.Lines.Count(l => l.Contains(text)); }
-
 	static PopupQuest QuestPopup()
 	{
 		PopupQuest found = null;
@@ -172,24 +170,24 @@ public class QuestTests
 				Assert.True(Player.RunUntil(() => User.getUnityAdCount() == i, 2));
 			}
 			video.onReward();
-			int shown = Logged("ShowVideoAd");
+			int shown = TestGame.Logged("ShowVideoAd");
 			video.onReward();
 			Player.RunFrames(5);
-			Assert.Equal(shown, Logged("ShowVideoAd"));
+			Assert.Equal(shown, TestGame.Logged("ShowVideoAd"));
 			Assert.Equal(5, User.getUnityAdCount());
 			incubator.onDailyQuest();
 			Assert.False(video.mBtnReward.gameObject.activeSelf);
 			Assert.True(video.mComplete.activeSelf);
 
 			// Interstitials: every third adventure start shows one, until ads are bought off.
-			int mids = Logged("ShowADMid");
+			int mids = TestGame.Logged("ShowADMid");
 			for (int i = 0; i < 3; i++)
 				SceneBase.Instance.setMiddleCount(1);
-			Assert.Equal(mids + 1, Logged("ShowADMid"));
+			Assert.Equal(mids + 1, TestGame.Logged("ShowADMid"));
 			Day7InappManager.RaisePurchaseSucceeded("can_ruby_glo_11000");
 			for (int i = 0; i < 3; i++)
 				SceneBase.Instance.setMiddleCount(1);
-			Assert.Equal(mids + 1, Logged("ShowADMid"));
+			Assert.Equal(mids + 1, TestGame.Logged("ShowADMid"));
 		}
 	}
 
@@ -203,7 +201,7 @@ public class QuestTests
 			int gems = User.getGem();
 
 			// Opened from the daily quests, the low-gold hint, the shop and the gold popup: nothing paid.
-			int shown = Logged("ShowOfferwall2");
+			int shown = TestGame.Logged("ShowOfferwall2");
 			incubator.onDailyQuest();
 			incubator.popupDailyQuest.onGoldFree1();
 			SceneBase.Instance.popupGuide.popup();
@@ -214,7 +212,7 @@ public class QuestTests
 			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
 			GameObject.Find("Shop").GetComponent<SceneShop>().onGoldFree1();
 			Player.RunFor(2);
-			Assert.Equal(shown + 4, Logged("ShowOfferwall2"));
+			Assert.Equal(shown + 4, TestGame.Logged("ShowOfferwall2"));
 			Assert.Equal(gems, User.getGem());
 			Assert.Equal(0, User.getBonusMisson());
 
@@ -253,7 +251,7 @@ public class QuestTests
 			Player.RunFor(2);
 			// The incubator's share panel, which the gem opener's popup points at.
 			btnShareBox box = incubator.mPopupCanOpen.mShareBox;
-			int gold = User.getGold(), saves = Logged("ActionGameSaveResult: OK");
+			int gold = User.getGold(), saves = TestGame.Logged("ActionGameSaveResult: OK");
 
 			// Facebook: confirmed, the page opens, and the gold comes when the game resumes.
 			box.onClick_share(TestGame.Button("btn_facebook"));
@@ -265,7 +263,7 @@ public class QuestTests
 			Assert.Equal(gold + 300, User.getGold());
 			Assert.True(User.getSns(1));
 			Assert.False(box.ShareGoldBox[0].activeSelf);
-			Assert.True(Player.RunUntil(() => Logged("ActionGameSaveResult: OK") > saves, 3));
+			Assert.True(Player.RunUntil(() => TestGame.Logged("ActionGameSaveResult: OK") > saves, 3));
 
 			// Used once: the page opens again without asking, and pays nothing.
 			box.onClick_share(TestGame.Button("btn_facebook"));
@@ -292,7 +290,7 @@ public class QuestTests
 			Assert.False(incubator.mPopupCanOpen.gameObject.activeSelf);
 			SceneBase.Instance.popupOKCancel.onOk();
 			Assert.True(Player.RunUntil(() => User.getGold() == gold + 600, 3));
-			Assert.Equal(1, Logged("AndroidTwitterManager Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
+			Assert.Equal(1, TestGame.Logged("AndroidTwitterManager Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
 			Assert.True(User.getTwitterShare());
 		}
 	}
@@ -318,7 +316,7 @@ public class QuestTests
 			popupGold.OnEventItem(TestGame.Button("1"));
 			Assert.True(Player.RunUntil(() => User.getSns(1), 3));
 			Assert.Equal(gold + 600, User.getGold());
-			Assert.Equal(1, Logged("SPTwitter Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
+			Assert.Equal(1, TestGame.Logged("SPTwitter Post: " + Localization.Get("TEXT_POPUP_EVENT") + " [image]"));
 			popupGold.onClose();
 			Assert.True(Player.RunUntil(() => !popupGold.gameObject.activeSelf, 3));
 
@@ -357,7 +355,7 @@ public class QuestTests
 			PopupGetCharecter got = SceneBase.Instance.popupGetCharecter;
 			Assert.True(got.gameObject.activeSelf);
 			Capture capture = SceneBase.Instance.TwitterCapture;
-			int points = User.getPoint(), posts = Logged("SPTwitter Post: ");
+			int points = User.getPoint(), posts = TestGame.Logged("SPTwitter Post: ");
 			got.onTwitter();
 			Assert.True(Player.RunUntil(() => User.getPoint() == points + 5, 3));
 			Assert.Same(got.mSpriteCharecter.sprite2D, capture.SpriteCh.sprite2D);

@@ -42,18 +42,6 @@ public class ShopTests
 		Player.RunFrames(2);
 	}
 
-	/// <summary>The last toast shown says the key's text.</summary>
-	static bool Toasted(string key)
-	{
-		PopupToast last = SceneBase.Instance.GetComponentsInChildren<PopupToast>(true).LastOrDefault();
-		return last != null && last.mLabelText.text.Contains(Localization.Get(key));
-	}
-
-	static void NoErrors()
-	{
-		for (int i = 0; i < Debug.Lines.Count; i++) Assert.False(Debug.Lines[i].Contains("Exception"), string.Join("\n", Debug.Lines.Skip(Math.Max(0, i - 15)).Take(25)));
-	}
-
 	/// <summary>As TestGame.AtMain, but the servers' stand-in has no event can campaign.</summary>
 	static TestGame AtMainWithoutEventCan()
 	{
@@ -119,19 +107,19 @@ public class ShopTests
 			Assert.Equal(1, can.canClass);
 			Assert.Equal(TimeSpan.FromSeconds(48), DateTime.Parse(can.endTime) - DateTime.Parse(can.createTime));
 			Assert.Equal(60, UTNotifications.Manager.Instance.Scheduled[can.canID].Seconds);
-			Assert.True(Toasted("MENT_ADD_CAN"));
+			Assert.True(TestGame.Toasted("MENT_ADD_CAN"));
 			Assert.Equal(2, User.getQuestProcess());
 
 			// The one slot is full now.
 			goldCan.onBuy();
 			Assert.False(BuyPopup.gameObject.activeSelf);
-			Assert.True(Toasted("MENT_CANT_BUY_CAN"));
+			Assert.True(TestGame.Toasted("MENT_CANT_BUY_CAN"));
 
 			// A special can needs no slot and gives a character at once; short of gems it gives nothing.
 			PrefabShopItem specialCan = Row<PrefabShopItem>(layout.mGrid, 2);
 			specialCan.onBuy();
 			Confirm();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Empty(TestGame.DB.selectCharecters());
 			Funds(50, 100);
 			specialCan.onBuy();
@@ -140,7 +128,7 @@ public class ShopTests
 			DBCharecter ch = Assert.Single(TestGame.DB.selectCharecters());
 			Assert.InRange(ch.chClass, 2, 5);
 			Assert.True(SceneBase.Instance.popupGetCharecter.gameObject.activeSelf);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -166,7 +154,7 @@ public class ShopTests
 			Funds(0, canData.price - 1);
 			row.onBuy();
 			Confirm();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Empty(TestGame.DB.selectCharecters());
 			Funds(0, canData.price);
 			row.onBuy();
@@ -181,7 +169,7 @@ public class ShopTests
 			Assert.True(popup.gameObject.activeSelf);
 			popup.onClick(TestGame.Button("btn_buy"));
 			Confirm();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Single(TestGame.DB.selectCharecters());
 			Assert.Equal(1, TestGame.DB.selectCharecters()[0].level);
 			Funds(0, canData.price);
@@ -196,7 +184,7 @@ public class ShopTests
 			popup.onClick(TestGame.Button("btn_x"));
 			Assert.False(popup.gameObject.activeSelf);
 			Assert.True(Prefs.GetBool(string.Format(Prefs.PACKAGE_POPUP_OFF, "can", TimeManager.Instance.Now.ToString("yyyy-MM-dd"))));
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -226,7 +214,7 @@ public class ShopTests
 			Assert.NotEqual("", User.getPetTime(0));
 			Assert.True(chick.mHave.activeSelf);
 			Assert.False(layout.mBtnPetPackage.activeSelf);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 		using (TestGame game = TestGame.AtMain())
 		{
@@ -237,7 +225,7 @@ public class ShopTests
 			Funds(0, 1999);
 			shop.onClickPet();
 			Confirm();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.False(User.getPetBuy(0));
 
 			Funds(0, 2000);
@@ -248,7 +236,7 @@ public class ShopTests
 			Assert.Equal(0, User.getGem());
 			Assert.All(Enumerable.Range(0, pets), i => Assert.True(User.getPetBuy(i)));
 			Assert.Equal(saves + 1, Debug.Lines.Count(l => l.Contains("CreateNewSnapshot")));
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -266,7 +254,7 @@ public class ShopTests
 			Funds(0, price - 1);
 			fourth.onBuy();
 			Confirm();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.False(User.getThemaBuy(3));
 
 			Funds(0, price);
@@ -290,7 +278,7 @@ public class ShopTests
 			object bundle = typeof(SceneTown).GetField("mAssetBundle", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
 				.GetValue(GameObject.Find("Town").GetComponent<SceneTown>());
 			Assert.Same(AssetBundleManager.Instance.getAssetBundle(Strings.getAssetBundleFile(Strings.ASSETBUNDLE_THEMAS[3])), bundle);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -317,7 +305,7 @@ public class ShopTests
 			Funds(0, 99);
 			layout.onSkinBuy();
 			Confirm();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.False(User.getBuySkin(0, 1));
 
 			Funds(0, 100);
@@ -338,7 +326,7 @@ public class ShopTests
 			Row<PrefabShopSkinLeftItem>(layout.mGridLeft, 20).onTouch();
 			Assert.True(layout.mBtnNotBuy.activeSelf);
 			Assert.False(layout.mBtnBuy.activeSelf);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -360,7 +348,7 @@ public class ShopTests
 			premium.onBuy(TestGame.Button("3"));
 			Assert.True(inapp.gameObject.activeSelf && inapp.mLayoutAdventure.activeSelf);
 			Player.RunFrames(2);
-			NoErrors();
+			TestGame.NoExceptions();
 
 			shop.onGoldFree1();
 			shop.onGoldFree2();
@@ -381,7 +369,7 @@ public class ShopTests
 			Funds(0, 19);
 			altar.OnBuyItemLevel1();
 			Confirm();
-			Assert.True(Toasted("MENT_LOW_GEM"));
+			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Empty(TestGame.DB.selectCans());
 
 			// Level 1: a can of the event group, 3 points: the first reward's skin.
@@ -399,7 +387,7 @@ public class ShopTests
 			// Level 2 needs a free slot.
 			altar.OnBuyItemLevel2();
 			Assert.False(BuyPopup.gameObject.activeSelf);
-			Assert.True(Toasted("MENT_CANT_BUY_CAN"));
+			Assert.True(TestGame.Toasted("MENT_CANT_BUY_CAN"));
 
 			// Level 3: a character of the event group at once, 33 points.
 			altar.OnBuyItemLevel3();
@@ -426,7 +414,7 @@ public class ShopTests
 			altar.OnReward();
 			Assert.True(altar.PopupReward.gameObject.activeSelf);
 			Assert.Equal("66", altar.PopupReward.LabelPoint.text);
-			NoErrors();
+			TestGame.NoExceptions();
 		}
 	}
 }

@@ -14,22 +14,6 @@ public class TownTests
 
 	static SceneTown Town { get { return GameObject.Find("Town").GetComponent<SceneTown>(); } }
 
-	/// <summary>Adds owned characters as a can would (DBManager.insert, which also opens buildings and stories).</summary>
-	static void Own(params int[] chIndexes)
-	{
-		foreach (int chIndex in chIndexes)
-			TestGame.DB.insert(new DBCharecter { chIndex = chIndex, chClass = TestGame.DB.getChInfo(chIndex).chclass, level = 1, isNew = true });
-		Player.RunFrames(20);
-	}
-
-	/// <summary>Makes quest `index` the running main quest, so the quest counted moves it to process 2.</summary>
-	static void StartQuest(int index)
-	{
-		User.setQuestIndex(index);
-		User.setQuestCount(0);
-		User.setQuestProcess(1);
-	}
-
 	static string Ago(double hours) { return Singleton<TimeManager>.Instance.Now.AddHours(-hours).ToString(); }
 
 	static List<GameObject> InTown(string name)
@@ -39,11 +23,6 @@ public class TownTests
 			for (int i = 0; i < layer.transform.childCount; i++)
 				if (layer.transform.GetChild(i).gameObject.name == name) found.Add(layer.transform.GetChild(i).gameObject);
 		return found;
-	}
-
-	internal static bool Toast(string text)
-	{
-		return SceneBase.Instance.GetComponentsInChildren<PopupToast>().Any(t => t.mLabelText.text == text);
 	}
 
 	static void ToTown() { TestGame.Go(SceneManager.ACTION_PUSH, "Town"); }
@@ -57,15 +36,13 @@ public class TownTests
 		return GameObject.Find(name).GetComponent<Scene>().getData(key);
 	}
 
-	/// <summary>No script threw (the engine logs what a handler throws).</summary>
-	internal static void NoExceptions() { Assert.DoesNotContain(Debug.Lines, l => l.Contains("Exception")); }
-
 	[Fact]
 	public void VisitTheTown()
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			Own(0, 6);
+			TestGame.Own(0);
+			TestGame.Own(6);
 			User.setPetBuy(0, true);
 			User.setPetBuy(3, true);
 			User.setThemaUse(2);
@@ -101,7 +78,7 @@ public class TownTests
 				Assert.Equal(shop.Value, SceneData("Shop", "index"));
 				TestGame.Go(SceneManager.ACTION_REPLACE, "Town");
 			}
-			NoExceptions();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -110,7 +87,9 @@ public class TownTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			Own(0, 1, 2);
+			TestGame.Own(0);
+			TestGame.Own(1);
+			TestGame.Own(2);
 			SceneBase.Instance.initDailyQuest();
 			User.setTreasureBoxTime(Ago(12));
 			TestGame.Go(SceneManager.ACTION_PUSH, "Town");
@@ -121,7 +100,7 @@ public class TownTests
 			for (int i = 0; i < 8; i++)
 			{
 				TreasureBox box = boxes[i].GetComponent<TreasureBox>();
-				if (i == 7) StartQuest(16);
+				if (i == 7) TestGame.StartQuest(16);
 				Player.RunFrames(1);
 				int gold = User.getGold(), gem = User.getGem();
 				Input.QueueTap(boxes[i]);
@@ -138,7 +117,7 @@ public class TownTests
 			Assert.Equal(ads + 1, Debug.Lines.Count(l => l.Contains("ShowADMid")));
 			Player.RunFor(3);
 			Assert.All(boxes, b => Assert.True(b == null));
-			NoExceptions();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -179,7 +158,7 @@ public class TownTests
 			// The timers start again: no icon comes back at the next check.
 			Player.RunFor(61);
 			Assert.All(pets, p => Assert.False(p.mObjectEmoticon.activeSelf));
-			NoExceptions();
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -188,7 +167,7 @@ public class TownTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			Own(0);
+			TestGame.Own(0);
 			ToTown();
 			Town.onUpgrade();
 			Player.RunFrames(2);
@@ -210,13 +189,13 @@ public class TownTests
 			SceneBase.Instance.popupGuide.gameObject.SetActive(false);
 
 			User.addGold(1500);
-			StartQuest(8);
+			TestGame.StartQuest(8);
 			library.onBuy();
 			SceneBase.Instance.popupItemBuy.onBuy();
 			Assert.Equal(1000, User.getGold());
 			Assert.Equal(1, User.getTownBuildInfo(0));
 			Assert.True(library.mEnd.activeSelf);
-			Assert.True(Toast("You bought Library."));
+			Assert.True(TestGame.Toasts("You bought Library.") > 0);
 			Assert.Equal(2, User.getQuestProcess());
 			Town.mPopupTownUpgrade.onClose();
 
@@ -237,8 +216,8 @@ public class TownTests
 			Assert.Equal(0, User.getGold());
 			Assert.Equal(1, User.getTownBuildInfo(1));
 			Assert.True(info.mTabButtons[1].mEnable);
-			Assert.True(Toast("You bought Building 1."));
-			NoExceptions();
+			Assert.True(TestGame.Toasts("You bought Building 1.") > 0);
+			TestGame.NoExceptions();
 		}
 	}
 
@@ -247,12 +226,12 @@ public class TownTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			Own(0);
+			TestGame.Own(0);
 			ToTown();
 
 			// A locked building shows when it opens.
 			Building(7).onBuildTouch();
-			Assert.True(Toast("Opens when you have 7 characters."));
+			Assert.True(TestGame.Toasts("Opens when you have 7 characters.") > 0);
 			Assert.False(Town.mPopupBuildInfo.gameObject.activeSelf);
 
 			// Building 1 with its story closed (it needs characters 1 and 7).
@@ -266,7 +245,7 @@ public class TownTests
 			info.onClose();
 
 			// With character 7 too, the story opens with its new mark (on the building too, at the next visit).
-			Own(6);
+			TestGame.Own(6);
 			TestGame.Go(SceneManager.ACTION_POP, "Main");
 			ToTown();
 			ButtonTown building = Building(1);
@@ -285,7 +264,7 @@ public class TownTests
 			TestGame.Go(SceneManager.ACTION_POP, "Town");
 			Building(0).onBuildTouch();
 			Assert.True(Player.RunUntil(() => TestGame.Top == "Library", 10));
-			NoExceptions();
+			TestGame.NoExceptions();
 		}
 	}
 }
