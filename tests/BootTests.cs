@@ -22,6 +22,10 @@ public class BootTests
 			Assert.Equal(24, TestGame.DB.getChInfos(-1).Count);
 			Assert.Equal(2, TestGame.User.getDBVersion());
 			Assert.Single(TestGame.DB.selectBuildStory(1, 0));
+			// Each table of the language holds the rows of the English one.
+			foreach (string table in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "json", "EN")).Select(Path.GetFileNameWithoutExtension))
+				Assert.Equal(new JSONObject(((TextAsset)Resources.Load("json/EN/" + table)).text).list.Count,
+					new JSONObject(((TextAsset)Resources.Load("json/" + languageType + "/" + table)).text).list.Count);
 			Assert.Empty(TestGame.DB.selectCharecters());
 
 			// First start: the permission page waits; its start button asks for it and starts the intro.

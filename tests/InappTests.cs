@@ -19,13 +19,9 @@ public class InappTests
 		return TestGame.Logged("Day7InappManager InappPurchase " + productId);
 	}
 
-	/// <summary>Nothing on this branch starts PackageCheck yet (issue 8 wires it): the test starts it on
-	/// Main with SceneMain's callback, which chains the bonus and can checks as SceneMain does.</summary>
-	static void FetchCampaigns(bool withPackage = true)
+	/// <summary>Waits for the campaigns that Main fetches (package, bonus, can).</summary>
+	static void FetchCampaigns()
 	{
-		SceneMain main = GameObject.Find("Main").GetComponent<SceneMain>();
-		if (withPackage) main.StartCoroutine(NetWork_script.Instance.PackageCheck(main.CallBackPackage));
-		else main.StartCoroutine(NetWork_script.Instance.BonusCheck(main.CallBackBonus));
 		Assert.True(Player.RunUntil(() => NetWork_script.Instance.getCanData() != null, 10));
 	}
 

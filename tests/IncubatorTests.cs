@@ -129,9 +129,7 @@ public class IncubatorTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			// The campaigns as SceneMain's callbacks fetch them.
-			SceneMain main = GameObject.Find("Main").GetComponent<SceneMain>();
-			main.StartCoroutine(NetWork_script.Instance.PackageCheck(main.CallBackPackage));
+			// The campaigns that Main fetches.
 			Assert.True(Player.RunUntil(() => NetWork_script.Instance.getCanData() != null, 10));
 			Prefs.SetBool(string.Format(Prefs.PACKAGE_POPUP_OFF, "can", Now.ToString("yyyy-MM-dd")), true);
 			User.lastTodayCheck(Singleton<TimeManager>.Instance.Date.ToString());

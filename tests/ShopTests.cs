@@ -52,20 +52,12 @@ public class ShopTests
 		JsonNode campaigns = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "campaigns.json")));
 		campaigns["can"] = new JsonArray();
 		File.WriteAllText(Path.Combine(dir, "campaigns.json"), campaigns.ToJsonString());
-		TestGame game = new TestGame { Server = GameServer.Start(0, dir), DataPath = Path.Combine(dir, "game") };
-		Environment.SetEnvironmentVariable("GAME_SERVER", game.Server.Url);
-		Environment.SetEnvironmentVariable("GAME_DATA_PATH", game.DataPath);
-		Environment.SetEnvironmentVariable("GAME_LANGUAGE", "English");
-		Player.Start("Base");
-		Player.RunFrames(2);
-		game.ToMain();
-		return game;
+		return TestGame.AtMain(serverData: dir);
 	}
 
-	/// <summary>The server campaigns as SceneMain's callbacks fetch them (package, bonus, can).</summary>
+	/// <summary>The server campaigns that Main fetches (package, bonus, can).</summary>
 	static CanData FetchEventCan()
 	{
-		GameObject.Find("Main").GetComponent<SceneMain>().CallBackBonus(null);
 		Assert.True(Player.RunUntil(() => NetWork_script.Instance.getCanData() != null, 10));
 		return NetWork_script.Instance.getCanData();
 	}
