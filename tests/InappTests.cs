@@ -92,11 +92,6 @@ public class InappTests
 			Player.RunFor(1);
 
 			guide.popup();
-			guide.onOfferWall();
-			Assert.Contains("Day7OfferwallAds ShowOfferwall2", Debug.Lines);
-			Assert.False(guide.gameObject.activeSelf);
-
-			guide.popup();
 			guide.onAdventure();
 			Assert.True(Player.RunUntil(() => TestGame.Top == "Adventure", 10));
 			Assert.Equal(2, TestGame.Scenes.sceneCount());

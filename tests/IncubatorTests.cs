@@ -450,10 +450,13 @@ public class IncubatorTests
 			Assert.Equal(2, User.getQuestProcess());   // quest 18: an illustration complete
 			Assert.True(Player.RunUntil(() => Shown(Base.popupIllustGet), 10));
 
-			// The share pays 5 points once per character.
+			// The share, a picture of the card that Capture lays out, pays 5 points once per character.
 			popup.onTwitter();
 			Assert.True(Player.RunUntil(() => User.getPoint() == point + 6, 10));
 			Assert.True(TestGame.DB.selectCharecter(0).isTwitter);
+			Assert.Same(popup.mSpriteCharecter.sprite2D, Base.TwitterCapture.SpriteCh.sprite2D);
+			Assert.Equal("I got " + popup.mLabelTitle.text + ".", Base.TwitterCapture.LabelName.text);
+			Assert.Equal(1, TestGame.Logged("[image]"));
 			popup.onTwitter();
 			Player.RunFor(1);
 			Assert.Equal(point + 6, User.getPoint());
@@ -490,6 +493,7 @@ public class IncubatorTests
 			popup.OnTwitter();
 			Assert.True(Player.RunUntil(() => User.getPoint() == point + 5, 10));
 			Assert.True(User.getIllustTwitter("illust_1"));
+			Assert.Equal(1, TestGame.Logged("SPTwitter Post: "));
 			Assert.False(popup.mSpriteTwitter.activeSelf);
 			popup.OnTwitter();
 			Player.RunFor(1);

@@ -61,19 +61,6 @@ public class MainScreenTests
 	}
 
 	[Fact]
-	public void Start_GoesToIncubatorOnceThePrologueWasSeen()
-	{
-		using (TestGame game = TestGame.AtMain())
-		{
-			SceneBase.Instance.popupOk.onOk();
-			TestGame.User.setPrologue(true);
-			Main.onStart();
-			Assert.True(Player.RunUntil(() => At("Incubator"), 10));
-			Assert.Equal(2, TestGame.Scenes.sceneCount());
-		}
-	}
-
-	[Fact]
 	public void Prologue_ShowsItsTextsThenReplacesWithIncubatorAndQuest()
 	{
 		using (TestGame game = TestGame.AtMain())

@@ -41,18 +41,9 @@ public class QuestTests
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			TestGame.CampaignPopupsShown();
-			GameObject.Find("Main").GetComponent<SceneMain>().onStart();
-			Assert.True(Player.RunUntil(() => TestGame.Top == "Prologue", 10));
-			Player.RunFrames(10);
-			GameObject.Find("Prologue").SendMessage("onAnimationEnd");
-			Assert.True(Player.RunUntil(() => TestGame.Top == "Incubator", 10));
-			Assert.True(Player.RunUntil(() => SceneBase.Instance.popupTodayCheck.gameObject.activeSelf, 10));
-			SceneBase.Instance.popupTodayCheck.onOk();
-			Assert.True(Player.RunUntil(() => SceneBase.Instance.popupInapp.gameObject.activeSelf, 10));
-			SceneBase.Instance.popupInapp.onClose();
-
-			// The quest popup after the prologue: quest 1, buy a can; the back key does not close it.
+			// The incubator's quest button (the prologue's end opens the same popup): quest 1, buy a can;
+			// the back key does not close it.
+			AtIncubator().onQuest();
 			PopupQuest popup = QuestPopup();
 			Assert.Contains("1.[-] Buy a can", popup.mLabelQuestTitle.text);
 			Assert.Equal(1, GameObject.Find("Incubator").GetComponent<SceneIncubator>().getLayerCount());
@@ -342,35 +333,10 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void PicturesForPostsAndTheScreenshotKey()
+	public void TheScreenshotKeyWritesAPicture()
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
-			AtIncubator();
-			User.addGem(100);
-			TestGame.Go(SceneManager.ACTION_REPLACE, "Shop");
-			BuyCan(2);
-
-			// A new character's card: Capture lays it out and the tweet carries its picture (5 points).
-			PopupGetCharecter got = SceneBase.Instance.popupGetCharecter;
-			Assert.True(got.gameObject.activeSelf);
-			Capture capture = SceneBase.Instance.TwitterCapture;
-			int points = User.getPoint(), posts = TestGame.Logged("SPTwitter Post: ");
-			got.onTwitter();
-			Assert.True(Player.RunUntil(() => User.getPoint() == points + 5, 3));
-			Assert.Same(got.mSpriteCharecter.sprite2D, capture.SpriteCh.sprite2D);
-			Assert.Equal("I got " + got.mLabelTitle.text + ".", capture.LabelName.text);
-			Assert.Equal(posts + 1, Debug.Lines.Count(l => l.StartsWith("SPTwitter Post: ") && l.EndsWith("[image]")));
-			Assert.False(capture.GetCh.activeSelf);
-
-			// An illustration: its share image is captured from the screen and posted (5 points once).
-			DataChInfo chInfo = TestGame.DB.getChInfo(0);
-			SceneBase.Instance.popupIllustGet.showIllust(chInfo);
-			SceneBase.Instance.popupIllustGet.OnTwitter();
-			Assert.True(Player.RunUntil(() => User.getPoint() == points + 10, 3));
-			Assert.True(User.getIllustTwitter(chInfo.illust));
-			Assert.Equal(posts + 2, Debug.Lines.Count(l => l.StartsWith("SPTwitter Post: ") && l.EndsWith("[image]")));
-
 			// The K key: screenShot writes a PNG of its camera's view, named by its collider's size.
 			GameObject shooter = new GameObject("ScreenShot");
 			shooter.AddComponent<Camera>();

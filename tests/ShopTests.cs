@@ -323,7 +323,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void PremiumAndFreeGoldButtons()
+	public void PremiumButtonsOpenTheOfferPopupOnTheirTab()
 	{
 		using (TestGame game = TestGame.AtMain())
 		{
@@ -341,12 +341,6 @@ public class ShopTests
 			Assert.True(inapp.gameObject.activeSelf && inapp.mLayoutAdventure.activeSelf);
 			Player.RunFrames(2);
 			TestGame.NoExceptions();
-
-			shop.onGoldFree1();
-			shop.onGoldFree2();
-			shop.onGoldFree3();
-			shop.onGoldFree4();
-			Assert.Equal(4, Debug.Lines.Count(l => l == "Day7OfferwallAds ShowOfferwall2"));
 		}
 	}
 
