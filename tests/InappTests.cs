@@ -294,6 +294,9 @@ public class InappTests
 			Player.RunFrames(5);
 			PopupPointBuy popup = Base.popupPointBuy;
 			Assert.True(popup.gameObject.activeSelf);
+			// Six characters a page, each listed once.
+			PrefabPointItem[] shown = popup.mGrid.GetComponentsInChildren<PrefabPointItem>();
+			Assert.Equal(shown.Length, shown.Select(i => i.mSpriteCh.sprite2D.name).Distinct().Count());
 			PrefabPointItem item = popup.mGrid.transform.GetChild(0).GetComponent<PrefabPointPage>().mItems[0];
 			DataChInfo ch = TestGame.DB.getChInfos(0, true)[0];
 
