@@ -71,7 +71,7 @@ namespace UnityEngine
 			return mChildren[index];
 		}
 
-		Transform BlankChild(string name)
+		internal Transform BlankChild(string name)
 		{
 			GameObject g = new GameObject(name);
 			g.mPlaceholder = true;

@@ -372,11 +372,7 @@ namespace UnityEngine
 		static GameObject Part(GameObject parent, string name, params string[] components)
 		{
 			GameObject g = parent;
-			if (name != null)
-			{
-				g = new GameObject(name) { mPlaceholder = true };
-				g.mTransform.SetParent(parent.mTransform, false);
-			}
+			if (name != null) g = parent.mTransform.BlankChild(name).mGameObject;
 			foreach (string c in components)
 			{
 				Type t = FindType(c, typeof(Component));
@@ -413,10 +409,8 @@ namespace UnityEngine
 			}
 			if (depth >= MaxFillDepth) return null;
 			if (ft != typeof(GameObject) && ft != typeof(Transform) && (ft.IsAbstract || ft == typeof(Component))) return null;
-			GameObject g = new GameObject(name);
-			g.mPlaceholder = true;
+			GameObject g = owner.transform.BlankChild(name).mGameObject;
 			if (Derives(ft, "Layer")) g.mActiveSelf = false;
-			g.mTransform.SetParent(owner.transform, false);
 			Content(key, g, index);
 			if (ft == typeof(GameObject)) return g;
 			if (ft == typeof(Transform)) return g.mTransform;
