@@ -266,10 +266,20 @@ public class InappTests
 			Assert.True(User.getInappBuy("rubyparty30_5500"));
 			Assert.Equal(30, Math.Round(DateTime.Parse(User.getEveryDayEndTime()).Subtract(TimeManager.Instance.Now).TotalDays));
 
+			// The gift box tab holds its four boxes; the first is bought and marked bought.
+			popup.popup(PopupInapp.TYPE_BOX);
+			Assert.True(popup.mTabs[PopupInapp.TYPE_BOX].value);
+			LayoutInapp2Item1 box = Assert.Single(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item1>());
+			Assert.Single(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item4>());
+			box.onBuy();
+			Assert.Equal(1, StoreAsked("giftbox_lv1_5500"));
+			Day7InappManager.RaisePurchaseSucceeded("giftbox_lv1_5500");
+			Assert.True(User.getInappBuy("giftbox_lv1_5500"));
+
 			popup.popup(PopupInapp.TYPE_ADVENTURE);
 			Assert.True(popup.mLayoutAdventure.activeSelf);
 			Assert.False(popup.mLayoutInappBox.activeSelf || popup.mLayoutIncubator.activeSelf);
-			InappAdventure adventure = popup.mLayoutAdventure.GetComponent<InappAdventure>();
+			InappAdventure adventure = Assert.Single(popup.mLayoutAdventure.GetComponentsInChildren<InappAdventure>());
 			Player.RunFrames(1);
 			adventure.onNotVisible();
 			Assert.True(User.getInappNotVisible(4));
@@ -282,6 +292,17 @@ public class InappTests
 			Assert.Equal(1, User.getAdventureSize());
 			Assert.Equal(gems + 800, User.getGem());
 			Assert.True(User.getInappBuy("bless_trip_1_16500"));
+
+			// The incubator offer's first tier: an incubator slot and its 10000 gold.
+			popup.popup(PopupInapp.TYPE_INCUBATOR);
+			Assert.False(popup.mLayoutInappBox.activeSelf || popup.mLayoutAdventure.activeSelf);
+			Assert.Single(popup.mLayoutIncubator.GetComponentsInChildren<InappIncubator>()).onBuy();
+			Assert.Equal(1, StoreAsked("bless_incuslot_1_9900"));
+			int gold = User.getGold();
+			Day7InappManager.RaisePurchaseSucceeded("bless_incuslot_1_9900");
+			Assert.Equal(1, User.getIncubatorUpgrade(4));
+			Assert.Equal(gold + 10000, User.getGold());
+			Assert.True(User.getInappBuy("bless_incuslot_1_9900"));
 		}
 	}
 

@@ -185,8 +185,11 @@ public class IncubatorTests
 			Assert.True(User.getGem() > gem);
 			Assert.Contains(Debug.Lines, l => l.Contains("ShowADMid"));
 			Assert.Equal(0f, TestGame.DB.selectCans()[0].touchSec);
+			Assert.Equal(taps, incubator.GetComponentsInChildren<PrefabAnimationTime>().Length);
 
+			// Each tap's time label goes away at the end of its move.
 			Player.RunFor(2.5f);
+			Assert.Empty(incubator.GetComponentsInChildren<PrefabAnimationTime>(true));
 			Assert.Equal(5f * taps, TestGame.DB.selectCans()[0].touchSec);
 			Assert.InRange(UTNotifications.Manager.Instance.Scheduled[can.canID].Seconds, 3600 - 5 * taps - 10, 3600 - 5 * taps);
 
@@ -418,6 +421,9 @@ public class IncubatorTests
 
 			Base.popupNews.onNext();
 			Assert.Equal("Building 2", Base.popupNews.mLabelBuildTitle.text);
+			// The next button turns on as the open clip ends.
+			Assert.False(Base.popupNews.mBtnNext.enabled);
+			Assert.True(Player.RunUntil(() => Base.popupNews.mBtnNext.enabled, 2));
 			Base.popupNews.onNext();
 			Assert.True(Base.popupNews.mCans.activeSelf);
 			Assert.Equal("Building 1 Story", Base.popupNews.mLabelCanTitle.text);

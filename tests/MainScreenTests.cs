@@ -69,21 +69,16 @@ public class MainScreenTests
 			TestGame.CampaignPopupsShown();
 			Main.onStart();
 			Assert.True(Player.RunUntil(() => At("Prologue"), 10));
-			Player.RunFrames(5);
-			GameObject root = GameObject.Find("Prologue");
-			ScenePrologue prologue = root.GetComponent<ScenePrologue>();
-			for (int i = 1; i <= 10; i++)
-			{
-				root.SendMessage("onMessageUpdate");
-				Assert.Equal(Localization.Get("TEXT_PROLOGUE_" + i), prologue.mLabelMessage.text);
-			}
-			// The back key can't skip it.
+			ScenePrologue prologue = GameObject.Find("Prologue").GetComponent<ScenePrologue>();
+			// The back key can't skip it; its clip shows the ten texts, then the incubator replaces it.
 			Input.QueueKeyDown(KeyCode.Escape);
-			Player.RunFrames(5);
-			Assert.Equal("Prologue", TestGame.Top);
-
-			root.SendMessage("onAnimationEnd");
-			Assert.True(Player.RunUntil(() => At("Incubator"), 10));
+			List<string> texts = new List<string>();
+			Assert.True(Player.RunUntil(() =>
+			{
+				if (prologue != null && (texts.Count == 0 || texts.Last() != prologue.mLabelMessage.text)) texts.Add(prologue.mLabelMessage.text);
+				return At("Incubator");
+			}, 10));
+			Assert.Equal(Enumerable.Range(1, 10).Select(i => Localization.Get("TEXT_PROLOGUE_" + i)), texts.Skip(texts.Count - 10));
 			Assert.Equal(2, TestGame.Scenes.sceneCount());
 			Assert.True(TestGame.User.getPrologue());
 			// The day's first visit shows the daily check and the in-app offer first; the quest popup follows.

@@ -30,6 +30,9 @@ public class QuestTests
 		return GameObject.Find("Incubator").GetComponent<SceneIncubator>();
 	}
 
+	/// <summary>The indexes of the parts that are shown.</summary>
+	static int[] Shown(GameObject[] parts) { return Enumerable.Range(0, parts.Length).Where(i => parts[i].activeSelf).ToArray(); }
+
 	static void BuyCan(int index)
 	{
 		GameObject.Find("Shop").SendMessage("buyCan", Singleton<JsonDataManager>.Instance.getShopCanInfo()[index]);
@@ -61,10 +64,10 @@ public class QuestTests
 			int gold = User.getGold();
 			popup = QuestPopup();
 			Assert.True(popup.mBtnSuccess.activeSelf);
+			// The reward is paid as its clip ends.
 			popup.onSuccess();
-			popup.SendMessage("onAnimationEnd");
-			Player.RunFrames(2);
-			Assert.Equal(gold + 100, User.getGold());
+			Assert.Equal(gold, User.getGold());
+			Assert.True(Player.RunUntil(() => User.getGold() == gold + 100, 2));
 			Assert.Equal(1, User.getQuestIndex());
 			Assert.Equal(0, User.getQuestCount());
 			Assert.Equal(1, User.getQuestProcess());
@@ -96,6 +99,8 @@ public class QuestTests
 			Player.RunFrames(2);
 			PopupDailyQuest popup = incubator.popupDailyQuest;
 			Assert.True(popup.gameObject.activeSelf);
+			// Of the ad buttons, only the fourth is shown.
+			Assert.Equal(new[] { 3 }, Shown(popup.mAdButtons));
 			PrefabDailyQuestItem cans = popup.mGrid.transform.Find("00").GetComponent<PrefabDailyQuestItem>();
 			Assert.Equal("0/3", cans.mLabelCount.text);
 			Assert.True(cans.mLock.activeSelf);
@@ -110,6 +115,11 @@ public class QuestTests
 			rows = TestGame.DB.selectDailyQuest();
 			Assert.True(rows[0].isComplete);
 			Assert.Equal(1, rows[4].currentCount);
+			// The count's toast and the completion's toast go away as their clips end.
+			Assert.True(SceneBase.Instance.questIngToast.gameObject.activeSelf);
+			Assert.True(Player.RunUntil(() => SceneBase.Instance.GetComponentInChildren<PopupQuestToast>() != null, 1));
+			Assert.True(Player.RunUntil(() => SceneBase.Instance.GetComponentsInChildren<PopupQuestToast>(true).Length == 0
+				&& !SceneBase.Instance.questIngToast.gameObject.activeSelf, 5));
 
 			TestGame.Go(SceneManager.ACTION_REPLACE, "Incubator");
 			incubator = GameObject.Find("Incubator").GetComponent<SceneIncubator>();
@@ -145,7 +155,8 @@ public class QuestTests
 			SceneIncubator incubator = AtIncubator();
 			Player.RunFor(2);
 
-			// The floating video button: the ad is reported finished and pays gems, a ticket or gold.
+			// The floating video button (hidden until it pops up): the ad is reported finished and pays gems, a ticket or gold.
+			Assert.False(SceneBase.Instance.ob_Vidoe.activeSelf);
 			int gold = User.getGold(), gems = User.getGem(), tickets = User.getTicket();
 			SceneBase.Instance.onClick_Video();
 			Assert.False(SceneBase.Instance.ob_Vidoe.activeSelf);
@@ -298,12 +309,13 @@ public class QuestTests
 			GameObject.Find("Main").GetComponent<SceneMain>().onEvent();
 			PopupGold popupGold = SceneBase.Instance.popupGold;
 			Assert.True(popupGold.gameObject.activeSelf);
+			Assert.Empty(Shown(popupGold.mSpriteCompletes));
 			popupGold.OnEventItem(TestGame.Button("2"));
 			Assert.Equal("https://story.social.example/ch/samplegame", Application.OpenedURLs.Last());
 			LeaveAndResume();
 			Assert.Equal(gold + 300, User.getGold());
 			Assert.True(User.getSns(2));
-			Assert.True(popupGold.mSpriteCompletes[2].activeSelf);
+			Assert.Equal(new[] { 2 }, Shown(popupGold.mSpriteCompletes));
 			popupGold.OnEventItem(TestGame.Button("1"));
 			Assert.True(Player.RunUntil(() => User.getSns(1), 3));
 			Assert.Equal(gold + 600, User.getGold());
@@ -314,7 +326,7 @@ public class QuestTests
 			// PopupEvent's buttons: a page visit (slot 4) and the Twitter post (slot 1, already paid once).
 			PopupEvent popupEvent = TestGame.InScene<PopupEvent>("Base");
 			popupEvent.popupAnimation();
-			Assert.True(popupEvent.mSpriteCompletes[1].activeSelf);
+			Assert.Equal(new[] { 1, 2 }, Shown(popupEvent.mSpriteCompletes));
 			popupEvent.onTwitterView();
 			LeaveAndResume();
 			Assert.Equal(gold + 900, User.getGold());

@@ -329,16 +329,23 @@ public class ShopTests
 		{
 			SceneShop shop = Shop(1);
 			LayoutShopPremium premium = TestGame.InScene<LayoutShopPremium>("Shop");
-			// Each opens the in-app offer popup on its tab.
+			// Each opens the in-app offer popup on its tab: packages 0 and 1 the gift boxes, 2 the rubies,
+			// 3 the blessing, 4 the adventure offer and 5 the incubator offer.
 			PopupInapp inapp = SceneBase.Instance.popupInapp;
+			int[] tabs = { 1, 1, 0, 2, 3, 4 };
+			Assert.Equal(tabs.Length, premium.mButtons.Length);
+			for (int p = 0; p < tabs.Length; p++)
+			{
+				premium.onBuy(premium.mButtons[p].gameObject);
+				Assert.True(inapp.gameObject.activeSelf);
+				Assert.Equal(tabs[p] < PopupInapp.TYPE_ADVENTURE, inapp.mLayoutInappBox.activeSelf && inapp.mTabs[Math.Min(tabs[p], 2)].value);
+				Assert.Equal(tabs[p] == PopupInapp.TYPE_ADVENTURE, inapp.mLayoutAdventure.activeSelf);
+				Assert.Equal(tabs[p] == PopupInapp.TYPE_INCUBATOR, inapp.mLayoutIncubator.activeSelf);
+				inapp.onClose();
+			}
 			shop.onPremium1();
 			Assert.True(inapp.gameObject.activeSelf && inapp.mLayoutInappBox.activeSelf);
 			inapp.onClose();
-			shop.onPremium3();
-			Assert.True(inapp.gameObject.activeSelf && inapp.mLayoutInappBox.activeSelf);
-			inapp.onClose();
-			premium.onBuy(TestGame.Button("3"));
-			Assert.True(inapp.gameObject.activeSelf && inapp.mLayoutAdventure.activeSelf);
 			Player.RunFrames(2);
 			TestGame.NoExceptions();
 		}

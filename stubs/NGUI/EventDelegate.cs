@@ -1,15 +1,27 @@
-// Stand-in for NGUI's EventDelegate: a callback in a list (a tween's onFinished), executed in order.
+// Stand-in for NGUI's EventDelegate: a callback, or a script's method set in the inspector, in a list (a
+// tween's onFinished), executed in order.
 using System.Collections.Generic;
+using UnityEngine;
 
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	Callback mCallback;
+	/// <summary>The script and method an inspector-set delegate names (a copy made by Instantiate points at the copy's script).</summary>
+	internal MonoBehaviour mTarget;
+	internal string mMethodName;
 
 	public EventDelegate(Callback call)
 	{
 		mCallback = call;
+	}
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		mTarget = target;
+		mMethodName = methodName;
+		mCallback = (Callback)System.Delegate.CreateDelegate(typeof(Callback), target, methodName);
 	}
 
 	public bool Execute()

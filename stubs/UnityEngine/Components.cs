@@ -1,5 +1,6 @@
 // Stand-ins for the engine components the scripts touch, with no rendering, physics or sound: Camera,
-// legacy Animation (a clip "plays" for a nominal second of game time, or until stopped when looping),
+// legacy Animation (a clip "plays" for a nominal second of game time, or until stopped when looping, and
+// sends the events that World's table gives the missing clip),
 // Animator, ParticleSystem (alive for a second after playing), Rigidbody2D, colliders, AudioSource,
 // MeshRenderer/Material, AudioClip.
 using System.Collections.Generic;
@@ -24,9 +25,18 @@ namespace UnityEngine
 	{
 		/// <summary>Game seconds a clip plays for.</summary>
 		internal const float ClipLength = 1f;
+		/// <summary>Every Animation made; World.Step calls Tick for their events and automatic play.</summary>
+		static readonly List<Animation> sAll = new List<Animation>();
 
 		readonly Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState>();
 		AnimationState mPlaying;
+		/// <summary>The clip the scene or prefab plays whenever the object is shown ("" the default clip), or null.</summary>
+		internal string mAutoClip;
+		string[] mEvents;
+		int mSent;
+		bool mWasShown;
+
+		public Animation() { sAll.Add(this); }
 
 		public AnimationState this[string name]
 		{
@@ -44,7 +54,25 @@ namespace UnityEngine
 			mPlaying = this[animation];
 			mPlaying.mStart = Time.sTime;
 			mPlaying.time = 0f;
+			mEvents = World.ClipEvents(gameObject, animation);
+			mSent = 0;
 			return true;
+		}
+
+		/// <summary>Plays the automatic clip of an object just shown, and sends each shown object's clip events as
+		/// their time comes: spread evenly over the clip, the last at its end, to the scripts on its object.</summary>
+		internal static void Tick()
+		{
+			sAll.RemoveAll(a => a.mDestroyed);
+			foreach (Animation a in sAll.ToArray())
+			{
+				bool shown = !a.mDestroyed && a.enabled && a.gameObject.activeInHierarchy;
+				if (shown && !a.mWasShown && a.mAutoClip != null) a.Play(a.mAutoClip);
+				a.mWasShown = shown;
+				while (shown && !a.mDestroyed && a.mPlaying != null && a.mEvents != null && a.mSent < a.mEvents.Length
+					&& (Time.sTime - a.mPlaying.mStart) * a.mPlaying.speed * a.mEvents.Length >= (a.mSent + 1) * ClipLength - 1e-6)
+					World.SendMessage(a.gameObject, a.mEvents[a.mSent++], null, false);
+			}
 		}
 
 		public void Stop() { mPlaying = null; }

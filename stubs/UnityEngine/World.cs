@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -25,18 +26,32 @@ namespace UnityEngine
 			{ "PopupChInfo.mBtnEpisode", 6 }, { "PopupChInfo.mEpisodeCheck", 6 }, { "PopupChInfo.mEpisodeNew", 6 },
 			{ "SceneTown.mBuildings", 8 }, { "PopupBuildInfo.mTabButtons", 2 },
 			{ "PrefabEventPackage.Label_name", 3 }, { "PrefabEventPackage.Label_number", 3 }, { "LayoutBottombar.mTabButtons", 5 },
-			{ "PopupIncubatorUpgrade.mUpgradeItems", 5 }, { "PrefabPointPage.mItems", 6 } };
+			{ "PopupIncubatorUpgrade.mUpgradeItems", 5 }, { "PrefabPointPage.mItems", 6 }, { "LayoutShopPremium.mButtons", 6 } };
 		/// <summary>What the missing scenes (by name), prefabs (by Resources path) and the objects behind a field
 		/// ("Type.field", given the array index) hold that no field names but a job needs: the tab scenes' top and
 		/// bottom bars, the shop's and the in-app popup's tab layouts, the daily quests' video and bonus rows, the
 		/// inspector-only popups of Base, the event packages' background (first) and premium buttons, buttons
 		/// named by their index, the share box in the incubator rather than in its popup, the town's panels, boxes
-		/// and hidden pet icons, and a renderer on the town characters.</summary>
+		/// and hidden pet icons, a renderer on the town characters, the offer popup's layouts and gift boxes, the
+		/// shop's premium buttons named by the offer tab they open (packages 0..5), the clips that play when the
+		/// prologue or a quest toast is shown, the tap time label's end, and parts that start hidden.</summary>
 		static readonly Dictionary<string, Action<GameObject, int>> sContent = new Dictionary<string, Action<GameObject, int>> {
 			{ "Base", (g, i) => { Part(g, "PopupEvent", "PopupEvent"); Part(g, "PopupYellowId", "PopupYellowId"); } },
 			{ "Incubator", Bars }, { "Town", Bars }, { "Adventure", Bars }, { "Event", Bars },
 			{ "Shop", (g, i) => { Bars(g, i); foreach (string l in new[] { "LayoutShopPremium", "LayoutShopCan", "LayoutShopPet", "LayoutShopThema", "LayoutShopSkin" }) Part(g, l, l); } },
-			{ "PopupInapp.mLayoutInappBox", (g, i) => { foreach (string l in new[] { "LayoutInapp1", "LayoutInapp2", "LayoutInapp3" }) Part(g, l, l); } },
+			{ "PopupInapp.mLayoutInappBox", (g, i) => { foreach (string l in new[] { "LayoutInapp1", "LayoutInapp2", "LayoutInapp3" }) Part(g, l, l);
+				for (int n = 1; n <= 4; n++) Part(g.mTransform.Find("LayoutInapp2").mGameObject, "LayoutInapp2Item" + n, "LayoutInapp2Item" + n); } },
+			{ "PopupInapp.mLayoutAdventure", (g, i) => { Hidden(g, i); Part(g, null, "InappAdventure"); } },
+			{ "PopupInapp.mLayoutIncubator", (g, i) => { Hidden(g, i); Part(g, null, "InappIncubator"); } },
+			{ "LayoutShopPremium.mButtons", (g, i) => g.mName = new[] { "1", "1", "0", "2", "3", "4" }[i] },
+			{ "Prologue", (g, i) => AutoClip(g) },
+			{ "Prefab/QuestToast", (g, i) => { Hidden(g, i); Part(g, null, "PopupQuestToast"); AutoClip(g); } },
+			{ "Prefab/AnimationTime", (g, i) => {
+				UITweener move = (UITweener)Part(g, null, "PrefabAnimationTime", "TweenPosition").Own(typeof(TweenPosition));
+				move.enabled = false;
+				move.onFinished.Add(new EventDelegate((MonoBehaviour)g.Own(FindType("PrefabAnimationTime", typeof(Component))), "onAnimationEnd")); } },
+			{ "SceneBase.ob_Vidoe", Hidden }, { "PopupGold.mSpriteCompletes", Hidden }, { "PopupEvent.mSpriteCompletes", Hidden },
+			{ "PopupDailyQuest.mAdButtons", Hidden }, { "PopupGold.mAdButtons", Hidden }, { "SceneShop.mAdButtons", Hidden },
 			{ "SceneIncubator.popupDailyQuest", (g, i) => { Part(g, "VideoQuestItem", "VideoQuestItem"); Part(g, "BonusQuestItem", "BonusQuestItem"); } },
 			{ "SceneBase.popupEventPackage", (g, i) => Part(g, "sprite_bg") },
 			{ "SceneIncubator.GridPremium", (g, i) => { for (int n = 1; n <= 4; n++) Part(g, "btn_premium_" + n, "PremiumPackageBtn"); } },
@@ -44,9 +59,20 @@ namespace UnityEngine
 			{ "SceneTown.mBuildings", (g, i) => { g.mName = i.ToString(); Part(g, null, "ButtonTown"); } },
 			{ "PopupCanOpen.mShareBox", (g, i) => { Transform t = g.mTransform; while (t.mParent != null) t = t.mParent; g.mTransform.SetParent(t, false); } },
 			{ "SceneTown.mLayerCharecters", (g, i) => Part(g, null, "UIPanel") },
-			{ "TownPet.mObjectEmoticon", (g, i) => g.mActiveSelf = false },
+			{ "TownPet.mObjectEmoticon", Hidden },
 			{ "Prefab/TreasureBox", (g, i) => { g.tag = "TreasureBox"; Part(g, null, "TreasureBox", "BoxCollider2D"); } },
 			{ "Prefab/SpineCharecter", (g, i) => Part(g, null, "MeshRenderer") } };
+		/// <summary>Fields whose component the prefab holds on the script's own object, where the clip's events reach
+		/// the script.</summary>
+		static readonly HashSet<string> sOnOwner = new HashSet<string> { "PopupQuest.mAnimation", "PopupNews.mAnimation", "QuestIngToast.mAnimation" };
+		static readonly string[] End = { "onAnimationEnd" };
+		/// <summary>The events of the missing clips, by the script that receives them and the clip's name ("" the
+		/// default clip): the prologue's ten messages and its end, the quest rewards', news' and toasts' ends.</summary>
+		static readonly Dictionary<string, string[]> sClipEvents = new Dictionary<string, string[]> {
+			{ "ScenePrologue.", Enumerable.Repeat("onMessageUpdate", 10).Concat(End).ToArray() },
+			{ "PopupQuest.quest_complete_gold", End }, { "PopupQuest.quest_complete_gem", End }, { "PopupQuest.quest_complete_ticket", End },
+			{ "PopupQuest.quest_complete_point", End }, { "PopupNews.news_build_open", End }, { "PopupNews.news_story_open", End },
+			{ "QuestIngToast.", End }, { "PopupQuestToast.", End } };
 		/// <summary>How deep placeholder components get their own fields filled.</summary>
 		internal const int MaxFillDepth = 4;
 
@@ -110,6 +136,7 @@ namespace UnityEngine
 				if (b.mStarted && b.mOnEnabled && !b.mDestroyed) Send(b, "Update");
 			RunInvokes();
 			RunCoroutines(false);
+			Animation.Tick();
 			foreach (MonoBehaviour b in sBehaviours.ToArray())
 				if (b.mStarted && b.mOnEnabled && !b.mDestroyed) Send(b, "LateUpdate");
 			RunCoroutines(true);
@@ -365,6 +392,19 @@ namespace UnityEngine
 			if (sContent.TryGetValue(key, out Action<GameObject, int> content)) content(g, index);
 		}
 
+		/// <summary>The events of a clip played on go, from the first of its scripts that sClipEvents names.</summary>
+		internal static string[] ClipEvents(GameObject go, string clip)
+		{
+			foreach (Component c in go.mComponents)
+				if (sClipEvents.TryGetValue(c.GetType().Name + "." + clip, out string[] events)) return events;
+			return null;
+		}
+
+		/// <summary>An Animation that plays its default clip whenever the object is shown.</summary>
+		static void AutoClip(GameObject g) { ((Animation)AddComponent(g, typeof(Animation))).mAutoClip = ""; }
+
+		static void Hidden(GameObject g, int index) { g.mActiveSelf = false; }
+
 		static void Bars(GameObject scene, int index) { Part(scene, "Topbar", "LayoutTopbar"); Part(scene, "Bottombar", "LayoutBottombar"); }
 
 		/// <summary>Adds the components (by type name) to a new placeholder child of parent named name, or to
@@ -408,6 +448,7 @@ namespace UnityEngine
 				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
 			}
 			if (depth >= MaxFillDepth) return null;
+			if (sOnOwner.Contains(key)) return owner.gameObject.Own(ft) ?? AddComponent(owner.gameObject, ft, true, depth + 1);
 			if (ft != typeof(GameObject) && ft != typeof(Transform) && (ft.IsAbstract || ft == typeof(Component))) return null;
 			GameObject g = owner.transform.BlankChild(name).mGameObject;
 			if (Derives(ft, "Layer")) g.mActiveSelf = false;
@@ -592,6 +633,7 @@ namespace UnityEngine
 		static object CopyValue(object v, Dictionary<Object, Object> map)
 		{
 			if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+			if (v is EventDelegate d && d.mTarget != null) return new EventDelegate((MonoBehaviour)CopyValue(d.mTarget, map), d.mMethodName);
 			if (v is Array a)
 			{
 				Array n = (Array)a.Clone();
