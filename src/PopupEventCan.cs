@@ -187,7 +187,7 @@ public class PopupEventCan : Layer {
 		{
 			database = new DBCharecter();
 			database.chIndex = chIndex;
-			database.chClass = pick+1;
+			database.chClass = pick;
 			database.level = 1;
 			database.isNew = true;
 			Singleton<DBManager>.Instance.insert(database);
@@ -196,7 +196,7 @@ public class PopupEventCan : Layer {
 		{
 			++database.level;
 			database.isNew = true;
-			database.chClass = pick+1;
+			database.chClass = pick;
 			Singleton<DBManager>.Instance.update(database);
 		}
 		
@@ -205,7 +205,7 @@ public class PopupEventCan : Layer {
 		// 통조림 뽑기
 		SceneBase.Instance.setQuestData(QUEST_TYPE.TROPHY_USE_CAN);
 		// class 뽑기
-		SceneBase.Instance.setQuestData(QUEST_TYPE.TROPHY_USE_CAN + (pick+1));
+		SceneBase.Instance.setQuestData(QUEST_TYPE.TROPHY_USE_CAN + pick);
 
 		Singleton<EventManager>.Instance.refresh();
 

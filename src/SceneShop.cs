@@ -306,6 +306,7 @@ public class SceneShop : Scene {
         }
         else if (mBuyCan.currency == 99)
         {
+            onBuyOk();
         }
         else
         {
@@ -474,7 +475,7 @@ public class SceneShop : Scene {
             data = new DBCharecter
             {
                 chIndex = chid,
-                chClass = selectClass + 1,
+                chClass = selectClass,
                 level = 1,
                 isNew = true
             };
@@ -484,7 +485,7 @@ public class SceneShop : Scene {
         {
             data.level++;
             data.isNew = true;
-            data.chClass = selectClass + 1;
+            data.chClass = selectClass;
             DBManager.Instance.update(data);
         }
 
@@ -492,7 +493,7 @@ public class SceneShop : Scene {
         SceneBase.Instance.popupGetCharecter.popupAnimation(chid, false);
         SceneBase.Instance.setDailyQuestData(1011, 1);
         SceneBase.Instance.setQuestData(1011);
-        SceneBase.Instance.setQuestData(1011 + selectClass + 1);
+        SceneBase.Instance.setQuestData(1011 + selectClass);
 
         EventManager.Instance.refresh();
         IgaworksUnityPluginAOS.Adbrix.retention("신비한 통조림 + 오프너");

@@ -42,15 +42,15 @@ public class ShopTests
 		Player.RunFrames(2);
 	}
 
-	/// <summary>As TestGame.AtMain, but the servers' stand-in has no event can campaign.</summary>
-	static TestGame AtMainWithoutEventCan()
+	/// <summary>As TestGame.AtMain, with the servers' stand-in's campaigns changed first.</summary>
+	static TestGame AtMainWithCampaigns(Action<JsonNode> change)
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data")))
 			File.Copy(file, Path.Combine(dir, Path.GetFileName(file)));
 		JsonNode campaigns = JsonNode.Parse(File.ReadAllText(Path.Combine(dir, "campaigns.json")));
-		campaigns["can"] = new JsonArray();
+		change(campaigns);
 		File.WriteAllText(Path.Combine(dir, "campaigns.json"), campaigns.ToJsonString());
 		return TestGame.AtMain(serverData: dir);
 	}
@@ -127,14 +127,15 @@ public class ShopTests
 	[Fact]
 	public void BuyTheServersEventCan()
 	{
-		using (TestGame game = AtMainWithoutEventCan())
+		using (TestGame game = AtMainWithCampaigns(c => c["can"] = new JsonArray()))
 		{
 			Shop(1);
 			PrefabShopItem row = Row<PrefabShopItem>(TestGame.InScene<LayoutShopCan>("Shop").mGrid, 5);
 			Assert.False(row.mBtnBuy.gameObject.activeSelf);
 			Assert.Equal("", row.mLabelPrice.text);
 		}
-		using (TestGame game = TestGame.AtMain())
+		// A can that always draws class 1, whose class quest (1012) is quest 13.
+		using (TestGame game = AtMainWithCampaigns(c => c["can"][0]["class_percent"] = new JsonArray(1, 0, 0, 0, 0)))
 		{
 			CanData canData = FetchEventCan();
 			Shop(1);
@@ -149,11 +150,16 @@ public class ShopTests
 			Assert.True(TestGame.Toasted("MENT_LOW_GEM"));
 			Assert.Empty(TestGame.DB.selectCharecters());
 			Funds(0, canData.price);
+			TestGame.StartQuest(13);
 			row.onBuy();
 			Confirm();
 			Assert.Equal(0, User.getGem());
-			int first = Assert.Single(TestGame.DB.selectCharecters()).chIndex;
-			Assert.Contains(canData.arCanList.Values.SelectMany(l => l), c => c.ch_id == first);
+			DBCharecter got = Assert.Single(TestGame.DB.selectCharecters());
+			int first = got.chIndex;
+			Assert.Contains(canData.arCanList[1], c => c.ch_id == first);
+			// Stored with its own class, and its class quest counted.
+			Assert.Equal(1, got.chClass);
+			Assert.Equal(2, User.getQuestProcess());
 
 			// The popup: the price is taken before the character is given.
 			PopupEventCan popup = SceneBase.Instance.popupEventCan;
@@ -165,10 +171,13 @@ public class ShopTests
 			Assert.Single(TestGame.DB.selectCharecters());
 			Assert.Equal(1, TestGame.DB.selectCharecters()[0].level);
 			Funds(0, canData.price);
+			TestGame.StartQuest(13);
 			popup.onClick(TestGame.Button("btn_buy"));
 			Confirm();
 			Assert.Equal(0, User.getGem());
 			Assert.Equal(2, TestGame.DB.selectCharecters().Sum(c => c.level));
+			Assert.All(TestGame.DB.selectCharecters(), c => Assert.Equal(1, c.chClass));
+			Assert.Equal(2, User.getQuestProcess());
 
 			// "Don't show today".
 			popup.onClick(TestGame.Button("btn_check"));
@@ -176,6 +185,37 @@ public class ShopTests
 			popup.onClick(TestGame.Button("btn_x"));
 			Assert.False(popup.gameObject.activeSelf);
 			Assert.True(Prefs.GetBool(string.Format(Prefs.PACKAGE_POPUP_OFF, "can", TimeManager.Instance.Now.ToString("yyyy-MM-dd"))));
+			TestGame.NoExceptions();
+		}
+	}
+
+	[Fact]
+	public void TheFreeVideoCanGivesACanAnHourApartFiveADay()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			User.setQuestIndex(6);
+			User.setIncubatorUpgrade(4, 4);
+			Shop(1);
+			PrefabShopItem free = Row<PrefabShopItem>(TestGame.InScene<LayoutShopCan>("Shop").mGrid, 4);
+			Assert.Equal(Localization.Get("TEXT_SHOP_ITEM_2"), free.mLabelPrice.text);
+			for (int n = 1; n <= 5; n++)
+			{
+				Assert.True(free.mBtnBuy.enabled);
+				free.onBuy();
+				// A can of class 1, the view counted once, and an hour's wait.
+				Assert.Equal(n, TestGame.DB.selectCans().Count(c => c.canClass == 1));
+				Assert.Equal(n, User.getUnityAdCount());
+				Assert.EndsWith("[" + n + "/5]", free.mLabelDesc.text);
+				Assert.False(free.mBtnBuy.enabled);
+				Player.RunFrames(2);
+				Assert.StartsWith("59:", free.mLabelPrice.text);
+				User.setUnityAdTime(TimeManager.Instance.Now.AddMinutes(-61).ToString());
+				EventManager.Instance.refresh();
+			}
+			// The sixth of the day is refused.
+			Assert.False(free.mBtnBuy.enabled);
+			Assert.Equal(Localization.Get("TEXT_SHOP_ITEM_1"), free.mLabelPrice.text);
 			TestGame.NoExceptions();
 		}
 	}
