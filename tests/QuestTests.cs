@@ -155,8 +155,9 @@ public class QuestTests
 			SceneIncubator incubator = AtIncubator();
 			Player.RunFor(2);
 
-			// The floating video button (hidden until it pops up): the ad is reported finished and pays gems, a ticket or gold.
-			Assert.False(SceneBase.Instance.ob_Vidoe.activeSelf);
+			// The floating video button (hidden until it pops up, as the quest count toast is): the ad is reported
+			// finished and pays gems, a ticket or gold.
+			Assert.False(SceneBase.Instance.ob_Vidoe.activeSelf || SceneBase.Instance.questIngToast.gameObject.activeSelf);
 			int gold = User.getGold(), gems = User.getGem(), tickets = User.getTicket();
 			SceneBase.Instance.onClick_Video();
 			Assert.False(SceneBase.Instance.ob_Vidoe.activeSelf);

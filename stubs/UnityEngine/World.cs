@@ -51,7 +51,7 @@ namespace UnityEngine
 				move.enabled = false;
 				move.onFinished.Add(new EventDelegate((MonoBehaviour)g.Own(FindType("PrefabAnimationTime", typeof(Component))), "onAnimationEnd")); } },
 			{ "SceneBase.ob_Vidoe", Hidden }, { "PopupGold.mSpriteCompletes", Hidden }, { "PopupEvent.mSpriteCompletes", Hidden },
-			{ "PopupDailyQuest.mAdButtons", Hidden }, { "PopupGold.mAdButtons", Hidden }, { "SceneShop.mAdButtons", Hidden },
+			{ "PopupDailyQuest.mAdButtons", Hidden }, { "PopupGold.mAdButtons", Hidden }, { "SceneShop.mAdButtons", Hidden }, { "SceneBase.questIngToast", Hidden },
 			{ "SceneIncubator.popupDailyQuest", (g, i) => { Part(g, "VideoQuestItem", "VideoQuestItem"); Part(g, "BonusQuestItem", "BonusQuestItem"); } },
 			{ "SceneBase.popupEventPackage", (g, i) => Part(g, "sprite_bg") },
 			{ "SceneIncubator.GridPremium", (g, i) => { for (int n = 1; n <= 4; n++) Part(g, "btn_premium_" + n, "PremiumPackageBtn"); } },
