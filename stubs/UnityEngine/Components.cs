@@ -30,8 +30,8 @@ namespace UnityEngine
 
 		readonly Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState>();
 		AnimationState mPlaying;
-		/// <summary>The clip the scene or prefab plays whenever the object is shown ("" the default clip), or null.</summary>
-		internal string mAutoClip;
+		/// <summary>The scene or prefab plays the default clip whenever the object is shown.</summary>
+		internal bool mPlayWhenShown;
 		string[] mEvents;
 		int mSent;
 		bool mWasShown;
@@ -67,7 +67,7 @@ namespace UnityEngine
 			foreach (Animation a in sAll.ToArray())
 			{
 				bool shown = !a.mDestroyed && a.enabled && a.gameObject.activeInHierarchy;
-				if (shown && !a.mWasShown && a.mAutoClip != null) a.Play(a.mAutoClip);
+				if (shown && !a.mWasShown && a.mPlayWhenShown) a.Play();
 				a.mWasShown = shown;
 				while (shown && !a.mDestroyed && a.mPlaying != null && a.mEvents != null && a.mSent < a.mEvents.Length
 					&& (Time.sTime - a.mPlaying.mStart) * a.mPlaying.speed * a.mEvents.Length >= (a.mSent + 1) * ClipLength - 1e-6)

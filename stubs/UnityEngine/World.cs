@@ -401,7 +401,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>An Animation that plays its default clip whenever the object is shown.</summary>
-		static void AutoClip(GameObject g) { ((Animation)AddComponent(g, typeof(Animation))).mAutoClip = ""; }
+		static void AutoClip(GameObject g) { ((Animation)AddComponent(g, typeof(Animation))).mPlayWhenShown = true; }
 
 		static void Hidden(GameObject g, int index) { g.mActiveSelf = false; }
 
