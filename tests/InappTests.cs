@@ -245,6 +245,29 @@ public class InappTests
 	}
 
 	[Fact]
+	public void TheGiftBoxTabOpensOnTheFirstBoxNotBought()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			Day7InappManager.RaisePurchaseSucceeded("giftbox_lv1_5500");
+			PopupInapp popup = Base.popupInapp;
+			popup.popup(PopupInapp.TYPE_BOX);
+			Player.RunFrames(1);
+			LayoutInapp2 boxes = popup.mLayoutInappBox.GetComponentInChildren<LayoutInapp2>();
+			Assert.Equal(new[] { false, true, false, false }, boxes.mTabs.Select(t => t.value));
+			Assert.True(Assert.Single(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item2>()).mBtnBuy.activeSelf);
+			Assert.Empty(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item1>());
+
+			// The bought box shows without its buy button.
+			boxes.mTabs[0].Set(true);
+			Assert.False(Assert.Single(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item1>()).mBtnBuy.activeSelf);
+			Assert.Empty(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item2>());
+			Assert.Equal(Color.black, boxes.mTabs[0].GetComponentInChildren<UILabel>().color);
+			TestGame.NoExceptions();
+		}
+	}
+
+	[Fact]
 	public void InappOfferPopupOpensOnItsTabAndAsksTheStore()
 	{
 		using (TestGame game = TestGame.AtMain())
@@ -270,7 +293,7 @@ public class InappTests
 			popup.popup(PopupInapp.TYPE_BOX);
 			Assert.True(popup.mTabs[PopupInapp.TYPE_BOX].value);
 			LayoutInapp2Item1 box = Assert.Single(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item1>());
-			Assert.Single(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item4>());
+			Assert.Empty(popup.mLayoutInappBox.GetComponentsInChildren<LayoutInapp2Item4>());
 			box.onBuy();
 			Assert.Equal(1, StoreAsked("giftbox_lv1_5500"));
 			Day7InappManager.RaisePurchaseSucceeded("giftbox_lv1_5500");

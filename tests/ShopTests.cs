@@ -220,6 +220,33 @@ public class ShopTests
 		}
 	}
 
+	/// <summary>The tab layouts the shop shows.</summary>
+	static string[] Shown(SceneShop shop) { return shop.GetComponentsInChildren<MonoBehaviour>().Select(b => b.GetType().Name).Where(n => n.StartsWith("LayoutShop")).ToArray(); }
+
+	/// <summary>Which of the shop's tabs have their label highlighted.</summary>
+	static bool[] Highlighted(SceneShop shop) { return shop.mTabs.Select(t => !t.GetComponentInChildren<UILabel>().color.Equals(Color.white)).ToArray(); }
+
+	[Fact]
+	public void TheTownsPetButtonShowsOnlyThePetTab()
+	{
+		using (TestGame game = TestGame.AtMain())
+		{
+			TestGame.Go(SceneManager.ACTION_PUSH, "Town");
+			GameObject.Find("Town").GetComponent<SceneTown>().onPet();
+			Assert.True(Player.RunUntil(() => TestGame.Top == "Shop", 10));
+			Player.RunFrames(10);
+			SceneShop shop = GameObject.Find("Shop").GetComponent<SceneShop>();
+			Assert.Equal(new[] { "LayoutShopPet" }, Shown(shop));
+			Assert.Equal(new[] { false, true, false, false }, Highlighted(shop));
+
+			shop.mTabs[0].Set(true);
+			Assert.Equal(new[] { "LayoutShopPremium", "LayoutShopCan" }, Shown(shop));
+			Assert.Equal(new[] { true, false, false, false }, Highlighted(shop));
+			Player.RunFrames(2);
+			TestGame.NoExceptions();
+		}
+	}
+
 	[Fact]
 	public void BuyAPetOrThePetPackage()
 	{
@@ -379,6 +406,9 @@ public class ShopTests
 				premium.onBuy(premium.mButtons[p].gameObject);
 				Assert.True(inapp.gameObject.activeSelf);
 				Assert.Equal(tabs[p] < PopupInapp.TYPE_ADVENTURE, inapp.mLayoutInappBox.activeSelf && inapp.mTabs[Math.Min(tabs[p], 2)].value);
+				// Only its own tab is on and shown.
+				for (int t = 0; t < 3 && tabs[p] < PopupInapp.TYPE_ADVENTURE; t++)
+					Assert.Equal(t == tabs[p], inapp.mTabs[t].value && inapp.mLayoutInappBox.transform.Find("LayoutInapp" + (t + 1)).gameObject.activeSelf);
 				Assert.Equal(tabs[p] == PopupInapp.TYPE_ADVENTURE, inapp.mLayoutAdventure.activeSelf);
 				Assert.Equal(tabs[p] == PopupInapp.TYPE_INCUBATOR, inapp.mLayoutIncubator.activeSelf);
 				inapp.onClose();

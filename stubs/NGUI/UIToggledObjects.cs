@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIToggledObjects: keeps its lists of objects.
+// Stand-in for NGUI's UIToggledObjects: the objects its UIToggle shows (activate) and hides (deactivate) while on.
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -20,27 +20,33 @@ namespace UnityEngine
 		/// pages six), PopupChInfo's six episodes (talk files ch<N>_1..6), the town's buildings by build_info
 		/// (SceneTown's eight buildings, PopupBuildInfo's two story tabs: a building has levels 0 and 1), an event
 		/// package's three item lines (PrefabEventPackage.Point has three columns) and the bottom bar's five tabs
-		/// (Strings.TAB_SCENES).</summary>
+		/// (Strings.TAB_SCENES), and the tabs of the shop (four layouts), the offer popup (three) and the gift boxes (four).</summary>
 		static readonly Dictionary<string, int> sArrayCounts = new Dictionary<string, int> {
 			{ "SceneTalk.m2Buttons", 2 }, { "SceneTalk.m3Buttons", 3 }, { "PrefabLibraryPage.mItems", 6 },
 			{ "PopupChInfo.mBtnEpisode", 6 }, { "PopupChInfo.mEpisodeCheck", 6 }, { "PopupChInfo.mEpisodeNew", 6 },
 			{ "SceneTown.mBuildings", 8 }, { "PopupBuildInfo.mTabButtons", 2 },
 			{ "PrefabEventPackage.Label_name", 3 }, { "PrefabEventPackage.Label_number", 3 }, { "LayoutBottombar.mTabButtons", 5 },
-			{ "PopupIncubatorUpgrade.mUpgradeItems", 5 }, { "PrefabPointPage.mItems", 6 }, { "LayoutShopPremium.mButtons", 6 } };
+			{ "PopupIncubatorUpgrade.mUpgradeItems", 5 }, { "PrefabPointPage.mItems", 6 }, { "LayoutShopPremium.mButtons", 6 },
+			{ "SceneShop.mTabs", 4 }, { "PopupInapp.mTabs", 3 }, { "LayoutInapp2.mTabs", 4 } };
 		/// <summary>What the missing scenes (by name), prefabs (by Resources path) and the objects behind a field
 		/// ("Type.field", given the array index) hold that no field names but a job needs: the tab scenes' top and
-		/// bottom bars, the shop's and the in-app popup's tab layouts, the daily quests' video and bonus rows, the
+		/// bottom bars, the tabs of the shop, the offer popup and its gift boxes (one toggle group each, tab 0 on) and
+		/// the layouts each tab shows (the premium and can layouts share the shop's tab 0), the daily quests' video and bonus rows, the
 		/// inspector-only popups of Base, the event packages' background (first) and premium buttons, buttons
 		/// named by their index, the share box in the incubator rather than in its popup, the town's panels, boxes
-		/// and hidden pet icons, a renderer on the town characters, the offer popup's layouts and gift boxes, the
+		/// and hidden pet icons, a renderer on the town characters, the offer popup's adventure and incubator layouts, the
 		/// shop's premium buttons named by the offer tab they open (packages 0..5), the clips that play when the
 		/// prologue or a quest toast is shown, the tap time label's end, and parts that start hidden.</summary>
 		static readonly Dictionary<string, Action<GameObject, int>> sContent = new Dictionary<string, Action<GameObject, int>> {
 			{ "Base", (g, i) => { Part(g, "PopupEvent", "PopupEvent"); Part(g, "PopupYellowId", "PopupYellowId"); } },
 			{ "Incubator", Bars }, { "Town", Bars }, { "Adventure", Bars }, { "Event", Bars },
-			{ "Shop", (g, i) => { Bars(g, i); foreach (string l in new[] { "LayoutShopPremium", "LayoutShopCan", "LayoutShopPet", "LayoutShopThema", "LayoutShopSkin" }) Part(g, l, l); } },
-			{ "PopupInapp.mLayoutInappBox", (g, i) => { foreach (string l in new[] { "LayoutInapp1", "LayoutInapp2", "LayoutInapp3" }) Part(g, l, l);
-				for (int n = 1; n <= 4; n++) Part(g.mTransform.Find("LayoutInapp2").mGameObject, "LayoutInapp2Item" + n, "LayoutInapp2Item" + n); } },
+			{ "Shop", (g, i) => { Bars(g, i); string[] tabs = { "LayoutShopPremium", "LayoutShopCan", "LayoutShopPet", "LayoutShopThema", "LayoutShopSkin" };
+				for (int l = 0; l < tabs.Length; l++) TabPart(g, g.mTransform.Find("mTabs" + Math.Max(l - 1, 0)).mGameObject, tabs[l]); } },
+			{ "SceneShop.mTabs", (g, i) => Tab(g, i, 1) },
+			{ "PopupInapp.mTabs", (g, i) => { Tab(g, i, 2); TabPart(g.mTransform.mParent.Find("mLayoutInappBox").mGameObject, g, "LayoutInapp" + (i + 1)); } },
+			{ "LayoutInapp2.mTabs", (g, i) => { UIToggledObjects toggles = Tab(g, i, 3);
+				Component item = TabPart(g.mTransform.mParent.mGameObject, g, "LayoutInapp2Item" + (i + 1));
+				item.GetType().GetField("mToggles").SetValue(item, toggles); } },
 			{ "PopupInapp.mLayoutAdventure", (g, i) => { Hidden(g, i); Part(g, null, "InappAdventure"); } },
 			{ "PopupInapp.mLayoutIncubator", (g, i) => { Hidden(g, i); Part(g, null, "InappIncubator"); } },
 			{ "LayoutShopPremium.mButtons", (g, i) => g.mName = new[] { "1", "1", "0", "2", "3", "4" }[i] },
@@ -405,6 +411,26 @@ namespace UnityEngine
 
 		static void Hidden(GameObject g, int index) { g.mActiveSelf = false; }
 
+		/// <summary>Makes g tab index of a toggle group: a UIToggle (tab 0 on), its label and the UIToggledObjects
+		/// that shows its parts.</summary>
+		static UIToggledObjects Tab(GameObject g, int index, int group)
+		{
+			UIToggle toggle = (UIToggle)AddComponent(g, typeof(UIToggle));
+			toggle.group = group;
+			toggle.value = index == 0;
+			Part(g, "Label", "UILabel");
+			return (UIToggledObjects)AddComponent(g, typeof(UIToggledObjects));
+		}
+
+		/// <summary>A part under parent that holds the component name and shows while the tab is on.</summary>
+		static Component TabPart(GameObject parent, GameObject tab, string name)
+		{
+			GameObject g = parent.mTransform.BlankChild(name).mGameObject;
+			g.mActiveSelf = ((UIToggle)tab.Own(typeof(UIToggle))).value;
+			((UIToggledObjects)tab.Own(typeof(UIToggledObjects))).activate.Add(g);
+			return Part(g, null, name).Own(FindType(name, typeof(Component)));
+		}
+
 		static void Bars(GameObject scene, int index) { Part(scene, "Topbar", "LayoutTopbar"); Part(scene, "Bottombar", "LayoutBottombar"); }
 
 		/// <summary>Adds the components (by type name) to a new placeholder child of parent named name, or to
@@ -455,7 +481,7 @@ namespace UnityEngine
 			Content(key, g, index);
 			if (ft == typeof(GameObject)) return g;
 			if (ft == typeof(Transform)) return g.mTransform;
-			return AddComponent(g, ft, true, depth + 1);
+			return g.Own(ft) ?? AddComponent(g, ft, true, depth + 1);
 		}
 
 		// ---- finding ----
