@@ -251,8 +251,9 @@ public class AdventureCharecter : MonoBehaviour
 				StartCoroutine(setAnimation("1_loding"));
                 break;
             case 10:
-                // Handlers are added every time code 10 is passed, so repeated calls stack them
-                // and the walk sound plays once per added handler.
+                // Handlers are removed before they are added, so repeated calls keep one of each.
+                mSkelAnim.state.Start -= OnStart;
+                mSkelAnim.state.Complete -= OnComplete;
                 mSkelAnim.state.Start += OnStart;
                 mSkelAnim.state.Complete += OnComplete;
                 StartCoroutine(setAnimation("2_walk"));

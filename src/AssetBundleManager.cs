@@ -116,6 +116,7 @@ public class AssetBundleManager : Singleton<AssetBundleManager> {
 			for (int i = 0; i < path.Length; ++i) {
 				try {
 					if (assetPool.ContainsKey (path [i])) {
+						isSuccess = true;
 						continue;
 					}
 					Debug.Log ("path[i] : " + path[i]);
@@ -141,8 +142,6 @@ public class AssetBundleManager : Singleton<AssetBundleManager> {
 							yield break;
 						}
 						assetPool.Add (path [i], asset.assetBundle);
-						// If every path was already pooled, nothing sets isSuccess and the batch
-						// reports failure.
 						isSuccess = true;
 					}
 				} finally {

@@ -28,12 +28,17 @@ public class Capture : MonoBehaviour {
 	public Sprite sp_bg_TW;
 
 	/// <summary>
-	/// Handlers are added on every enable and never removed in this class, so each re-enable adds
-	/// another subscription.
+	/// Handlers are added on every enable and removed on every disable, so only an enabled capture
+	/// receives the results.
 	/// </summary>
 	public void OnEnable() {
 		SA.Common.Pattern.Singleton<SPTwitter>.Instance.OnAuthCompleteAction += OnTwitterAuth;
 		SA.Common.Pattern.Singleton<SPTwitter>.Instance.OnPostingCompleteAction += OnTwitterPost;
+	}
+
+	public void OnDisable() {
+		SA.Common.Pattern.Singleton<SPTwitter>.Instance.OnAuthCompleteAction -= OnTwitterAuth;
+		SA.Common.Pattern.Singleton<SPTwitter>.Instance.OnPostingCompleteAction -= OnTwitterPost;
 	}
 
 	/// <summary>
@@ -43,7 +48,7 @@ public class Capture : MonoBehaviour {
 	private void OnTwitterAuth(TWResult res) {
 		if (res.IsSucceeded) {
 			StartCoroutine(_coroutineName);
-		} else {
+		} else if (TwitterPostFail != null) {
 			TwitterPostFail();
 		}
 	}
@@ -53,7 +58,7 @@ public class Capture : MonoBehaviour {
 			if (TwitterPostSuccess != null) {
 				TwitterPostSuccess();
 			}
-		} else {
+		} else if (TwitterPostFail != null) {
 			TwitterPostFail();
 		}
 		// Both cards are hidden after every post result, whether it succeeded or failed.

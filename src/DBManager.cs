@@ -13,8 +13,8 @@ public class DBManager : Singleton<DBManager> {
     public SimpleSQLManager simpleSql;
 
     /// <summary>
-    /// Builds or upgrades the schema at startup. Any exception is swallowed, so a failure part-way
-    /// leaves later steps (version bump, story seeding) undone with no log.
+    /// Builds or upgrades the schema at startup. An exception is logged, and a failure part-way
+    /// leaves later steps (version bump, story seeding) undone.
     /// </summary>
     public void initDB()
     {
@@ -40,9 +40,10 @@ public class DBManager : Singleton<DBManager> {
                 List<DBCharecter> chInfoList = new List<DBCharecter>(from ps in simpleSql.Table<DBCharecter>() select ps);
                 foreach (DBCharecter dbCharecter in chInfoList)
                 {
-                    // getChInfo returns null when chIndex has no DataChInfo row, which would throw
-                    // here and abort the rest of initDB through the empty catch.
+                    // getChInfo returns null when chIndex has no DataChInfo row; that character
+                    // keeps its class.
                     DataChInfo data = DBManager.Instance.getChInfo(dbCharecter.chIndex);
+                    if (data == null) continue;
                     dbCharecter.chClass = data.chclass;
                     update(dbCharecter);
                 }
@@ -63,8 +64,9 @@ public class DBManager : Singleton<DBManager> {
                 }
             }
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Debug.LogException(e);
         }
     }
 

@@ -22,8 +22,8 @@ public class PopupCanOpen : Layer
 		// by tapping.
 		TimeSpan dt = DateTime.Parse(mCanData.endTime).Subtract(Singleton<TimeManager>.Instance.Now).Subtract(new TimeSpan(0, 0, (int)mCanData.touchSec));
 		// Partial minutes round up by one: 4.5 minutes left costs 5 gems, and a can already past
-		// its end time can cost 0 or less.
-		return (int)(dt.TotalMinutes / 1.0) + 1;
+		// its end time costs 0.
+		return Math.Max(0, (int)(dt.TotalMinutes / 1.0) + 1);
 	}
 
 	public void popupAnimation(DBCan can)

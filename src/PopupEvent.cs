@@ -49,9 +49,7 @@ public class PopupEvent : Layer
 	public void onClose()
 	{
 		int sum = 0;
-		// The count starts at slot 1, so it reaches at most Length minus 1 and can never meet the
-		// check below.
-		for (int i = 1; i < Integers.GOLD_SHERE.Length; i++)
+		for (int i = 0; i < Integers.GOLD_SHERE.Length; i++)
 		{
 			if (Singleton<UserInfoManager>.Instance.getSns(i))
 				sum++;

@@ -62,6 +62,7 @@ public class PopupEventCan : Layer {
 		yield return www;
 		sp_img.mainTexture = www.texture;
 		Label_date.text = strsDate;
+		www.Dispose();
 	}
 
 	public void onClick(GameObject _button)

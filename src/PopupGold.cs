@@ -566,7 +566,7 @@ public class PopupGold : Layer
 
 			for (int k = 0; k < BounusList.Count ; k++)
 			{
-				if (mGridGem.transform.childCount <= k + 1) { return; }
+				if (mGridGem.transform.childCount <= k + 1) { break; }
 
 				BounusArrayData _data = BounusList[k];  // 입력될 객체.
 				

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Single-button message popup; the callback runs before the popup hides, so it may reopen this
+/// Single-button message popup; the callback runs after the popup hides, so it may reopen this
 /// popup with new text.
 /// </summary>
 public class PopupOk : Layer
@@ -26,11 +26,11 @@ public class PopupOk : Layer
     public void onOk()
     {
         Singleton<AudioManager>.Instance.Play("e_1");
+        this.gameObject.SetActive(false);
         if (this.okNotification != null)
         {
             this.okNotification();
         }
-        this.gameObject.SetActive(false);
     }
 
     public void popupAnimation(string title, string text, Notification noti = null)

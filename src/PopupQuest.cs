@@ -154,7 +154,7 @@ public class PopupQuest : Layer
     public void onAccept()
     {
         Singleton<AudioManager>.Instance.Play("e_1");
-        onClose();
+        onPoppupOutEnd();
     }
 
     /// <summary>

@@ -141,9 +141,9 @@ public class PrefabEventPackage : Layer
 	public override void OnEnable()
 	{
 		base.OnEnable();
-		// The "don't show today" flag is stored per bundle index and per calendar day. A new day
-		// gives a new key, so the popup appears again.
-		string text = DateTime.Now.ToString("yyyy-MM-dd");
+		// The "don't show today" flag is stored per bundle index and per day of the game's clock. A
+		// new day gives a new key, so the popup appears again.
+		string text = Singleton<TimeManager>.Instance.Now.ToString("yyyy-MM-dd");
 		string key = string.Format(Prefs.PACKAGE_POPUP_OFF, this.mIndex, text);
 		this.popup_check = Prefs.GetBool(key, false);
 		this.sp_check_icon.SetActive(this.popup_check);

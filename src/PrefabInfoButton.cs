@@ -21,7 +21,7 @@ public class PrefabInfoButton : MonoBehaviour
 
 	private void OnDisable()
 	{
-		base.StopCoroutine(this.showText());
+		base.StopAllCoroutines();
 		this.mSpriteTextBg.gameObject.SetActive(false);
 		this.mLabelText.gameObject.SetActive(false);
 	}

@@ -79,15 +79,16 @@ public class PrefabShopItem : MonoBehaviour
 				{
 					this.timeCalMinute--;
 				}
-				if (this.timeCalHour > 0 && this.timeCalMinute == 0)
+				else if (this.timeCalHour > 0)
 				{
 					this.timeCalHour--;
 					this.timeCalMinute = 59;
 				}
-				if (this.timeCalDays > 0 && this.timeCalHour == 0)
+				else if (this.timeCalDays > 0)
 				{
 					this.timeCalDays--;
 					this.timeCalHour = 23;
+					this.timeCalMinute = 59;
 				}
 				this.mLabel_Date.text = string.Format("{0}d {1}h {2}m", this.timeCalDays.ToString("D2"), this.timeCalHour.ToString("D2"), this.timeCalMinute.ToString("D2"));
 				if (this.timeCalDays <= 0 && this.timeCalHour <= 0 && this.timeCalMinute <= 0)

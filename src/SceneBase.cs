@@ -261,11 +261,11 @@ public class SceneBase : Scene
     void initAdComplete(bool flag)
     {
 
-        float ver = 1.2f;
-        float test = float.Parse(Day7ADLib.Instance.getAppVersion());
+        System.Version ver = new System.Version(1, 2);
+        System.Version test = new System.Version(Day7ADLib.Instance.getAppVersion());
 
-        // Game Version Update
-        if (test > ver)
+        // Game Version Update: major and minor are compared as numbers, whatever the locale.
+        if (new System.Version(test.Major, test.Minor) > ver)
         {
             popupOk.popupAnimation(Localization.Get("TITLE_ALERT", true), Localization.Get("MENT_UPDATE", true), moveStore);
         }

@@ -160,9 +160,10 @@ public class SceneEvent : Scene
 
 					mSpriteIcon.gameObject.SetActive(true);
 
-					// Each newly granted reward starts another endless randomAnimation loop on
-					// this component.
-					StartCoroutine(randomAnimation());
+					// One randomAnimation loop runs on this component; a newly granted reward
+					// starts it again.
+					StopCoroutine("randomAnimation");
+					StartCoroutine("randomAnimation");
 
 					SceneBase.Instance.showQuestToast(string.Format(Localization.Get("TEXT_EVENT_MENT_1"), info.title),
 					                                  string.Format(Localization.Get("TEXT_EVENT_MENT_2"), info.need_point));
@@ -237,8 +238,7 @@ public class SceneEvent : Scene
 		
 		SceneBase.Instance.showToast(Localization.Get("MENT_ADD_CAN"));
 		
-		// The delay is taken from the unscaled canTime, not from endTime.
-		UTNotifications.Manager.Instance.ScheduleNotification((int)item.TotalSeconds,
+		UTNotifications.Manager.Instance.ScheduleNotification((int)(endTime - createTime).TotalSeconds,
 		                                                      Localization.Get("STRING_NOTIFICATION_TITLE"),
 		                                                      Localization.Get("STRING_NOTIFICATION_CAN"),
 		                                                      can.canID);		
@@ -306,7 +306,7 @@ public class SceneEvent : Scene
 		
 		SceneBase.Instance.showToast(Localization.Get("MENT_ADD_CAN"));
 		
-		UTNotifications.Manager.Instance.ScheduleNotification((int)item.TotalSeconds,
+		UTNotifications.Manager.Instance.ScheduleNotification((int)(endTime - createTime).TotalSeconds,
 		                                                      Localization.Get("STRING_NOTIFICATION_TITLE"),
 		                                                      Localization.Get("STRING_NOTIFICATION_CAN"),
 		                                                      can.canID);		

@@ -338,7 +338,7 @@ public class SceneManager : Singleton<SceneManager>
 
 	/// <summary>
 	/// Unloads scenes from the top down until sceneName is on top. The target itself stays on the
-	/// stack and is re-activated or reloaded.
+	/// stack and is re-activated or reloaded, or left as it is when it was already on top.
 	/// </summary>
 	private IEnumerator popSceneForNameCoroutine(string sceneName, Dictionary<string, object> datas = null)
 	{
@@ -348,6 +348,7 @@ public class SceneManager : Singleton<SceneManager>
 		if (onSceneChanged != null)
 			onSceneChanged(sceneName);
 
+		bool onTop = sceneName.Equals(mSceneManager.Peek());
 		while(mSceneManager.Count > 0)
 		{
 			string lastSceneName = mSceneManager.Peek();
@@ -362,7 +363,7 @@ public class SceneManager : Singleton<SceneManager>
 					mSceneTemp[sceneName].SetActive(true);
 					mSceneTemp.Remove(sceneName);
 				}
-				else
+				else if (!onTop)
 				{
 					AsyncOperation operation = Application.LoadLevelAdditiveAsync(sceneName);
 					while (!operation.isDone)

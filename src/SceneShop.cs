@@ -267,9 +267,7 @@ public class SceneShop : Scene {
             DBManager.Instance.insert(data);
             
             SceneBase.Instance.showToast(Localization.Get("MENT_ADD_CAN", true));
-            // The notification delay uses the unscaled canTime seconds, not the upgrade-scaled end
-            // time.
-            UTNotifications.Manager.Instance.ScheduleNotification((int)ts.TotalSeconds, Localization.Get("STRING_NOTIFICATION_TITLE", true), Localization.Get("STRING_NOTIFICATION_CAN", true), data.canID);
+            UTNotifications.Manager.Instance.ScheduleNotification((int)(end - now).TotalSeconds, Localization.Get("STRING_NOTIFICATION_TITLE", true), Localization.Get("STRING_NOTIFICATION_CAN", true), data.canID);
         }
 
 		SceneBase.Instance.setQuestData(mBuyCan.quest_id);

@@ -266,11 +266,12 @@ public class SceneTalk : Scene
 	public void onChoiceButton(GameObject gameObject)
 	{
 		// The button's name holds the tag copied from select_tag, so it must parse as an int. The
-		// tag must be set before advancing, or the filter would still use the old choice.
+		// tag must be set before advancing, or the filter would still use the old choice. Touch is
+		// turned back on first, so a choice that comes next can turn it off again.
 		mTag = int.Parse(gameObject.name);
-		onNextCallback();
-		
 		mTouch.SetActive(true);
+		
+		onNextCallback();
 	}
 	
 	public void onNextCallback()
@@ -299,6 +300,7 @@ public class SceneTalk : Scene
 	{
 		float FADE_DURATION = 1.0f;
 		
+		mIsAnimation = true;
 		mAniFadeInOut.SetActive(true);
 		
 		UI2DSprite sprite = mAniFadeInOut.GetComponentInChildren<UI2DSprite>();
@@ -315,10 +317,15 @@ public class SceneTalk : Scene
 		yield return new WaitForSeconds(FADE_DURATION);
 		
 		mAniFadeInOut.SetActive(false);
+		mIsAnimation = false;
 	}
 
 	public void onNext()
 	{
+		// A tap during a fade is ignored; the fade advances on its own.
+		if (mIsAnimation)
+			return;
+		
 		if (mTalkDatas == null)
 		{
 			SceneManager.Instance.action(30, null, null);

@@ -80,9 +80,10 @@ public class TimeManager : Singleton<TimeManager>
 			yield return new WaitForEndOfFrame ();
 		}
 
+		WWW www = null;
 		try{
 			// 서버 시간 체크
-			var www = new WWW("http://billing.time-service.example/GetServerTimer");
+			www = new WWW("http://billing.time-service.example/GetServerTimer");
 			yield return www;
 
 			// yield break still runs the finally block, so a network error shows the retry popup
@@ -113,6 +114,7 @@ public class TimeManager : Singleton<TimeManager>
 
 			mIsSuccess = true;
 		}finally{
+			if(www != null) www.Dispose();
 			//스플래시 에서 시작하는 경우 혹시라도 실패시 재시도 해야 데이타 가져옴....
 			if(mIsSuccess == false){
 				SceneBase.Instance.popupOk.popupAnimation(string.Empty, 

@@ -45,10 +45,10 @@ public class TownCharecter : TownObject
 
 
     #region private function
-    void Start()
+    void OnEnable()
     {
-        // Started once for the object's life; the loop waits on its own until setChIndex and
-        // visibility allow output.
+        // Started on every enable, as disabling stops it; the loop waits on its own until
+        // setChIndex and visibility allow output.
         StartCoroutine(talkAndEmoticon());
     }
 
@@ -113,8 +113,8 @@ public class TownCharecter : TownObject
 
     #region Init & Update
     /// <summary>
-    /// Only the bubbles are hidden; the talk coroutine stops with the object and does not restart,
-    /// as it is started in Start.
+    /// Only the bubbles are hidden; the talk coroutine stops with the object and starts again in
+    /// OnEnable.
     /// </summary>
     void OnDisable()
     {

@@ -47,6 +47,7 @@ public class VideoQuestItem : MonoBehaviour {
 		
 		// A pending reward takes priority over the view limit; only when none is pending and 5
 		// views are used is the button hidden.
+		mComplete.SetActive(false);
 		if( reawrd >= 1 ) {
 			mBtnReward.enabled = true;
 			mBtnReward.gameObject.SetActive(true);

@@ -67,6 +67,7 @@ public class popupEventBonus : Layer
 	// The date label is filled only after the image download finishes.
 	sp_img.mainTexture = www.texture;
 	Label_date.text = strsDate;
+	www.Dispose();
 	}
 
 	public void onClick(GameObject _button) {

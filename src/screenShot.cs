@@ -53,6 +53,7 @@ public class screenShot : MonoBehaviour {
 			byte[] bytes = screenShot.EncodeToPNG();
 			string filename = ScreenShotName(resWidth, resHeight);
 			System.IO.File.WriteAllBytes(filename, bytes);
+			Destroy(screenShot);
 			Debug.Log(string.Format("Took screenshot to: {0}", filename));
 			takeHiResShot = false;
 			GetComponent<Camera>().enabled = false;

@@ -80,6 +80,50 @@ public class BootTests
 	}
 
 	[Fact]
+	public void AStartWithACharacterMissingFromTheTableStillUpgradesAndSeeds()
+	{
+		string dataPath;
+		using (TestGame game = TestGame.AtMain())
+		{
+			dataPath = game.DataPath;
+			TestGame.DB.simpleSql.Insert(new DBCharecter { chIndex = 99, chClass = 1, level = 1 });
+			TestGame.User.setDBVersion(1);
+			TestGame.DB.deleteTable("DBBuildStory");
+		}
+		using (TestGame game = TestGame.Start(dataPath))
+		{
+			Assert.Equal(2, TestGame.User.getDBVersion());
+			Assert.Single(TestGame.DB.selectBuildStory(1, 0));
+		}
+	}
+
+	[Fact]
+	public void TheUpdateCheckComparesTheVersionsParts()
+	{
+		try
+		{
+			// Several dots, same major and minor: no update asked.
+			Environment.SetEnvironmentVariable("GAME_VERSION", "1.2.5");
+			using (TestGame game = TestGame.AtMain())
+				Assert.Equal("Main", TestGame.Top);
+			// 1.10 is above 1.2: the update is asked.
+			Environment.SetEnvironmentVariable("GAME_VERSION", "1.10");
+			using (TestGame game = TestGame.Start())
+			{
+				Base.mPermissionPage.GetComponent<PermissionPage>().onClick(TestGame.Button("btn_start"));
+				Assert.True(Player.RunUntil(() => Base.popupOk.gameObject.activeSelf, 10));
+				Base.popupOk.onOk();
+				Assert.True(Player.RunUntil(() => Base.popupOk.mLabelText.text == Localization.Get("MENT_UPDATE", true), 60));
+				Assert.True(Base.popupOk.gameObject.activeSelf);
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_VERSION", null);
+		}
+	}
+
+	[Fact]
 	public void ServerTimeFollowsTheServerAndIsRetriedWhileItIsDown()
 	{
 		using (TestGame game = TestGame.Start())

@@ -276,6 +276,19 @@ public class IncubatorTests
 			incubator.onCanOpen();
 			Assert.False(Shown(incubator.mPopupCanOpen));
 		}
+		// Taps past the end time (40 x 5 s off a minute): the open costs nothing and pays nothing back.
+		using (TestGame game = TestGame.AtMain())
+		{
+			AddCan(1, 1);
+			SceneIncubator incubator = Enter();
+			for (int i = 0; i < 40; i++) Slot(0).onTouch();
+			int gem = User.getGem();
+			incubator.onCanOpen();
+			Assert.Equal("0", incubator.mPopupCanOpen.mLabelPrice.text);
+			incubator.mPopupCanOpen.onBuy();
+			Assert.Equal(gem, User.getGem());
+			Assert.True(TestGame.DB.selectCans()[0].isEnd);
+		}
 	}
 
 	// Job 6

@@ -168,6 +168,27 @@ public class LibraryTests
 			talk.onNext();
 			Assert.True(Player.RunUntil(() => TestGame.Top == "Library", 10));
 			Assert.Equal(2, User.getQuestProcess());
+
+			// A tap during a fade is ignored; a choice right after a choice keeps taps off.
+			System.IO.File.WriteAllText(System.IO.Path.Combine(System.AppContext.BaseDirectory, "Resources", "Xml", "EN", "test_talk.xml"),
+				"<talk><data><type>0</type><animation>2</animation><message>One.</message></data><data><type>0</type><message>Two.</message></data>"
+				+ "<data><type>4</type><select_message>A*/*B</select_message><select_tag>1*/*2</select_tag></data>"
+				+ "<data><type>4</type><select_message>C*/*D</select_message><select_tag>3*/*4</select_tag></data>"
+				+ "<data><tag>4</tag><type>0</type><message>Four.</message></data></talk>");
+			TestGame.Go(SceneManager.ACTION_PUSHFORADD, "Talk", new Dictionary<string, object> { { "filepath", "Xml/EN/test_talk" } });
+			talk = GameObject.Find("Talk").GetComponent<SceneTalk>();
+			talk.onNext();
+			talk.onNext();
+			Player.RunFor(2.5f);
+			Assert.Equal("Two.", talk.mLabelText.text);
+			Assert.False(talk.mLayout2Buttons.activeSelf);
+			talk.onNext();
+			talk.onChoiceButton(talk.m2Buttons[0].gameObject);
+			Assert.Equal(new[] { "C", "D" }, talk.m2Buttons.Select(b => b.GetComponentInChildren<UILabel>().text));
+			Assert.False(talk.mTouch.activeSelf);
+			talk.onChoiceButton(talk.m2Buttons[1].gameObject);
+			Assert.True(talk.mTouch.activeSelf);
+			Assert.Equal("Four.", talk.mLabelText.text);
 			TestGame.NoExceptions();
 		}
 	}

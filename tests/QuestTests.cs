@@ -342,6 +342,19 @@ public class QuestTests
 			Assert.Equal(gold + 1100, User.getGold());
 			Assert.False(yellow.gameObject.activeSelf);
 			Assert.False(User.getMainButtonActive(0));
+
+			// Main's event button goes once every slot is paid, slot 0 by PopupEvent's Facebook post.
+			for (int i = 1; i < Integers.GOLD_SHERE.Length; i++) User.setSns(i, true);
+			popupEvent.popupAnimation();
+			popupEvent.onClose();
+			Assert.True(User.getMainButtonActive(1));
+			popupEvent.popupAnimation();
+			popupEvent.onFacebookLike();
+			Player.RunFrames(2);
+			popupEvent.onFacebookLike();
+			Assert.True(Player.RunUntil(() => User.getSns(0), 3));
+			popupEvent.onClose();
+			Assert.False(User.getMainButtonActive(1));
 		}
 	}
 

@@ -50,6 +50,12 @@ public class SceneNavigationTests
 			AssertStack("Main", "Shop", "Adventure");
 			Act(SceneManager.ACTION_POPFORNAME, "Main");
 			AssertStack("Main");
+			// Pop-to-name of the scene on top leaves it as it is: one Main, the same object.
+			main = GameObject.Find("Main");
+			Act(SceneManager.ACTION_POPFORNAME, "Main");
+			AssertStack("Main");
+			Assert.Equal("Scenes: Base Main", Player.Dump().Split('\n')[0].TrimEnd());
+			Assert.True(ReferenceEquals(main, GameObject.Find("Main")));
 
 			// Escape reaches the top scene; popping the last scene leaves it in place and exits (the end ad).
 			Input.QueueKeyDown(KeyCode.Escape);

@@ -98,7 +98,7 @@ public class ShopTests
 			DBCan can = Assert.Single(TestGame.DB.selectCans());
 			Assert.Equal(1, can.canClass);
 			Assert.Equal(TimeSpan.FromSeconds(48), DateTime.Parse(can.endTime) - DateTime.Parse(can.createTime));
-			Assert.Equal(60, UTNotifications.Manager.Instance.Scheduled[can.canID].Seconds);
+			Assert.Equal(48, UTNotifications.Manager.Instance.Scheduled[can.canID].Seconds);
 			Assert.True(TestGame.Toasted("MENT_ADD_CAN"));
 			Assert.Equal(2, User.getQuestProcess());
 

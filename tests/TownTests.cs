@@ -72,6 +72,12 @@ public class TownTests
 			Assert.True(User.getReview());
 			Assert.Contains(Application.OpenedURLs, u => u.Contains("play.google.com/store"));
 
+			// Hidden and shown again, the characters go on talking.
+			foreach (GameObject layer in town.mLayerCharecters) layer.SetActive(false);
+			foreach (TownCharecter c in chs) c.mLabelText.text = "";
+			foreach (GameObject layer in town.mLayerCharecters) layer.SetActive(true);
+			Assert.True(Player.RunUntil(() => chs.Any(c => c.mLabelText.text != ""), 600));
+
 			foreach (KeyValuePair<Action, int> shop in new Dictionary<Action, int> { { () => Town.onPet(), 2 }, { () => Town.onTheme(), 3 }, { () => Town.onSkin(), 4 } })
 			{
 				shop.Key();

@@ -17,6 +17,8 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { World.StopCoroutines(this, routine); }
 
+		public void StopCoroutine(string methodName) { World.StopCoroutines(this, methodName); }
+
 		public void StopAllCoroutines() { World.StopCoroutines(this, null); }
 
 		public void Invoke(string methodName, float time) { World.Invoke(this, methodName, time); }

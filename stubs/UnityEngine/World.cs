@@ -20,14 +20,16 @@ namespace UnityEngine
 		/// pages six), PopupChInfo's six episodes (talk files ch<N>_1..6), the town's buildings by build_info
 		/// (SceneTown's eight buildings, PopupBuildInfo's two story tabs: a building has levels 0 and 1), an event
 		/// package's three item lines (PrefabEventPackage.Point has three columns) and the bottom bar's five tabs
-		/// (Strings.TAB_SCENES), and the tabs of the shop (four layouts), the offer popup (three) and the gift boxes (four).</summary>
+		/// (Strings.TAB_SCENES), the share popup's eight slots (Integers.GOLD_SHERE), and the tabs of the shop (four
+		/// layouts), the offer popup (three) and the gift boxes (four).</summary>
 		static readonly Dictionary<string, int> sArrayCounts = new Dictionary<string, int> {
 			{ "SceneTalk.m2Buttons", 2 }, { "SceneTalk.m3Buttons", 3 }, { "PrefabLibraryPage.mItems", 6 },
 			{ "PopupChInfo.mBtnEpisode", 6 }, { "PopupChInfo.mEpisodeCheck", 6 }, { "PopupChInfo.mEpisodeNew", 6 },
 			{ "SceneTown.mBuildings", 8 }, { "PopupBuildInfo.mTabButtons", 2 },
 			{ "PrefabEventPackage.Label_name", 3 }, { "PrefabEventPackage.Label_number", 3 }, { "LayoutBottombar.mTabButtons", 5 },
 			{ "PopupIncubatorUpgrade.mUpgradeItems", 5 }, { "PrefabPointPage.mItems", 6 }, { "LayoutShopPremium.mButtons", 6 },
-			{ "SceneShop.mTabs", 4 }, { "PopupInapp.mTabs", 3 }, { "LayoutInapp2.mTabs", 4 } };
+			{ "SceneShop.mTabs", 4 }, { "PopupInapp.mTabs", 3 }, { "LayoutInapp2.mTabs", 4 },
+			{ "PopupEvent.mButtons", 8 }, { "PopupEvent.mSpriteCompletes", 8 } };
 		/// <summary>What the missing scenes (by name), prefabs (by Resources path) and the objects behind a field
 		/// ("Type.field", given the array index) hold that no field names but a job needs: the tab scenes' top and
 		/// bottom bars, the tabs of the shop, the offer popup and its gift boxes (one toggle group each, tab 0 on) and
