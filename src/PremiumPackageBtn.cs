@@ -25,13 +25,12 @@ public class PremiumPackageBtn : MonoBehaviour {
 			// About one tick per minute; seconds left over are dropped, so the display can lag
 			// real time by up to a minute.
 			if (TimeDel > 59) {
+				// Borrows an hour only when minutes are already zero, so 01h 01m goes to 01h 00m
+				// and then to 00h 59m.
 				if (timeCalMinute>0) {
 					timeCalMinute -= 1;
 				}
-				
-				// Borrows an hour when minutes hit zero, so 01h 01m goes to 00h 59m on the next
-				// tick.
-				if (timeCalHour>0 && timeCalMinute==0) {
+				else if (timeCalHour>0) {
 					timeCalHour -= 1;
 					timeCalMinute = 59;
 				}

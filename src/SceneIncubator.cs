@@ -935,7 +935,7 @@ public class SceneIncubator : Scene
     public void EventPackage()
     {
         PackageData packageData = Singleton<NetWork_script>.Instance.getPackageData();
-        string str = DateTime.Now.ToString("yyyy-MM-dd");
+        string str = Singleton<TimeManager>.Instance.Now.ToString("yyyy-MM-dd");
         GridPremium.gameObject.SetActive(false);
         if(packageData != null)
         {
