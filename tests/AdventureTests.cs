@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Adventures (jobs 44-48): send a character, the adventure's run, finish early with gems, collect
+/// Adventures: send a character, the adventure's run, finish early with gems, collect
 /// the reward and buy more slots, each from the handler its button or the engine calls.
 /// </summary>
 public class AdventureTests

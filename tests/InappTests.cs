@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs F 32-38: the gold shop and low-gold guide, gems for real money, the starter package, the
+/// The gold shop and low-gold guide, gems for real money, the starter package, the
 /// event packages, the bonus-event popup, the in-app offer popup and buying characters with points.
 /// Billing answers unpaid: only RaisePurchaseSucceeded (as the store after a payment) pays.
 /// </summary>

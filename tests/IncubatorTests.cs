@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 9: the incubator and getting a character, played from "Base" through Main to the incubator.
+/// The incubator and getting a character, played from "Base" through Main to the incubator.
 /// </summary>
 public class IncubatorTests
 {
@@ -71,12 +71,10 @@ public class IncubatorTests
 	/// <summary>A can in the next slot, as the shop would leave it.</summary>
 	static DBCan AddCan(int canClass, double minutesLeft, bool isEnd = false, int groupId = 0)
 	{
-		DBCan can = new DBCan { createTime = Now.ToString(), endTime = Now.AddMinutes(minutesLeft).ToString(), canClass = canClass, groupId = groupId, isEnd = isEnd };
-		TestGame.DB.insert(can);
+		TestGame.DB.insert(new DBCan { createTime = Now.ToString(), endTime = Now.AddMinutes(minutesLeft).ToString(), canClass = canClass, groupId = groupId, isEnd = isEnd });
 		return TestGame.DB.selectCans().Last();
 	}
 
-	// Job 1
 	[Fact]
 	public void DailyCheckPaysResetsAndGivesTheGemParty()
 	{
@@ -123,7 +121,6 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 2
 	[Fact]
 	public void EntryShowsServerPopupsAndPaysTheTimeEvent()
 	{
@@ -168,7 +165,6 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 3
 	[Fact]
 	public void TappingACanShortensItAndSavesAfterTheLastTap()
 	{
@@ -201,7 +197,6 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 4
 	[Fact]
 	public void HatchingLevelsUpOrAddsTheCharacterAndCountsQuests()
 	{
@@ -241,7 +236,6 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 5
 	[Fact]
 	public void GemsOpenACanAtOnce()
 	{
@@ -291,7 +285,6 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 6
 	[Fact]
 	public void UpgradesPayTheNextLevelOfEachCategory()
 	{
@@ -343,7 +336,7 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 7: a slot
+	// A slot
 	[Fact]
 	public void BuyingASlotAddsTheNextOne()
 	{
@@ -376,7 +369,7 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 7: the slot package and the shop
+	// The slot package and the shop
 	[Fact]
 	public void SlotPackageGivesEverySlotAndInviteGoesToTheShop()
 	{
@@ -413,7 +406,6 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 8
 	[Fact]
 	public void NewCharactersOpenBuildingsAndStories()
 	{
@@ -445,7 +437,6 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 9
 	[Fact]
 	public void ReceivingACharacterPaysAndLeadsToItsStoryAndLibrary()
 	{
@@ -495,7 +486,6 @@ public class IncubatorTests
 		}
 	}
 
-	// Job 10
 	[Fact]
 	public void AnIllustrationSharePaysOnce()
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs of the library and talk scripts (issue 14): the illustration library, the character info popup
+/// Jobs of the library and talk scripts: the illustration library, the character info popup
 /// (illustration download, widget, episodes) and playing a talk script.
 /// </summary>
 public class LibraryTests
@@ -79,8 +79,7 @@ public class LibraryTests
 			ch.level = 15;
 			TestGame.DB.update(ch);
 			Player.RunFrames(2);
-			PrefabLibraryItem item = Page(GameObject.Find("Library").GetComponent<SceneLibrary>(), 0).Single(i => i.mLabelName.text == "Character 1");
-			item.onTouch();
+			Page(GameObject.Find("Library").GetComponent<SceneLibrary>(), 0).Single(i => i.mLabelName.text == "Character 1").onTouch();
 			Player.RunFrames(2);
 			info = GameObject.Find("Library").GetComponentInChildren<PopupChInfo>();
 			Assert.True(info.mBtnIllust.enabled);

@@ -8,7 +8,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The main screen's jobs (issue 8): entering Main, start, prologue, settings, coupons, story
+/// The main screen's jobs: entering Main, start, prologue, settings, coupons, story
 /// archive, server campaigns, cloud save and navigation, each played from "Base".
 /// </summary>
 public class MainScreenTests

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs of the town (issue 12): visit it, open treasure boxes, collect pet rewards, buy buildings and
+/// Jobs of the town: visit it, open treasure boxes, collect pet rewards, buy buildings and
 /// open them (their story tabs and stories).
 /// </summary>
 public class TownTests
