@@ -66,8 +66,7 @@ public abstract class UITweener : MonoBehaviour
 			mFactor = 1f;
 			Sample(1f, true);
 			enabled = false;
-			List<EventDelegate> finished = new List<EventDelegate>(onFinished);
-			EventDelegate.Execute(finished);
+			EventDelegate.Execute(new List<EventDelegate>(onFinished));
 		}
 		else
 		{

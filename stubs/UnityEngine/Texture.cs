@@ -59,7 +59,6 @@ namespace UnityEngine
 		/// <summary>A PNG (8-bit RGB, or RGBA for formats with alpha) of the pixels, top row first.</summary>
 		public byte[] EncodeToPNG()
 		{
-			int channels = mAlpha ? 4 : 3;
 			MemoryStream raw = new MemoryStream();
 			for (int y = mHeight - 1; y >= 0; y--)
 			{
