@@ -247,10 +247,10 @@ public class AdventureCharecter : MonoBehaviour
 
         switch (status)
         {
-            case 0:
+            case Integers.CH_NONE:
 				StartCoroutine(setAnimation("1_loding"));
                 break;
-            case 10:
+            case Integers.CH_ADVENTURE_ING:
                 // Handlers are removed before they are added, so repeated calls keep one of each.
                 mSkelAnim.state.Start -= OnStart;
                 mSkelAnim.state.Complete -= OnComplete;
@@ -260,7 +260,7 @@ public class AdventureCharecter : MonoBehaviour
                 mMents = Singleton<JsonDataManager>.Instance.getAdventureIng(mChIndex);
                 startTalk();
                 break;
-            case 11:
+            case Integers.CH_ADVENTURE_END:
             	StartCoroutine(setAnimation("1_loding"));
                 mMents = Singleton<JsonDataManager>.Instance.getAdventureEnd(mChIndex);
                 startTalk();

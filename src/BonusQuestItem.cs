@@ -29,11 +29,11 @@ public class BonusQuestItem : MonoBehaviour
 	/// </summary>
 	public void updateLayout(){
 		int count = Singleton<UserInfoManager>.Instance.getBonusMisson();
-		mLabelReward.text = 1000.ToString();
-		mLabelCount.text = string.Format("{0:D}/{1:D}", count, 1);
-		mProgressBarCount.value = (float)count / (float)1;
+		mLabelReward.text = Integers.BONUS_MISSION_REWARD.ToString();
+		mLabelCount.text = string.Format("{0:D}/{1:D}", count, Integers.BONUS_MISSION_COUNT);
+		mProgressBarCount.value = (float)count / (float)Integers.BONUS_MISSION_COUNT;
 		
-		if (count >= 1) {
+		if (count >= Integers.BONUS_MISSION_COUNT) {
 			mLock.SetActive(false);
 			mBtnReward.enabled = true;
 		}else{
@@ -48,10 +48,10 @@ public class BonusQuestItem : MonoBehaviour
 	public void onReward() {
 		Singleton<AudioManager>.Instance.Play("e_1");
 		
-		Singleton<UserInfoManager>.Instance.addGold(1000);
+		Singleton<UserInfoManager>.Instance.addGold(Integers.BONUS_MISSION_REWARD);
 		
 		Singleton<AudioManager>.Instance.Play("e_4_1");
-		string toastMsg = string.Format(Localization.Get("STRING_GET_GOLD", true), 1000);
+		string toastMsg = string.Format(Localization.Get("STRING_GET_GOLD", true), Integers.BONUS_MISSION_REWARD);
 		SceneBase.Instance.showToast(toastMsg);
 		
 		Singleton<UserInfoManager>.Instance.minusBonusMission();

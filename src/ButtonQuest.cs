@@ -38,16 +38,16 @@ public class ButtonQuest : MonoBehaviour {
 		// Process 1 hides the icon, 2 shows the completion icon, and 3 hides the whole button. Any
 		// other value leaves the current state unchanged.
 		switch(Singleton<UserInfoManager>.Instance.getQuestProcess()) {
-			case 1:
+			case Integers.QUEST_ING:
 				mSpriteIcon.gameObject.SetActive(false);
 				break;
 				
-			case 2:
+			case Integers.QUEST_COMPLETE:
 				mSpriteIcon.gameObject.SetActive(true);
 				mSpriteIcon.spriteName = "quest_6_2";
 				break;
 				
-			case 3:
+			case Integers.QUEST_NONE:
 				gameObject.SetActive(false);
 				break;
 		}

@@ -28,7 +28,7 @@ public class GridItemAdventure : MonoBehaviour
     {
         mChData = charecter;
         // 소스 체크.
-        string path = Strings.getAssetBundleFile(1);
+        string path = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
         AssetBundle source = Singleton<AssetBundleManager>.Instance.getAssetBundle(path);
 
         // 캐릭터 타입.
@@ -60,17 +60,17 @@ public class GridItemAdventure : MonoBehaviour
         // leaves the markers unchanged.
         switch (mChData.status)
         {
-            case 0:
+            case Integers.CH_NONE:
                 mIng.SetActive(false);
                 mEnd.SetActive(false);
                 break;
 
-            case 10:
+            case Integers.CH_ADVENTURE_ING:
                 mIng.SetActive(true);
                 mEnd.SetActive(false);
                 break;
 
-            case 11:
+            case Integers.CH_ADVENTURE_END:
                 mIng.SetActive(false);
                 mEnd.SetActive(true);
                 break;

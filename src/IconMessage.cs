@@ -13,13 +13,13 @@ public class IconMessage : MonoBehaviour {
         if ("Town".Equals(scene.name)) {
             // The tips store the escape sequence "\n" as two characters, which is converted here
             // into a real line break.
-            mLabelTip.text = Singleton<JsonDataManager>.Instance.getTip(3).Replace("\\n", "\n");
+            mLabelTip.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_TOWN_TOP).Replace("\\n", "\n");
         }
         else if ("Incubator".Equals(scene.name)) {
-            mLabelTip.text = Singleton<JsonDataManager>.Instance.getTip(0).Replace("\\n", "\n");
+            mLabelTip.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_INCUBATOR_TOP).Replace("\\n", "\n");
         }
         else if ("Adventure".Equals(scene.name)) {
-            mLabelTip.text = Singleton<JsonDataManager>.Instance.getTip(9).Replace("\\n", "\n");
+            mLabelTip.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_ADVENTURE_TOP).Replace("\\n", "\n");
         }
         mAnimation.Play();
     }

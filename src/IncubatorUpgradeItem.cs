@@ -49,7 +49,7 @@ public class IncubatorUpgradeItem : MonoBehaviour {
 		mLabelPrice.text = data.price + ""; 
 		// Currency 2 is gems and anything else gets the gold icon, matching the cases in
 		// confirmBuy.
-		if (mUpgradeData.currency == 2){
+		if (mUpgradeData.currency == Integers.CURRENCY_GEM){
 			mGoldIcon.spriteName = "iteam_p0_f_3";
 		}else {
 			mGoldIcon.spriteName = "iteam_p0_f_2";

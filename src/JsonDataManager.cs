@@ -151,7 +151,7 @@ public class JsonDataManager : Singleton<JsonDataManager>
             // limit_point is read only when ch_type is 1. For any other type it keeps the default
             // DataChInfo gives it.
             switch(info.ch_type){
-                case 1:
+                case Integers.CHTYPE_EVENT:
                     info.limit_point = getInt(json[i], "limit_point");
                     break;
             }

@@ -42,7 +42,7 @@ public class LayoutBottombar : MonoBehaviour {
 		if (!Strings.TAB_SCENES[idx].Equals(Singleton<SceneManager>.Instance.lastSceneName()))
 		{
 			Singleton<UserInfoManager>.Instance.Save();
-			Singleton<SceneManager>.Instance.action(20, Strings.TAB_SCENES[idx]);
+			Singleton<SceneManager>.Instance.action(SceneManager.ACTION_REPLACE, Strings.TAB_SCENES[idx]);
 		}
 	}
 }

@@ -35,7 +35,7 @@ public class LayoutTopbar : MonoBehaviour {
 
 	public void onBack() {
 		Singleton<AudioManager>.Instance.Play("e_1");
-		Singleton<SceneManager>.Instance.action (30, null, null);
+		Singleton<SceneManager>.Instance.action (SceneManager.ACTION_POP, null, null);
 	}
 
 	public void onPoint() {

@@ -42,7 +42,7 @@ public class PopupAdventure : Layer {
 
   void Awake()
   {
-    string assetPath = Strings.getAssetBundleFile(3);
+    string assetPath = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_ADVENTURE);
 
     mAssetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(assetPath);
     mSpriteTextBg.sprite2D = mAssetBundle.LoadAsset("box_p15_5", typeof(Sprite)) as Sprite;
@@ -64,13 +64,13 @@ public class PopupAdventure : Layer {
     string message = null;
     switch (log.type)
     {
-      case 3:
+      case Integers.LOG_GOLD:
         message = string.Format("[ffffff]{0}  [FACD37]{1}[-][-]", log.time, log.message);
         break;
-      case 2:
+      case Integers.LOG_CAN:
         message = string.Format("[ffffff]{0}  [41FFA5]{1}[-][-]", log.time, log.message);
         break;
-      case 1:
+      case Integers.LOG_TICKET:
         message = string.Format("[ffffff]{0}  [D269FF]{1}[-][-]", log.time, log.message);
         break;
       default:
@@ -109,28 +109,28 @@ public class PopupAdventure : Layer {
 
     switch (mChData.status)
     {
-      case 0:
+      case Integers.CH_NONE:
         layoutReady();
 
         break;
       
-      case 10:
+      case Integers.CH_ADVENTURE_ING:
         layoutIng();
         DateTime startTime;
         startTime = DateTime.Parse(mChData.adventureStartTime);
         TimeSpan total = Singleton<TimeManager>.Instance.Now.Subtract(startTime);
         // One background stage per 51.42 minutes, starting at 1; for example 120 minutes elapsed
         // gives 120/51.42 = 2.33, so stage 3.
-        background = (int)(total.TotalMinutes / 51.42f) + 1;
+        background = (int)(total.TotalMinutes / Integers.MIN_PER_CATEGORY) + 1;
         break;
       
-      case 11:
+      case Integers.CH_ADVENTURE_END:
         layoutEnd();
 
         DataChInfo data = Singleton<DBManager>.Instance.getChInfo(mChData.chIndex);
         DataClassInfo classData = Singleton<JsonDataManager>.Instance.getClassInfo(data.chclass - 1);
         // A finished adventure shows the stage for the whole class adventure time.
-        background = (int)(TimeSpan.Parse(classData.adventureTime).TotalMinutes / 51.42f) + 1;
+        background = (int)(TimeSpan.Parse(classData.adventureTime).TotalMinutes / Integers.MIN_PER_CATEGORY) + 1;
         break;
     }
 
@@ -164,7 +164,7 @@ public class PopupAdventure : Layer {
   {
     mLabelTitle.text = Localization.Get("ADVENTURE_TITLE_1");
 
-    mSpineCharecter.setStatus(0);
+    mSpineCharecter.setStatus(Integers.CH_NONE);
 
     mLayoutReady.SetActive(true);
     mLayoutIng.SetActive(false);
@@ -193,7 +193,7 @@ public class PopupAdventure : Layer {
   {
     mLabelTitle.text = Localization.Get("ADVENTURE_TITLE_2");
 
-    mSpineCharecter.setStatus(10);
+    mSpineCharecter.setStatus(Integers.CH_ADVENTURE_ING);
 
     mLayoutReady.SetActive(false);
     mLayoutIng.SetActive(true);
@@ -234,7 +234,7 @@ public class PopupAdventure : Layer {
     while (true)
     {
 
-      if (mChData != null && mChData.status == 10)
+      if (mChData != null && mChData.status == Integers.CH_ADVENTURE_ING)
       {
         DateTime endTime = DateTime.Parse(mChData.adventureEndTime);
         TimeSpan left = endTime.Subtract(Singleton<TimeManager>.Instance.Now);
@@ -249,7 +249,7 @@ public class PopupAdventure : Layer {
           mChData.adventureTime = string.Empty;
           mChData.adventureEndTime = string.Empty;
           mChData.adventureBuff = false;
-          mChData.status = 11;
+          mChData.status = Integers.CH_ADVENTURE_END;
 
           Singleton<DBManager>.Instance.update(mChData);
           Singleton<EventManager>.Instance.dbUpdateRefresh();
@@ -283,7 +283,7 @@ public class PopupAdventure : Layer {
   {
     mLabelTitle.text = Localization.Get("ADVENTURE_TITLE_3");
 
-    mSpineCharecter.setStatus(11);
+    mSpineCharecter.setStatus(Integers.CH_ADVENTURE_END);
 
     mLayoutReady.SetActive(false);
     mLayoutIng.SetActive(true);
@@ -334,7 +334,7 @@ public class PopupAdventure : Layer {
     SceneBase.Instance.setMiddleCount(1);
 
     DataClassInfo data = Singleton<JsonDataManager>.Instance.getClassInfo(chInfo.chclass - 1);
-    mChData.status = 10;
+    mChData.status = Integers.CH_ADVENTURE_ING;
     mChData.adventureTime = Singleton<TimeManager>.Instance.Now.ToString();
     mChData.adventureStartTime = Singleton<TimeManager>.Instance.Now.ToString();
     // Times are stored with DateTime.ToString and read back with DateTime.Parse, so both depend on
@@ -353,12 +353,12 @@ public class PopupAdventure : Layer {
 
     if (mChData.adventureBuff)
     {
-      SceneBase.Instance.setQuestData(3011);
+      SceneBase.Instance.setQuestData(Integers.QCODE_ADVENTURE_START_POTION);
     }
     
-    SceneBase.Instance.setQuestData(3001);
+    SceneBase.Instance.setQuestData(Integers.QCODE_ADVENTURE_START);
     // Quest ids follow 3001 + class number, one quest per class.
-    SceneBase.Instance.setQuestData(3001 + chInfo.chclass);
+    SceneBase.Instance.setQuestData(Integers.QCODE_ADVENTURE_START + chInfo.chclass);
   }
 
   public void onStart()
@@ -398,12 +398,12 @@ public class PopupAdventure : Layer {
 
     // Status 12 marks a finish bought with gems; the scene's quickEnd handler is expected to do
     // the rest.
-    mChData.status = 12;
+    mChData.status = Integers.CH_ADVENTURE_QUICK;
     Singleton<DBManager>.Instance.update(mChData);
 
     UTNotifications.Manager.Instance.CancelNotification(100 + mChData.chIndex);
 
-    SceneBase.Instance.setQuestData(3031);
+    SceneBase.Instance.setQuestData(Integers.QCODE_ADVENTURE_USE_QUICK);
     
     IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.retention("모험_빨리돌아와");
     GetComponentInParent<Scene>().SendMessage("quickEnd", mChData);
@@ -450,13 +450,13 @@ public class PopupAdventure : Layer {
       Singleton<AudioManager>.Instance.Play("e_4_4");
     }
 
-    mChData.status = 0;
+    mChData.status = Integers.CH_NONE;
     Singleton<DBManager>.Instance.update(mChData);
     Singleton<DBManager>.Instance.deleteAdventureLog(mChData.chIndex);
     Singleton<EventManager>.Instance.refresh();
     Singleton<EventManager>.Instance.dbUpdateRefresh();
 
-    SceneBase.Instance.setDailyQuestData(3101, 1);
+    SceneBase.Instance.setDailyQuestData(Integers.QCODE_ADVENTURE_GET_ITEM, 1);
 
     // adventureCan is not zeroed here, so the canOpen receiver gets the character data with the
     // count still set.

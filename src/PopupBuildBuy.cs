@@ -29,10 +29,10 @@ public class PopupBuildBuy : MonoBehaviour {
 
     mBuildInfo = Singleton<JsonDataManager>.Instance.getBuildInfo(mBuildCategory, 1);
     // Currency 1 is gold and 2 is gems; any other value leaves the icon as it was.
-    if (mBuildInfo.currency == 1) {
+    if (mBuildInfo.currency == Integers.CURRENCY_GOLD) {
       sp_icon.spriteName = "iteam_p0_f_2";
     }
-    else if (mBuildInfo.currency == 2) {
+    else if (mBuildInfo.currency == Integers.CURRENCY_GEM) {
       sp_icon.spriteName = "iteam_p0_f_3";
     }
     mLabelGold.text = mBuildInfo.price.ToString();

@@ -62,7 +62,7 @@ public class PopupCanOpen : Layer
 			GetComponentInParent<Scene>().SendMessage("canOpen");
 			gameObject.SetActive(false);
 
-			SceneBase.Instance.setQuestData(1003);
+			SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPENNER);
 			
 			mShareBox.TwitterSharePopup();
 			

@@ -54,7 +54,7 @@ public class PopupChInfo : Layer
 		base.OnEnable();
 
 
-		mLabelTip.text = Singleton<JsonDataManager>.Instance.getTip(5).Replace("\\n", "\n");
+		mLabelTip.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_LIBRARY_BOTTOM).Replace("\\n", "\n");
 		Singleton<AssetBundleManager>.Instance.downloadProgress	= null;
 		// The download callback is bound only while this page is enabled and cleared in OnDisable,
 		// so only an open page receives the artwork result.
@@ -77,7 +77,7 @@ public class PopupChInfo : Layer
 
 		mInfoButton.mLabelText.text = string.Format(Localization.Get("STRING_TIP_CH", true), mChInfo.point, mCharecter.level);
 
-		string filePath	= Strings.getAssetBundleFile(1);
+		string filePath	= Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
 		AssetBundle			bundle	= Singleton<AssetBundleManager>.Instance.getAssetBundle(filePath);
 
 		// Sprite names are 1-based, so chIndex 0 loads "ch1_b_1".
@@ -99,8 +99,8 @@ public class PopupChInfo : Layer
 		// previous icon in place.
 		switch(mChInfo.widget_currency)
 		{
-			case 1: mSpriteWidget.spriteName = "iteam_p0_f_2";		break;
-			case 2: mSpriteWidget.spriteName = "iteam_p0_f_3";		break;
+			case Integers.CURRENCY_GOLD: mSpriteWidget.spriteName = "iteam_p0_f_2";		break;
+			case Integers.CURRENCY_GEM: mSpriteWidget.spriteName = "iteam_p0_f_3";		break;
 		}
 
 		for(int i=0; i<mSpriteStar.Length; i++)
@@ -179,7 +179,7 @@ public class PopupChInfo : Layer
 			SceneBase.Instance.showLoading(true );
 
 			string url = Strings.URL_ASSETBUNDLE_PATH + mChInfo.illust;
-			Singleton<AssetBundleManager>.Instance.assetBundleRequest(url, 1);
+			Singleton<AssetBundleManager>.Instance.assetBundleRequest(url, Integers.ASSETBUNDLE_VERSION);
 		}
 		else
 		{
@@ -294,7 +294,7 @@ public class PopupChInfo : Layer
 
 		// Keeps this layer alive while the Talk scene is opened on top of it.
 		dontRemoveOnce	= true;
-		Singleton<SceneManager>.Instance.action(11, "Talk", data);
+		Singleton<SceneManager>.Instance.action(SceneManager.ACTION_PUSHFORADD, "Talk", data);
 	}
 
 	public void onClose()

@@ -6,7 +6,7 @@ public class PopupEventReward : Layer {
     public void popup()
     {
         // Shows the point total for event 3.
-        LabelPoint.text = Singleton<UserInfoManager>.Instance.getEventPoint(3).ToString();
+        LabelPoint.text = Singleton<UserInfoManager>.Instance.getEventPoint(Integers.EVENT_GROUP_ID).ToString();
         ArrayList datas = Singleton<JsonDataManager>.Instance.getEventReward();
 
         for (int i = 0; i < Items.Length; i++)

@@ -59,13 +59,13 @@ public class PopupInapp : Layer
 
 		if(sender.GetType() == typeof(LayoutInapp1))
 		{
-			mTabs[0].GetComponentInChildren<UILabel>().color = new Color(250 / 255.0f, 220 / 255.0f, 100 / 255.0f);
+			mTabs[TYPE_RUBY].GetComponentInChildren<UILabel>().color = new Color(250 / 255.0f, 220 / 255.0f, 100 / 255.0f);
 		}
 		else if(sender.GetType() == typeof(LayoutInapp2))
 		{
-			mTabs[1].GetComponentInChildren<UILabel>().color = new Color(250 / 255.0f, 220 / 255.0f, 100 / 255.0f);
+			mTabs[TYPE_BOX].GetComponentInChildren<UILabel>().color = new Color(250 / 255.0f, 220 / 255.0f, 100 / 255.0f);
 		}else if(sender.GetType() == typeof(LayoutInapp3)){
-			mTabs[2].GetComponentInChildren<UILabel>().color = new Color(250 / 255.0f, 220 / 255.0f, 100 / 255.0f);
+			mTabs[TYPE_BLESS].GetComponentInChildren<UILabel>().color = new Color(250 / 255.0f, 220 / 255.0f, 100 / 255.0f);
 		}
 		
 	}

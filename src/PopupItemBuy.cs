@@ -38,10 +38,10 @@ public class PopupItemBuy : Layer
         
         switch(currency)
         {
-            case 1:     mSpriteIcon.spriteName = "iteam_p0_f_2"; break;
-            case 2:     mSpriteIcon.spriteName = "iteam_p0_f_3"; break;
-            case 3:     mSpriteIcon.spriteName = "iteam_p0_f_1"; break;
-            case 4:     mSpriteIcon.spriteName = "iteam_p0_f_4"; break;
+            case Integers.CURRENCY_GOLD:     mSpriteIcon.spriteName = "iteam_p0_f_2"; break;
+            case Integers.CURRENCY_GEM:     mSpriteIcon.spriteName = "iteam_p0_f_3"; break;
+            case Integers.CURRENCY_TICKET:     mSpriteIcon.spriteName = "iteam_p0_f_1"; break;
+            case Integers.CURRENCY_POINT:     mSpriteIcon.spriteName = "iteam_p0_f_4"; break;
         }
     }
     

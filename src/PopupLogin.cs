@@ -38,7 +38,7 @@ public class PopupLogin : MonoBehaviour
     public void GameStart()
     {
         gameObject.SetActive( false );
-        Singleton<SceneManager>.Instance.action(10, "Main", null);
+        Singleton<SceneManager>.Instance.action(SceneManager.ACTION_PUSH, "Main", null);
     }
 
     public void     Cancel()

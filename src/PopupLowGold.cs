@@ -41,7 +41,7 @@ public class PopupLowGold : Layer
     public void onAdventure()
     {
         Singleton<AudioManager>.Instance.Play("e_1");
-        Singleton<SceneManager>.Instance.action(20, "Adventure", null);
+        Singleton<SceneManager>.Instance.action(SceneManager.ACTION_REPLACE, "Adventure", null);
         
         onOk();
     }

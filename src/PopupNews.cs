@@ -96,7 +96,7 @@ public class PopupNews : Layer
         string assetName = Strings.getAssetBundleFile(Strings.ASSETBUNDLE_THEMAS[usingThema]);
         AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(assetName);
         // Character sprites come from asset bundle 1, buildings from the current theme's bundle.
-        assetName = Strings.getAssetBundleFile(1);
+        assetName = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
         AssetBundle characterAssetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(assetName);
 
         this.mLabelCanTitle.text = data.title;

@@ -52,7 +52,7 @@ public class PopupServerEvent : Layer
         // the count.
         switch (reward.compIdx)
         {
-            case 1:
+            case Integers.CURRENCY_GOLD:
 
                 mSpriteIcon.spriteName = "coin_big";
                 mSpriteIcon.MakePixelPerfect();
@@ -60,7 +60,7 @@ public class PopupServerEvent : Layer
                 Singleton<UserInfoManager>.Instance.addGold(reward.compCnt);
                 Singleton<AudioManager>.Instance.Play("e_4_1");
                 break;
-            case 2:
+            case Integers.CURRENCY_GEM:
 
                 mSpriteIcon.spriteName = "ruby_big";
                 mSpriteIcon.MakePixelPerfect();
@@ -68,7 +68,7 @@ public class PopupServerEvent : Layer
                 Singleton<UserInfoManager>.Instance.addGem(reward.compCnt);
                 Singleton<AudioManager>.Instance.Play("e_4_2");
                 break;
-            case 3:
+            case Integers.CURRENCY_TICKET:
 
                 mSpriteIcon.spriteName = "lottery_big";
                 mSpriteIcon.MakePixelPerfect();
@@ -76,7 +76,7 @@ public class PopupServerEvent : Layer
                 Singleton<UserInfoManager>.Instance.addTicket(reward.compCnt);
                 Singleton<AudioManager>.Instance.Play("e_4_4");
                 break;
-            case 4:
+            case Integers.CURRENCY_POINT:
 
                 mSpriteIcon.spriteName = "point_big";
                 mSpriteIcon.MakePixelPerfect();

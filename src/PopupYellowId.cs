@@ -10,7 +10,7 @@ public class PopupYellowId : Layer
 	/// The reward text is set once with the same 200 that is granted.
 	/// </summary>
 	void Start() {
-		mLabelGold.text = string.Format(Localization.Get("MENT_YEELOWID", true), 200);
+		mLabelGold.text = string.Format(Localization.Get("MENT_YEELOWID", true), Integers.GOLD_YELLOW_ID);
 	}
 
 	//////////////////////////////////////////////////////BackKey//////////////////////////////////////////////////////
@@ -36,10 +36,10 @@ public class PopupYellowId : Layer
 	void OnApplicationPause(bool pause) {
 		if (pause){
 			if (mMoveLink == true){
-				Singleton<UserInfoManager>.Instance.addGold(200);
+				Singleton<UserInfoManager>.Instance.addGold(Integers.GOLD_YELLOW_ID);
 				Singleton<AudioManager>.Instance.Play("e_4_1");
 				Singleton<EventManager>.Instance.refresh();		
-				string toastMsg = string.Format(Localization.Get("STRING_GET_GOLD", true), 200);
+				string toastMsg = string.Format(Localization.Get("STRING_GET_GOLD", true), Integers.GOLD_YELLOW_ID);
 				SceneBase.Instance.showToast(toastMsg);
 				Singleton<UserInfoManager>.Instance.setMainButtonActive(0,false);
 				gameObject.SetActive(false);

@@ -11,7 +11,7 @@ public class PrefabAdventureMapIcon : MonoBehaviour {
 	public void setData(DBCharecter chData) {
 		mSpriteIcon.spriteName = "ch" + (chData.chIndex + 1);
 
-		if (chData.status == 11) {
+		if (chData.status == Integers.CH_ADVENTURE_END) {
 			mSpriteEndMark.gameObject.SetActive(true);
 		}
 	}

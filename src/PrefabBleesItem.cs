@@ -52,7 +52,7 @@ public class PrefabBleesItem : MonoBehaviour {
         
 		updateLayout();	
 
-		AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(Strings.getAssetBundleFile(11));
+		AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(Strings.getAssetBundleFile(Integers.ASSETBUNDLE_INAPP));
 		string name = "box_package_3_" + (index + 1);
 		mSpriteBg.sprite2D = assetBundle.LoadAsset(name, typeof(Sprite)) as Sprite;
 	}

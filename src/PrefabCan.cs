@@ -26,7 +26,7 @@ public class PrefabCan : MonoBehaviour {
 	private AssetBundle mAssetBundle;
 
 	void Awake() {
-		string file = Strings.getAssetBundleFile(2);
+		string file = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_INCUBATOR);
 		mAssetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(file);
 	}
 
@@ -45,7 +45,7 @@ public class PrefabCan : MonoBehaviour {
 	/// hidden once the can is done.
 	/// </summary>
 	public void updateWorker() {
-		int count = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(2);
+		int count = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(Integers.INCUBATOR_WORKER);
 		for (int i=0; i<mWorkers.Length; i++){
 			if (count >= i && !mDataCan.isEnd){
 				mWorkers[i].gameObject.SetActive(true);
@@ -71,21 +71,21 @@ public class PrefabCan : MonoBehaviour {
 			mSpriteCanFront.gameObject.SetActive(false);
 			
 			// The next tier is the current upgrade plus one; the data list must hold that index.
-			int mIndexUpgrade = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(4) + 1;
+			int mIndexUpgrade = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(Integers.INCUBATOR_SIZEUP) + 1;
 			
 			ArrayList infos = Singleton<JsonDataManager>.Instance.getIncubatorInfo();
 	
-			DataIncubatorUpgrade data = (DataIncubatorUpgrade)((ArrayList)infos[4])[mIndexUpgrade];
+			DataIncubatorUpgrade data = (DataIncubatorUpgrade)((ArrayList)infos[Integers.INCUBATOR_SIZEUP])[mIndexUpgrade];
 		
 			mLabelBuyTitle.text = data.name;
 			mLabelBuyCost.text = data.price.ToString();
 
 			// Currency 1 and 2 pick the icon; other values keep the previous sprite.
 			switch(data.currency){
-				case 1:
+				case Integers.CURRENCY_GOLD:
 					mSpriteBuyIcon.spriteName = "iteam_p0_f_2";
 					break;
-				case 2:	
+				case Integers.CURRENCY_GEM:	
 					mSpriteBuyIcon.spriteName = "iteam_p0_f_3";
 					break;
 			}	
@@ -170,7 +170,7 @@ public class PrefabCan : MonoBehaviour {
 	public void onInvite() {
 		Dictionary<string, object> data = new Dictionary<string, object>();
 		data.Add("index", 1);
-		Singleton<SceneManager>.Instance.action(20, "Shop", data);
+		Singleton<SceneManager>.Instance.action(SceneManager.ACTION_REPLACE, "Shop", data);
 	}
 
 	/// <summary>

@@ -70,9 +70,9 @@ public class PrefabShopPet : MonoBehaviour {
 		mLabelPrice.text = data.price.ToString();
 		// Currency 1 is gold, 2 is gem, 3 is ticket; any other value leaves the price sprite
 		// unchanged.
-		switch( data.currency )	{	case 1:	mSpritePrice.spriteName = "iteam_p0_f_2";	break;	// 골드
-									case 2:	mSpritePrice.spriteName = "iteam_p0_f_3";	break;	// 젬
-									case 3:	mSpritePrice.spriteName = "iteam_p0_f_1";	break;	// 보석			
+		switch( data.currency )	{	case Integers.CURRENCY_GOLD:	mSpritePrice.spriteName = "iteam_p0_f_2";	break;	// 골드
+									case Integers.CURRENCY_GEM:	mSpritePrice.spriteName = "iteam_p0_f_3";	break;	// 젬
+									case Integers.CURRENCY_TICKET:	mSpritePrice.spriteName = "iteam_p0_f_1";	break;	// 보석			
 		}
 		
 		if(data.special) {

@@ -20,9 +20,9 @@ public class PrefabShopThema : MonoBehaviour {
 		mLabelPrice.text = data.price.ToString();
 		mSpriteIcon.sprite2D = Resources.Load( "Scene/Shop/"+data.icon, typeof(Sprite) ) as Sprite;
 		
-		switch( data.currency )	{	case 1:	mSpritePrice.spriteName = "iteam_p0_f_2";	break;	// 골드
-			case 2:	mSpritePrice.spriteName = "iteam_p0_f_3";	break;	// 젬
-			case 3:	mSpritePrice.spriteName = "iteam_p0_f_1";	break;	// 보석			
+		switch( data.currency )	{	case Integers.CURRENCY_GOLD:	mSpritePrice.spriteName = "iteam_p0_f_2";	break;	// 골드
+			case Integers.CURRENCY_GEM:	mSpritePrice.spriteName = "iteam_p0_f_3";	break;	// 젬
+			case Integers.CURRENCY_TICKET:	mSpritePrice.spriteName = "iteam_p0_f_1";	break;	// 보석			
 		}
 		
 		updateButton();

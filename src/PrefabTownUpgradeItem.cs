@@ -61,11 +61,11 @@ public class PrefabTownUpgradeItem : MonoBehaviour {
 		mLabelTitle.text = mBuildInfo.name;
 		mLabelGold.text = mBuildInfo.price.ToString();
         // Only gold (1) and gem (2) change the icon here.
-        if (mBuildInfo.currency == 1)
+        if (mBuildInfo.currency == Integers.CURRENCY_GOLD)
         {
             sp_icon.spriteName = "iteam_p0_f_2";
         }
-        else if (mBuildInfo.currency == 2)
+        else if (mBuildInfo.currency == Integers.CURRENCY_GEM)
         {
             sp_icon.spriteName = "iteam_p0_f_3";
         }

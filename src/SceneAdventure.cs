@@ -53,7 +53,7 @@ public class SceneAdventure : Scene
 
     AdventurePackageCheck();
 
-    var assetBundleFile = Strings.getAssetBundleFile(11);
+    var assetBundleFile = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_INAPP);
     var assets = Singleton<AssetBundleManager>.Instance.getAssetBundle(assetBundleFile);
     mBtnAdventurePackage.GetComponent<UI2DSprite>().sprite2D
       = assets.LoadAsset("banner_adventure", typeof(Sprite)) as Sprite;
@@ -85,7 +85,7 @@ public class SceneAdventure : Scene
 
   private void OnEnable()
   {
-    mLabelBottomTip.text = Singleton<JsonDataManager>.Instance.getTip(10).Replace("\\n", "\n");
+    mLabelBottomTip.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_ADVENTURE_BOTTOM).Replace("\\n", "\n");
 
     // Paired with the removals in OnDisable so a disabled scene receives no refreshes.
     Singleton<EventManager>.Instance.dbUpdateNotification += updateData;
@@ -106,7 +106,7 @@ public class SceneAdventure : Scene
     chData.adventureTime = string.Empty;
     chData.adventureEndTime = string.Empty;
     chData.adventureBuff = false;
-    chData.status = 11;
+    chData.status = Integers.CH_ADVENTURE_END;
     Singleton<DBManager>.Instance.update(chData);
     Singleton<EventManager>.Instance.dbUpdateRefresh();
   }
@@ -272,7 +272,7 @@ public class SceneAdventure : Scene
   {
     // Only statuses 10 and 12 are simulated; 12 runs straight to the end time regardless of the
     // clock.
-    if (chData == null || (chData.status != 10 && chData.status != 12))
+    if (chData == null || (chData.status != Integers.CH_ADVENTURE_ING && chData.status != Integers.CH_ADVENTURE_QUICK))
       yield break;
 
     float goldUp = 1.0F;
@@ -298,7 +298,7 @@ public class SceneAdventure : Scene
       float addMin = UnityEngine.Random.Range(1, 6);
       DateTime newLastTime = lastTime.AddMinutes(addMin);
 
-      if (chData.status != 12)
+      if (chData.status != Integers.CH_ADVENTURE_QUICK)
       {
         var compareResult = DateTime.Compare(Singleton<TimeManager>.Instance.Now, newLastTime);
 
@@ -329,7 +329,7 @@ public class SceneAdventure : Scene
       TimeSpan passTime = newLastTime.Subtract(startTime);
       // Event text stage by elapsed minutes, e.g. 120 minutes gives stage 2; clamped to the last
       // stage when used.
-      int category = (int)(passTime.TotalMinutes / 51.42f);
+      int category = (int)(passTime.TotalMinutes / Integers.MIN_PER_CATEGORY);
 
       // chclass must be 1-5 or the rate arrays are indexed out of range.
       var chClass = chInfo.chclass - 1;
@@ -344,7 +344,7 @@ public class SceneAdventure : Scene
         newLog = new DBAdventureLog
         {
           chIndex = chData.chIndex,
-          type = 1,
+          type = Integers.LOG_TICKET,
           time = newLastTime.ToShortTimeString(),
           message = Localization.Get("STRING_ADVENTURE_GET_TICKET")
         };
@@ -357,7 +357,7 @@ public class SceneAdventure : Scene
         newLog = new DBAdventureLog
         {
           chIndex = chData.chIndex,
-          type = 2,
+          type = Integers.LOG_CAN,
           time = newLastTime.ToShortTimeString(),
           message = Localization.Get("STRING_ADVENTURE_GET_CAN")
         };
@@ -378,7 +378,7 @@ public class SceneAdventure : Scene
         newLog = new DBAdventureLog
         {
           chIndex = chData.chIndex,
-          type = 3,
+          type = Integers.LOG_GOLD,
           time = newLastTime.ToShortTimeString(),
           message = string.Format(Localization.Get("STRING_ADVENTURE_GET_GOLD"), earGold)
         };
@@ -398,7 +398,7 @@ public class SceneAdventure : Scene
           newLog = new DBAdventureLog
           {
             chIndex = chData.chIndex,
-            type = 0,
+            type = Integers.LOG_NORMAL,
             time = newLastTime.ToShortTimeString(),
             message = _eventString.Replace("#", UnityEngine.Random.Range(1, 11).ToString())
           };

@@ -83,8 +83,8 @@ public class SceneEvent : Scene
 	{
 		// The tip text stores line breaks as a literal backslash-n, which is turned into real
 		// newlines here.
-		LabelTip.text = Singleton<JsonDataManager>.Instance.getTip(11).Replace("\\n", "\n");
-		LabelPoint.text = Singleton<UserInfoManager>.Instance.getEventPoint(3).ToString();
+		LabelTip.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_EVENT_BOTTOM).Replace("\\n", "\n");
+		LabelPoint.text = Singleton<UserInfoManager>.Instance.getEventPoint(Integers.EVENT_GROUP_ID).ToString();
 	}
 
 	void OnDisable()
@@ -134,11 +134,11 @@ public class SceneEvent : Scene
 
 	void addEventPoint(int addPoint)
 	{
-		int curPoint = Singleton<UserInfoManager>.Instance.getEventPoint(3);
+		int curPoint = Singleton<UserInfoManager>.Instance.getEventPoint(Integers.EVENT_GROUP_ID);
 
 		int getPoint = curPoint + addPoint;
 
-		Singleton<UserInfoManager>.Instance.setEventPoint(3, getPoint);
+		Singleton<UserInfoManager>.Instance.setEventPoint(Integers.EVENT_GROUP_ID, getPoint);
 
 		LabelPoint.text = getPoint.ToString();
 

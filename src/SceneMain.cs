@@ -76,11 +76,11 @@ public class SceneMain : Scene {
         // flag.
         if (UserInfoManager.Instance.getPrologue())
         {
-            SceneManager.Instance.action(10, "Incubator", null);
+            SceneManager.Instance.action(SceneManager.ACTION_PUSH, "Incubator", null);
         }
         else
         {
-            SceneManager.Instance.action(10, "Prologue", null);
+            SceneManager.Instance.action(SceneManager.ACTION_PUSH, "Prologue", null);
         }
     }
 

@@ -42,11 +42,11 @@ public class ScenePrologue : Scene {
             MESSAGES[i-1] = Localization.Get("TEXT_PROLOGUE_" + i, true);
         }
 
-        string name = Strings.getAssetBundleFile(10);
+        string name = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_PROLOGUE);
         AssetBundle bundle = AssetBundleManager.Instance.getAssetBundle(name);
-        name = Strings.getAssetBundleFile(1);
+        name = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
         AssetBundle bundleCh = AssetBundleManager.Instance.getAssetBundle(name);
-        name = Strings.getAssetBundleFile(2);
+        name = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_INCUBATOR);
         AssetBundle bundleItem = AssetBundleManager.Instance.getAssetBundle(name);
 
         // Bundle 10 holds the scene art, bundle 1 the characters and bundle 2 the items; each must
@@ -107,6 +107,6 @@ public class ScenePrologue : Scene {
         Dictionary<string, System.Object> data = new Dictionary<string, System.Object>();
         data.Add("quest", "ok");
 
-        SceneManager.Instance.action(20, "Incubator", data);
+        SceneManager.Instance.action(SceneManager.ACTION_REPLACE, "Incubator", data);
     }
 }

@@ -45,7 +45,7 @@ public class SceneShop : Scene {
         if (!UserInfoManager.Instance.getShopIntro())
         {
             UserInfoManager.Instance.setShopIntro(true);
-            mLabelTalk.text = JsonDataManager.Instance.getTip(2).Replace("\\n", "\n");
+            mLabelTalk.text = JsonDataManager.Instance.getTip(Integers.TIP_SHOP_BOTTOM).Replace("\\n", "\n");
             mShopIntro.SetActive(true);
             mAnimation.Play();
         }

@@ -53,10 +53,10 @@ public class SceneTalk : Scene
 	// Use this for initialization
 	void Start ()
 	{
-		string file = Strings.getAssetBundleFile(0);
+		string file = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_BG);
 		mAssetBundleBg = AssetBundleManager.Instance.getAssetBundle(file);
 		
-		file = Strings.getAssetBundleFile(1);
+		file = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
 		mAssetBundleCh = AssetBundleManager.Instance.getAssetBundle(file);
 	}
 	
@@ -96,17 +96,17 @@ public class SceneTalk : Scene
 		// shows; any other type draws nothing new but still plays its sounds.
 		switch (mTalkDatas[mTalkIndex].type)
 		{
-		case 0:
+		case Integers.XML_TYPE_TALK:
 			loadTalkLayout(mTalkDatas[mTalkIndex]);
 			break;
 		
-		case 1:
-		case 2:
-		case 3:
+		case Integers.XML_TYPE_TALK_LEFT:
+		case Integers.XML_TYPE_TALK_CENTER:
+		case Integers.XML_TYPE_TALK_RIGHT:
 			loadCharecterLayout(mTalkDatas[mTalkIndex]);
 			break;
 		
-		case 4:
+		case Integers.XML_TYPE_CHOICE:
 			addChoiceLayout(mTalkDatas[mTalkIndex]);
 			break;
 		}
@@ -133,7 +133,7 @@ public class SceneTalk : Scene
 		{
 			Sprite sprite = mAssetBundleCh.LoadAsset(data.ch_left_sprite, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
 			mLayoutChLeft.setSprite(sprite, 1.0f);
-			if (data.type == 1 && data.ch_left_message != null)
+			if (data.type == Integers.XML_TYPE_TALK_LEFT && data.ch_left_message != null)
 			{
 				mLayoutChLeft.showTextBox(data.ch_left_message);
 			} else
@@ -150,7 +150,7 @@ public class SceneTalk : Scene
 		{
 			Sprite sprite = mAssetBundleCh.LoadAsset(data.ch_center_sprite, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
 			mLayoutChCenter.setSprite(sprite, 1.1f);
-			if (data.type == 2 && data.ch_center_message != null)
+			if (data.type == Integers.XML_TYPE_TALK_CENTER && data.ch_center_message != null)
 			{
 				mLayoutChCenter.showTextBox(data.ch_center_message);
 			} else
@@ -167,7 +167,7 @@ public class SceneTalk : Scene
 		{
 			Sprite sprite = mAssetBundleCh.LoadAsset(data.ch_right_sprite, typeof(UnityEngine.Sprite)) as UnityEngine.Sprite;
 			mLayoutChRight.setSprite(sprite, 1.0f);
-			if (data.type == 3 && data.ch_right_message != null)
+			if (data.type == Integers.XML_TYPE_TALK_RIGHT && data.ch_right_message != null)
 			{
 				mLayoutChRight.showTextBox(data.ch_right_message);
 			} else
@@ -281,14 +281,14 @@ public class SceneTalk : Scene
 		// whether the file came from the "ch" folder.
 		if (mTalkIndex >= mTalkDatas.Count)
 		{
-			SceneManager.Instance.action(30, null, null);
+			SceneManager.Instance.action(SceneManager.ACTION_POP, null, null);
 			if (mIsChStory)
 			{
-				SceneBase.Instance.setQuestData(1101);
+				SceneBase.Instance.setQuestData(Integers.QCODE_READ_STORY_CAN);
 				
 			} else
 			{
-				SceneBase.Instance.setQuestData(1102);
+				SceneBase.Instance.setQuestData(Integers.QCODE_READ_STORY_BUILD);
 			}
 		} else
 		{
@@ -328,7 +328,7 @@ public class SceneTalk : Scene
 		
 		if (mTalkDatas == null)
 		{
-			SceneManager.Instance.action(30, null, null);
+			SceneManager.Instance.action(SceneManager.ACTION_POP, null, null);
 			return;
 		}
 		

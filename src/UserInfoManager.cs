@@ -407,7 +407,7 @@ public class UserInfoManager : Singleton<UserInfoManager>
 	public int getReviewCount()
 	{
 		// Defaults to 10 when nothing has been stored yet.
-		return getSecurityInt(Strings.USERINFO_REVIEW_COUNT, 10);
+		return getSecurityInt(Strings.USERINFO_REVIEW_COUNT, Integers.REVIEW_COUNT);
 	}
 
 	public void setReview(bool flag)
