@@ -11,9 +11,9 @@ public class AdventureMap : MonoBehaviour {
 	private GameObject mPrefab;
 
 	void Start() {
-		string filename = Strings.getAssetBundleFile(3);
-		AssetBundle b = Singleton<AssetBundleManager>.Instance.getAssetBundle(filename);
-		GetComponent<UI2DSprite>().sprite2D = b.LoadAsset("map", typeof(Sprite)) as Sprite;
+		string filename = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_ADVENTURE);
+		AssetBundle bundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(filename);
+		GetComponent<UI2DSprite>().sprite2D = bundle.LoadAsset("map", typeof(Sprite)) as Sprite;
 	}
 	
 	public void initData(List<DBCharecter> chDatas) {
@@ -26,22 +26,22 @@ public class AdventureMap : MonoBehaviour {
 		
 		// One icon is created for each character. An empty list leaves the map with no icons.
 		for (int i = 0; i < chDatas.Count; i++) {
-			GameObject obj = Instantiate(mPrefab) as GameObject;
+			GameObject icon = Instantiate(mPrefab);
 
 			int index = 0;
-			if (chDatas[i].status == 10) {
+			if (chDatas[i].status == Integers.CH_ADVENTURE_ING) {
 				DateTime start = DateTime.Parse(chDatas[i].adventureStartTime);
 				System.DateTime now = Singleton<TimeManager>.Instance.Now;
 				TimeSpan diff = now.Subtract(start);
 				// Each route step is 51.42 minutes. For example, 120 minutes elapsed gives step 2.
-				index = (int)(diff.TotalMinutes / 51.42f);
-			}else if (chDatas[i].status == 11) {
+				index = (int)(diff.TotalMinutes / Integers.MIN_PER_CATEGORY);
+			}else if (chDatas[i].status == Integers.CH_ADVENTURE_END) {
 				DataChInfo data = Singleton<DBManager>.Instance.getChInfo(chDatas[i].chIndex);
 				DataClassInfo info = Singleton<JsonDataManager>.Instance.getClassInfo(data.chclass - 1);
 
 				TimeSpan t = TimeSpan.Parse(info.adventureTime);
 				// Status 11 places the icon at the step for the class's full adventure time.
-				index = (int)(t.TotalMinutes / 51.42f);
+				index = (int)(t.TotalMinutes / Integers.MIN_PER_CATEGORY);
 			}
 			// The index is capped at 13, so it stays within the rows of ADVENTURE_MAP_LOCATION.
 			index = ((index < 13) ? index : 13);
@@ -49,11 +49,11 @@ public class AdventureMap : MonoBehaviour {
 			int x = Integers.ADVENTURE_MAP_LOCATION[index, 0];
 			int y = Integers.ADVENTURE_MAP_LOCATION[index, 1];
 			
-			obj.transform.parent = transform;
-			obj.transform.localScale = new Vector3(1, 1, 1);
-			obj.transform.localPosition = new Vector3(x, y, 1);
-			obj.GetComponent<PrefabAdventureMapIcon>().setData(chDatas[i]);
-			mDatas.Add(obj.GetComponent<PrefabAdventureMapIcon>());
+			icon.transform.parent = transform;
+			icon.transform.localScale = new Vector3(1, 1, 1);
+			icon.transform.localPosition = new Vector3(x, y, 1);
+			icon.GetComponent<PrefabAdventureMapIcon>().setData(chDatas[i]);
+			mDatas.Add(icon.GetComponent<PrefabAdventureMapIcon>());
 		}
 	}
 	

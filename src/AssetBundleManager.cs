@@ -60,9 +60,9 @@ public class AssetBundleManager : Singleton<AssetBundleManager> {
 			
 			using (asset = WWW.LoadFromCacheOrDownload (path, version)) {
 				while (!asset.isDone) {
-					float p = asset.progress;
-					if (p > 0 && downloadProgress != null) {
-						downloadProgress.Invoke (p, 1, 1);
+					float progress = asset.progress;
+					if (progress > 0 && downloadProgress != null) {
+						downloadProgress.Invoke (progress, 1, 1);
 					}
 					
 					yield return null;
@@ -122,9 +122,9 @@ public class AssetBundleManager : Singleton<AssetBundleManager> {
 					Debug.Log ("path[i] : " + path[i]);
 					using (asset = WWW.LoadFromCacheOrDownload (path [i], version)) {
 						while (!asset.isDone) {
-							float p = asset.progress;
-							if (p > 0 && downloadProgress != null) {
-								downloadProgress.Invoke (p, i + 1, path.Length);
+							float progress = asset.progress;
+							if (progress > 0 && downloadProgress != null) {
+								downloadProgress.Invoke (progress, i + 1, path.Length);
 							}
 							
 							yield return null;
@@ -168,9 +168,9 @@ public class AssetBundleManager : Singleton<AssetBundleManager> {
 		while(pools.MoveNext()) {
 			KeyValuePair<string, AssetBundle> data = pools.Current;
 			asset = data.Value;
-			UnityEngine.Object ob = asset.LoadAsset(name, type);
-			if( ob != null) {
-				return ob;
+			UnityEngine.Object found = asset.LoadAsset(name, type);
+			if( found != null) {
+				return found;
 			}
 		}
 

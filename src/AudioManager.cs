@@ -31,9 +31,9 @@ public class AudioManager : Singleton<AudioManager> {
 	}
 	
 	public void updateMusic () {
-		AudioObject obj = AudioController.GetCurrentMusic ();
-		if (obj != null) {
-			obj.volume = Singleton<UserInfoManager>.Instance.getBgmVolume();
+		AudioObject music = AudioController.GetCurrentMusic ();
+		if (music != null) {
+			music.volume = Singleton<UserInfoManager>.Instance.getBgmVolume();
 		}
 	}
 

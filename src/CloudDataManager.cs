@@ -157,8 +157,7 @@ public class CloudDataManager : Singleton<CloudDataManager>
 			{
 				sb.Append(dataToken2);
 			}
-			string tdata = Singleton<UserInfoManager>.Instance.getSecurityString(keyName, nullStr);
-			sb.Append(tdata);
+			sb.Append(Singleton<UserInfoManager>.Instance.getSecurityString(keyName, nullStr));
 		}
 		string path = string.Format("{0}/{1}", Application.persistentDataPath, "MyDataBase.bytes");
 		byte[] dbData = System.IO.File.ReadAllBytes(path);
@@ -177,9 +176,8 @@ public class CloudDataManager : Singleton<CloudDataManager>
 			yield return new WaitForSeconds(0.3f);
 			FieldInfo[] _field = typeof(Strings.SaveKeyName).GetFields();
 			Strings.SaveKeyName keys = new Strings.SaveKeyName();
-			string _codes = dataStr;
 			// Index 0 holds the key values and index 1 holds the database.
-			string[] _dbData = System.Text.RegularExpressions.Regex.Split(_codes, "#DB#");
+			string[] _dbData = System.Text.RegularExpressions.Regex.Split(dataStr, "#DB#");
 			byte[] bytes = GetBytes(_dbData[1]);
 			Singleton<GameDBDataManager>.Instance.ByteArrayToDBData(bytes);
 			string[] _codeList = System.Text.RegularExpressions.Regex.Split(_dbData[0], dataToken2);

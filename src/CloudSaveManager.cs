@@ -201,21 +201,20 @@ public class CloudSaveManager : Singleton<CloudSaveManager>
 		GP_Snapshot remote = result.ConflictingSnapshot;
 
 		//resolver that always chooses the most recently modified snapshot
-		GP_Snapshot longestPlaying = local;
+		GP_Snapshot mostRecent = local;
 		// On equal timestamps the local snapshot is kept.
 		if (local.meta.LastModifiedTimestamp < remote.meta.LastModifiedTimestamp)
 		{
-			longestPlaying = remote;
+			mostRecent = remote;
 		}
-		result.Resolve(longestPlaying);
+		result.Resolve(mostRecent);
 	}
 
 	private IEnumerator MakeScreenshotAndSaveGameData(string saveData)
 	{
 		// Deferred to the end of the frame before creating the snapshot.
 		yield return new WaitForEndOfFrame();
-		DateTime time = DateTime.Now;
-		string dateTime = time.ToString("MM/dd/yyyy H:mm:ss");
+		string dateTime = DateTime.Now.ToString("MM/dd/yyyy H:mm:ss");
 		// Ticks are 100-nanosecond units of local time. The snapshot name is fixed, so every save
 		// targets the same cloud entry.
 		long currentTime = DateTime.Now.Ticks;

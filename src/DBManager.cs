@@ -37,7 +37,7 @@ public class DBManager : Singleton<DBManager> {
             int dataVersion = 2;
             if (dataVersion > UserInfoManager.Instance.getDBVersion())
             {
-                List<DBCharecter> chInfoList = new List<DBCharecter>(from ps in simpleSql.Table<DBCharecter>() select ps);
+                List<DBCharecter> chInfoList = new List<DBCharecter>(from row in simpleSql.Table<DBCharecter>() select row);
                 foreach (DBCharecter dbCharecter in chInfoList)
                 {
                     // getChInfo returns null when chIndex has no DataChInfo row; that character
@@ -52,7 +52,7 @@ public class DBManager : Singleton<DBManager> {
             // stored and the migration runs again next start.
             UserInfoManager.Instance.setDBVersion(dataVersion);
 
-            List<DBBuildStory> buildStory = new List<DBBuildStory>(from ps in simpleSql.Table<DBBuildStory>() select ps);
+            List<DBBuildStory> buildStory = new List<DBBuildStory>(from row in simpleSql.Table<DBBuildStory>() select row);
             // Story rows are seeded only into an empty table, so their open/new flags survive
             // restarts once written.
             if (buildStory.Count() == 0)
@@ -113,7 +113,7 @@ public class DBManager : Singleton<DBManager> {
     {
         try
         {
-            int result = simpleSql.Execute(string.Format("DELETE FROM \"{0}\"", tableName.Replace("\"", "\"\"")));
+            simpleSql.Execute(string.Format("DELETE FROM \"{0}\"", tableName.Replace("\"", "\"\"")));
         }
         catch
         {
@@ -136,11 +136,10 @@ public class DBManager : Singleton<DBManager> {
     /// </summary>
     public List<DBAdventureLog> selectAdventureLog(int chIndex)
     {
-        List<DBAdventureLog> dbAdventureLogList = simpleSql.Query<DBAdventureLog>(
+        return simpleSql.Query<DBAdventureLog>(
             "SELECT * FROM DBAdventureLog " +
                 string.Format("WHERE chIndex = {0:D} ", chIndex) +
                     "ORDER BY logIndex LIMIT 150");
-        return dbAdventureLogList;
     }
 
     #endregion
@@ -148,8 +147,7 @@ public class DBManager : Singleton<DBManager> {
     #region 일일퀘스트 정보
     public List<DBDailyQuest> selectDailyQuest()
     {
-        List<DBDailyQuest> dbDailyQuestList = new List<DBDailyQuest>(from ps in simpleSql.Table<DBDailyQuest>() select ps);
-        return dbDailyQuestList;
+        return new List<DBDailyQuest>(from row in simpleSql.Table<DBDailyQuest>() select row);
     }
 
     public DBDailyQuest selectDailyQuest(int questIndex)
@@ -174,8 +172,7 @@ public class DBManager : Singleton<DBManager> {
     /// </summary>
     public List<DBCan> selectCans()
     {
-        List<DBCan> dBCanList = new List<DBCan>(from ps in simpleSql.Table<DBCan>() select ps);
-        return dBCanList;
+        return new List<DBCan>(from row in simpleSql.Table<DBCan>() select row);
     }
 
     #endregion
@@ -187,8 +184,7 @@ public class DBManager : Singleton<DBManager> {
     /// </summary>
     public List<DBCharecter> selectCharecters()
     {
-        List<DBCharecter> charecterList = new List<DBCharecter>(from ps in simpleSql.Table<DBCharecter>() select ps);
-        return charecterList;
+        return new List<DBCharecter>(from row in simpleSql.Table<DBCharecter>() select row);
     }
 
     /// <summary>
@@ -230,8 +226,8 @@ public class DBManager : Singleton<DBManager> {
         return simpleSql.Query<DBCharecter>(
             "SELECT * FROM DBCharecter " +
                 string.Format("WHERE status = {0:D} OR status = {1:D}",
-                    10,
-                    12));
+                    Integers.CH_ADVENTURE_ING,
+                    Integers.CH_ADVENTURE_QUICK));
     }
 
     /// <summary>
@@ -244,8 +240,8 @@ public class DBManager : Singleton<DBManager> {
         return simpleSql.Query<DBCharecter>(
             "SELECT * FROM DBCharecter " +
             string.Format("WHERE status = {0:D} OR status = {1:D} ",
-                10,
-                11));
+                Integers.CH_ADVENTURE_ING,
+                Integers.CH_ADVENTURE_END));
     }
 
 
@@ -269,13 +265,12 @@ public class DBManager : Singleton<DBManager> {
 
     public List<DBBuildStory> selectBuildStory(int buildIndex, int buildCategory)
     {
-        List<DBBuildStory> buildStoryList = simpleSql.Query<DBBuildStory>(
+        return simpleSql.Query<DBBuildStory>(
             "SELECT * FROM DBBuildStory " +
             string.Format("WHERE buildIndex = {0:D} " +
                             "AND buildCategory = {1:D} ",
-                            (int)buildIndex,
-                            (int)buildCategory));
-        return buildStoryList;
+                            buildIndex,
+                            buildCategory));
     }
 
     /// <summary>
@@ -284,11 +279,10 @@ public class DBManager : Singleton<DBManager> {
     public List<DBBuildStory> findNewStory(int chIndex)
     {
         // Matches stories where the character is either of the two slots and isOpen is 0.
-        List<DBBuildStory> buildStoryList = simpleSql.Query<DBBuildStory>(
+        return simpleSql.Query<DBBuildStory>(
             "SELECT * FROM DBBuildStory " +
             string.Format("WHERE (chIndexOne = {0:D} OR chIndexTwo = {0:D}) AND isOpen = 0 ",
-                            (int)chIndex));
-        return buildStoryList;
+                            chIndex));
     }
 
     /// <summary>
@@ -296,11 +290,10 @@ public class DBManager : Singleton<DBManager> {
     /// </summary>
     public List<DBBuildStory> findNewBuild(int buildIndex)
     {
-        List<DBBuildStory> buildStoryList = simpleSql.Query<DBBuildStory>(
+        return simpleSql.Query<DBBuildStory>(
             "SELECT * FROM DBBuildStory " +
             string.Format("WHERE buildIndex = {0:D} AND isNew = 1",
-                            (int)buildIndex));
-        return buildStoryList;
+                            buildIndex));
     }
     #endregion
     /// <summary>
@@ -311,7 +304,7 @@ public class DBManager : Singleton<DBManager> {
     {
         // Allowed jar count is the upgrade level of 4 plus one, e.g. upgrade 2 allows 3 jars, so a
         // fourth cannot be added.
-        int upgradeLevel = UserInfoManager.Instance.getIncubatorUpgrade(4) + 1;
+        int upgradeLevel = UserInfoManager.Instance.getIncubatorUpgrade(Integers.INCUBATOR_SIZEUP) + 1;
         if (upgradeLevel <= selectCans().Count)
         {
             return false;
@@ -346,10 +339,10 @@ public class DBManager : Singleton<DBManager> {
         // Only 0 and 1 filter by ch_type; any other value returns every row.
         switch (chType)
         {
-            case 0:
+            case Integers.CHTYPE_NORMAL:
                 sb.Append( string.Format(" WHERE ch_type = {0:D}", chType));
                 break;
-            case 1:
+            case Integers.CHTYPE_EVENT:
                 sb.Append(string.Format(" WHERE ch_type = {0:D}", chType));
                 break;
         }
@@ -398,10 +391,10 @@ public class DBManager : Singleton<DBManager> {
         // For types other than 0 and 1 the result is filtered by class alone.
         switch (chType)
         {
-            case 0:
+            case Integers.CHTYPE_NORMAL:
                 sb.Append(string.Format(" WHERE ch_type = {0:D} AND chclass = {1:D}", chType, chClass));
                 break;
-            case 1:
+            case Integers.CHTYPE_EVENT:
                 sb.Append(string.Format(" WHERE ch_type = {0:D} AND chclass = {1:D}", chType, chClass));
                 break;
             default:

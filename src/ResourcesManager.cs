@@ -11,12 +11,12 @@ public class ResourcesManager : Singleton<ResourcesManager>
 
 	public Object load(string path){
 		if(mHashMap.ContainsKey(path)){
-			return (Object)mHashMap[path];
+			return mHashMap[path];
 		}
 
-		Object obj = Resources.Load(path);
-		mHashMap.Add(path, obj);
-		return obj;
+		Object asset = Resources.Load(path);
+		mHashMap.Add(path, asset);
+		return asset;
 	}
 
 	/// <summary>

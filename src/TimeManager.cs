@@ -41,8 +41,7 @@ public class TimeManager : Singleton<TimeManager>
 			// estimate with it.
 			System.TimeSpan elapsed = System.DateTime.Now.Subtract (mLocalTime);
 
-			System.DateTime now = mServerTime.Add (elapsed);
-			return now;
+			return mServerTime.Add (elapsed);
 		}
 	}
 

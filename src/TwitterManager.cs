@@ -62,11 +62,11 @@ public class TwitterManager : Singleton<TwitterManager> {
             AndroidTwitterManager.Instance.Post(message, tex);
     }
 
-    private void OnTwitterInit(TWResult obj)
+    private void OnTwitterInit(TWResult res)
     {
         mIsPostingFlag=false;
 
-        if (obj.IsSucceeded)
+        if (res.IsSucceeded)
         {
             Debug.Log("Twitter Init");
         }
