@@ -47,11 +47,11 @@ public class InappAdventure : MonoBehaviour
             mLabelText2.text = String.Format(Localization.Get("STRING_INAPP2", true), GEMS[mCodeIndex]);
         }
 
-        // The last bundle in the list holds the offer art. If it is not loaded, file is null and
+        // The last bundle in the list holds the offer art. If it is not loaded, bundle is null and
         // the next line throws.
-        string str = Strings.getAssetBundleFile(Strings.ASSETBUNDLE_FILES.Length - 1);
-        AssetBundle file = Singleton<AssetBundleManager>.Instance.getAssetBundle(str);
-        mSpriteBg.sprite2D = file.LoadAsset("package_5", typeof(Sprite)) as Sprite;
+        string filename = Strings.getAssetBundleFile(Strings.ASSETBUNDLE_FILES.Length - 1);
+        AssetBundle bundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(filename);
+        mSpriteBg.sprite2D = bundle.LoadAsset("package_5", typeof(Sprite)) as Sprite;
     }
 
     void OnDisable()

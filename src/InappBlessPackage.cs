@@ -41,9 +41,9 @@ public class InappBlessPackage : MonoBehaviour
             }
         }
 
-        string str = Strings.getAssetBundleFile(Strings.ASSETBUNDLE_FILES.Length - 1);
-        AssetBundle file = Singleton<AssetBundleManager>.Instance.getAssetBundle(str);
-        mSpriteBg.sprite2D = file.LoadAsset("package_4", typeof(Sprite)) as Sprite;
+        string filename = Strings.getAssetBundleFile(Strings.ASSETBUNDLE_FILES.Length - 1);
+        AssetBundle bundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(filename);
+        mSpriteBg.sprite2D = bundle.LoadAsset("package_4", typeof(Sprite)) as Sprite;
     }
 
     void OnDisable()

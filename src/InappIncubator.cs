@@ -46,9 +46,9 @@ public class InappIncubator : MonoBehaviour
         }
 
         // Same last bundle as the other offers, loading the "package_6" sprite.
-        string str = Strings.getAssetBundleFile(Strings.ASSETBUNDLE_FILES.Length - 1);
-        AssetBundle file = Singleton<AssetBundleManager>.Instance.getAssetBundle(str);
-        mSpriteBg.sprite2D = file.LoadAsset("package_6", typeof(Sprite)) as Sprite;
+        string filename = Strings.getAssetBundleFile(Strings.ASSETBUNDLE_FILES.Length - 1);
+        AssetBundle bundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(filename);
+        mSpriteBg.sprite2D = bundle.LoadAsset("package_6", typeof(Sprite)) as Sprite;
     }
 
     void OnDisable()

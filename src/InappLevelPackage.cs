@@ -19,8 +19,8 @@ public class InappLevelPackage : MonoBehaviour {
     {
         // The object's name must parse as an integer; it keys this panel's don't-show-again flag.
         mIndex = int.Parse (gameObject.name);
-        bool visible = Singleton<UserInfoManager>.Instance.getInappNotVisible (mIndex);
-        mSpriteCheck.gameObject.SetActive (visible);
+        bool notVisible = Singleton<UserInfoManager>.Instance.getInappNotVisible (mIndex);
+        mSpriteCheck.gameObject.SetActive (notVisible);
     }
 
     void OnEnable ()
@@ -35,7 +35,7 @@ public class InappLevelPackage : MonoBehaviour {
             }
         }
 
-        string file = Strings.getAssetBundleFile (11);
+        string file = Strings.getAssetBundleFile (Integers.ASSETBUNDLE_INAPP);
         AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle (file);
         mSpriteBg.sprite2D = assetBundle.LoadAsset ("package_2", typeof(Sprite)) as Sprite;
     }

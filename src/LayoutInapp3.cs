@@ -16,13 +16,12 @@ public class LayoutInapp3 : MonoBehaviour
         // Builds five rows. Each row's name and data index is its position, from 0 to 4.
         for (int i = 0; i < 5; i++)
         {
-            GameObject obj = Instantiate(mPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(mPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
             obj.name = i.ToString();
             obj.transform.parent = mGrid.transform;
             obj.transform.localScale = new Vector3(1f, 1f, 1f);
 
-            PrefabBleesItem data = obj.GetComponent<PrefabBleesItem>();
-            data.setData(i);
+            obj.GetComponent<PrefabBleesItem>().setData(i);
         }
 
         // The grid is repositioned first, and the scroll view is reset after it so it measures the

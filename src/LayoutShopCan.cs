@@ -45,15 +45,14 @@ public class LayoutShopCan : MonoBehaviour {
 
         for (int i = 0; i < mDatas.Count; i++)
         {
-            GameObject obj = Instantiate(mPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(mPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
             obj.name = i.ToString();
             obj.transform.parent = mGrid.transform;
             obj.transform.localScale = new Vector3(1f, 1f, 1f);
 
 
             PrefabShopItem data = obj.GetComponent<PrefabShopItem>();
-            DataShopCan task = (DataShopCan)mDatas[i];
-            data.setData(task);
+            data.setData((DataShopCan)mDatas[i]);
         }
 
         mGrid.Reposition();

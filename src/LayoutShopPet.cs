@@ -70,15 +70,14 @@ public class LayoutShopPet : MonoBehaviour {
     {
         for (int i = 0; i < mDatas.Count; i++)
         {
-            GameObject obj = Instantiate(mPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
+            GameObject obj = Instantiate(mPrefab, new Vector3(0f, 0f, 0f), Quaternion.identity);
             obj.name = i.ToString();
             obj.transform.parent = mGrid.transform;
             obj.transform.localScale = new Vector3(1f, 1f, 1f);
 
 
             PrefabShopPet data = obj.GetComponent<PrefabShopPet>();
-            DataShopPet task = (DataShopPet)mDatas[i];
-            data.setData(i,task);
+            data.setData(i,(DataShopPet)mDatas[i]);
         }
 
         mGrid.Reposition();

@@ -67,7 +67,7 @@ public class LayoutShopSkin : MonoBehaviour {
 			if(data.visible == false) {
 				continue;
 			}
-			GameObject obj = GameObject.Instantiate(mPrefabLeftItem, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject obj = GameObject.Instantiate(mPrefabLeftItem, new Vector3(0, 0, 0), Quaternion.identity);
 			obj.name = i.ToString();
 			obj.transform.parent = mGridLeft.transform;
 			obj.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -94,7 +94,7 @@ public class LayoutShopSkin : MonoBehaviour {
 		// Built from last to first, so mSkinIndex defaults to the last skin in infos, not the
 		// first.
 		for (int i = (data.infos.Length - 1); i >= 0; --i) {
-			GameObject obj = GameObject.Instantiate(mPrefabBottomItem, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject obj = GameObject.Instantiate(mPrefabBottomItem, new Vector3(0, 0, 0), Quaternion.identity);
 			obj.name = i.ToString();
 			obj.transform.parent = mGridBottom.transform;
 			obj.transform.localScale = new Vector3(1f, 1f, 1f);

@@ -38,7 +38,7 @@ public class LayoutShopThema : MonoBehaviour {
 	
 	void updateLayout () {
 		for (int i = 0; i < mDatas.Count; ++i) {
-			GameObject obj = GameObject.Instantiate(mPrefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject obj = GameObject.Instantiate(mPrefab, new Vector3(0, 0, 0), Quaternion.identity);
 			obj.name = i.ToString();
 			obj.transform.parent = mGrid.transform;
 			obj.transform.localScale = new Vector3(1f, 1f, 1f);

@@ -77,10 +77,10 @@ public class PrefabDailyQuestItem : MonoBehaviour
 		}
 		
 		switch(mQuestInfo.reward_currency){
-			case 1:
+			case Integers.CURRENCY_GOLD:
 				mSpriteRewardIcon.spriteName = "iteam_p0_f_2";
 				break;
-			case 2:	
+			case Integers.CURRENCY_GEM:	
 				mSpriteRewardIcon.spriteName = "iteam_p0_f_3";
 				break;
 		}	
@@ -93,17 +93,15 @@ public class PrefabDailyQuestItem : MonoBehaviour
 	public void onReward() {
 		Singleton<AudioManager>.Instance.Play("e_1");
 		
-		int tempType = mQuestInfo.reward_currency;
-		
-		switch(tempType){
-			case 1:
+		switch(mQuestInfo.reward_currency){
+			case Integers.CURRENCY_GOLD:
 				Singleton<UserInfoManager>.Instance.addGold(mQuestInfo.reward_value);
 
 				Singleton<AudioManager>.Instance.Play("e_4_1");
 				string toastMsg = string.Format(Localization.Get("STRING_GET_GOLD", true), mQuestInfo.reward_value);
 				SceneBase.Instance.showToast(toastMsg);
 				break;
-			case 2:
+			case Integers.CURRENCY_GEM:
 				Singleton<UserInfoManager>.Instance.addGem(mQuestInfo.reward_value);
 
 				Singleton<AudioManager>.Instance.Play("e_4_2");

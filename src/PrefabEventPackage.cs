@@ -143,8 +143,8 @@ public class PrefabEventPackage : Layer
 		base.OnEnable();
 		// The "don't show today" flag is stored per bundle index and per day of the game's clock. A
 		// new day gives a new key, so the popup appears again.
-		string text = Singleton<TimeManager>.Instance.Now.ToString("yyyy-MM-dd");
-		string key = string.Format(Prefs.PACKAGE_POPUP_OFF, this.mIndex, text);
+		string today = Singleton<TimeManager>.Instance.Now.ToString("yyyy-MM-dd");
+		string key = string.Format(Prefs.PACKAGE_POPUP_OFF, this.mIndex, today);
 		this.popup_check = Prefs.GetBool(key, false);
 		this.sp_check_icon.SetActive(this.popup_check);
 	}
@@ -164,31 +164,31 @@ public class PrefabEventPackage : Layer
 	public void EventPackageSetting(int index, PackageData packageData)
 	{
 		this.mIndex = index;
-		string text = string.Empty;
+		string bgName = string.Empty;
 		if (index == 0)
 		{
 			// Lower indexes get a higher panel depth, so bundle 0 draws on top when several popups
 			// are stacked.
 			base.transform.GetComponent<UIPanel>().depth = 305;
-			text = "pakege_01_ruby";
+			bgName = "pakege_01_ruby";
 			this.Label_ment.text = Localization.Get("RUBY_PACKAGE", true);
 		}
 		else if (index == 1)
 		{
 			base.transform.GetComponent<UIPanel>().depth = 304;
-			text = "pakege_02_kran";
+			bgName = "pakege_02_kran";
 			this.Label_ment.text = Localization.Get("KRAN_PACKAGE", true);
 		}
 		else if (index == 2)
 		{
 			base.transform.GetComponent<UIPanel>().depth = 303;
-			text = "pakege_03_can";
+			bgName = "pakege_03_can";
 			this.Label_ment.text = Localization.Get("CAN_PACKAGE", true);
 		}
 		else if (index == 3)
 		{
 			base.transform.GetComponent<UIPanel>().depth = 302;
-			text = "pakege_04_point";
+			bgName = "pakege_04_point";
 			this.Label_ment.text = Localization.Get("SELECT_POINT_PACKAGE", true);
 		}
 		if (SceneBase.LANGUAGE_TYPE == "TW")
@@ -203,10 +203,10 @@ public class PrefabEventPackage : Layer
 		}
 		this.Label_TodayStop.text = Localization.Get("PACKAGE_STOP", true);
 		// Background sprite name is "<base>_<language>", for example "pakege_01_ruby_TW".
-		text = string.Format("{0}_{1}", text, SceneBase.LANGUAGE_TYPE);
-		string assetBundleFile = Strings.getAssetBundleFile(11);
+		bgName = string.Format("{0}_{1}", bgName, SceneBase.LANGUAGE_TYPE);
+		string assetBundleFile = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_INAPP);
 		AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(assetBundleFile);
-		this.sp_bg.sprite2D = (assetBundle.LoadAsset(text, typeof(Sprite)) as Sprite);
+		this.sp_bg.sprite2D = (assetBundle.LoadAsset(bgName, typeof(Sprite)) as Sprite);
 		for (int i = 0; i < this.Label_number.Length; i++)
 		{
 			this.Label_name[i].text = this.Package_Name[index, i];
@@ -230,9 +230,9 @@ public class PrefabEventPackage : Layer
 		if (t > now)
 		{
 			TimeSpan timeSpan = t - now;
-			int num = (int)timeSpan.TotalHours;
-			int num2 = timeSpan.Minutes;
-			this.Label_date.text = string.Format("{0}h {1}m", num.ToString("D2"), num2.ToString("D2"));
+			int hours = (int)timeSpan.TotalHours;
+			int minutes = timeSpan.Minutes;
+			this.Label_date.text = string.Format("{0}h {1}m", hours.ToString("D2"), minutes.ToString("D2"));
 		}
 		else
 		{
@@ -268,8 +268,8 @@ public class PrefabEventPackage : Layer
 			// when the box is ticked.
 			if (this.popup_check)
 			{
-				string text = Singleton<TimeManager>.Instance.Now.ToString("yyyy-MM-dd");
-				string key = string.Format(Prefs.PACKAGE_POPUP_OFF, this.mIndex, text);
+				string today = Singleton<TimeManager>.Instance.Now.ToString("yyyy-MM-dd");
+				string key = string.Format(Prefs.PACKAGE_POPUP_OFF, this.mIndex, today);
 				Prefs.SetBool(key, true);
 			}
 			this.onOk();
@@ -287,14 +287,12 @@ public class PrefabEventPackage : Layer
 		bool active = false;
 		for (int i = 1; i < SceneBase.Instance.popupEventPackage.transform.transform.childCount; i++)
 		{
-			GameObject gameObject = SceneBase.Instance.popupEventPackage.transform.GetChild(i).gameObject;
-			if (gameObject.activeSelf)
+			if (SceneBase.Instance.popupEventPackage.transform.GetChild(i).gameObject.activeSelf)
 			{
 				active = true;
 				return;
 			}
 		}
-		GameObject gameObject2 = SceneBase.Instance.popupEventPackage.transform.Find("sprite_bg").gameObject;
-		gameObject2.SetActive(active);
+		SceneBase.Instance.popupEventPackage.transform.Find("sprite_bg").gameObject.SetActive(active);
 	}
 }

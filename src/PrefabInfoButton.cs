@@ -32,10 +32,10 @@ public class PrefabInfoButton : MonoBehaviour
 	/// </summary>
 	private IEnumerator showText()
 	{
-		TweenAlpha tweenAlpha = TweenAlpha.Begin(this.mSpriteTextBg.gameObject, 0.5f, 1f);
-		TweenAlpha tweenAlpha2 = TweenAlpha.Begin(this.mLabelText.gameObject, 0.5f, 1f);
-		tweenAlpha.from = 0f;
-		tweenAlpha2.from = 0f;
+		TweenAlpha bgTween = TweenAlpha.Begin(this.mSpriteTextBg.gameObject, 0.5f, 1f);
+		TweenAlpha labelTween = TweenAlpha.Begin(this.mLabelText.gameObject, 0.5f, 1f);
+		bgTween.from = 0f;
+		labelTween.from = 0f;
 		yield return new WaitForEndOfFrame();
 		this.mSpriteTextBg.gameObject.SetActive(true);
 		this.mLabelText.gameObject.SetActive(true);

@@ -21,7 +21,7 @@ public class PrefabLibraryItem : MonoBehaviour
 	public void setChIndex(DataChInfo chInfo)
 	{
 		this.mChInfo = chInfo;
-		string assetBundleFile = Strings.getAssetBundleFile(1);
+		string assetBundleFile = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
 		AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(assetBundleFile);
 		// Sprite names use a 1-based number. For example, chIndex 0 loads "ch1_b_1".
 		this.mSpriteCh.sprite2D = (assetBundle.LoadAsset(string.Format("ch{0:D}_b_1", this.mChInfo.chIndex + 1), typeof(Sprite)) as Sprite);
@@ -29,7 +29,7 @@ public class PrefabLibraryItem : MonoBehaviour
 		// Scale is set after MakePixelPerfect, because MakePixelPerfect resets the size to the
 		// texture's native size.
 		this.mSpriteCh.transform.localScale = new Vector3(0.4f, 0.4f, 1f);
-		this.mSpriteIcon.spriteName = string.Format("class_{0:D}", (int)this.mChInfo.chclass);
+		this.mSpriteIcon.spriteName = string.Format("class_{0:D}", this.mChInfo.chclass);
 		this.mLabelName.text = this.mChInfo.name;
 		this.mCharecter = Singleton<DBManager>.Instance.selectCharecter(this.mChInfo.chIndex);
 		if (this.mCharecter == null)

@@ -17,16 +17,15 @@ public class PrefabPointItem : MonoBehaviour
 	public void setChIndex(DataChInfo dataChInfo)
 	{
 		this.mDataChInfo = dataChInfo;
-		string assetBundleFile = Strings.getAssetBundleFile(1);
+		string assetBundleFile = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
 		AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(assetBundleFile);
 		this.mSpriteCh.sprite2D = (assetBundle.LoadAsset(string.Format("ch{0:D}_b_1", this.mDataChInfo.chIndex + 1), typeof(Sprite)) as Sprite);
 		this.mSpriteCh.MakePixelPerfect();
 		this.mSpriteCh.transform.localScale = new Vector3(0.4f, 0.4f, 1f);
-		this.mSpriteIcon.spriteName = string.Format("class_{0:D}", (int)this.mDataChInfo.chclass);
+		this.mSpriteIcon.spriteName = string.Format("class_{0:D}", this.mDataChInfo.chclass);
 		// The price is always shown, whether or not the character is owned.
 		this.mLabelPoint.text = this.mDataChInfo.point_price.ToString();
-		DBCharecter dBCharecter = Singleton<DBManager>.Instance.selectCharecter(this.mDataChInfo.chIndex);
-		if (dBCharecter == null)
+		if (Singleton<DBManager>.Instance.selectCharecter(this.mDataChInfo.chIndex) == null)
 		{
 			this.mSpriteCh.color = new Color(0f, 0f, 0f);
 		}
@@ -38,8 +37,7 @@ public class PrefabPointItem : MonoBehaviour
 	/// </summary>
 	public void updateLayout()
 	{
-		DBCharecter dBCharecter = Singleton<DBManager>.Instance.selectCharecter(this.mDataChInfo.chIndex);
-		if (dBCharecter == null)
+		if (Singleton<DBManager>.Instance.selectCharecter(this.mDataChInfo.chIndex) == null)
 		{
 			this.mSpriteCh.color = new Color(0f, 0f, 0f);
 		}

@@ -43,13 +43,13 @@ public class PrefabShopGoldGemItem : MonoBehaviour
 	public void setData(DataShopItem item)
 	{
 		this.mItem = item;
-		if (this.mItem.type == 1)
+		if (this.mItem.type == BUY_GOLD)
 		{
 			this.mSpriteCurrencyIcon.spriteName = "iteam_p0_f_3";
 			this.mLabelTitle.text = string.Format("[401919]{0}[-]", this.mItem.title);
 			this.mLabelSubTitle.text = this.mItem.sub_title;
 		}
-		else if (this.mItem.type == 2)
+		else if (this.mItem.type == BUY_GEM)
 		{
 			this.mSpriteCurrencyIcon.spriteName = "image_p17_won_" + SceneBase.LANGUAGE_TYPE;
 			this.mLabelTitle.text = string.Format("[401919]{0}[-]", this.mItem.title);
@@ -132,19 +132,19 @@ public class PrefabShopGoldGemItem : MonoBehaviour
 			this.mLabelTitle.fontSize = 19;
 			// For example, sub_title "100" with a bonus value of 20 shows 120. The "D2" format
 			// pads to at least two digits, so 5 shows as "05".
-			int num = int.Parse(this.mItem.sub_title) + bounusArrayData.value;
+			int bonusAmount = int.Parse(this.mItem.sub_title) + bounusArrayData.value;
 			string text = string.Empty;
 			if (bounusArrayData.type == 1)
 			{
-				text = string.Format(Localization.Get("STRING_INAPP4", true), num.ToString("D2"));
+				text = string.Format(Localization.Get("STRING_INAPP4", true), bonusAmount.ToString("D2"));
 			}
 			else if (bounusArrayData.type == 2)
 			{
-				text = string.Format(Localization.Get("STRING_INAPP2", true), num.ToString("D2"));
+				text = string.Format(Localization.Get("STRING_INAPP2", true), bonusAmount.ToString("D2"));
 			}
 			else if (bounusArrayData.type == 3)
 			{
-				text = string.Format(Localization.Get("TEXT_BONUS_POINT", true), num.ToString("D2"));
+				text = string.Format(Localization.Get("TEXT_BONUS_POINT", true), bonusAmount.ToString("D2"));
 			}
 			this.mLabelTitle.text = string.Format("[401919]{0} [D94242]+ {1}[-][-]", this.mItem.title, text);
 			this.mBonusCan.SetActive(true);

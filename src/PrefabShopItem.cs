@@ -150,16 +150,15 @@ public class PrefabShopItem : MonoBehaviour
 					this.mLabelSubTitle_Event.text = this.mCanData.subtitle_EN;
 					this.mLabelDesc_Event.text = this.mCanData.message_EN.Replace("\\n", "\n");
 				}
-				int price_type = this.mCanData.price_type;
-				switch (price_type)
+				switch (this.mCanData.price_type)
 				{
-				case 1:
+				case Integers.CURRENCY_GOLD:
 					this.mSpritePrice.spriteName = "iteam_p0_f_2";
 					break;
-				case 2:
+				case Integers.CURRENCY_GEM:
 					this.mSpritePrice.spriteName = "iteam_p0_f_3";
 					break;
-				case 3:
+				case Integers.CURRENCY_TICKET:
 					this.mSpritePrice.spriteName = "iteam_p0_f_1";
 					break;
 				// A price type with no currency icon hides the icon and moves the price label to
@@ -185,13 +184,13 @@ public class PrefabShopItem : MonoBehaviour
 			this.mSpritePrice.gameObject.SetActive(true);
 			switch (data.currency)
 			{
-			case 1:
+			case Integers.CURRENCY_GOLD:
 				this.mSpritePrice.spriteName = "iteam_p0_f_2";
 				break;
-			case 2:
+			case Integers.CURRENCY_GEM:
 				this.mSpritePrice.spriteName = "iteam_p0_f_3";
 				break;
-			case 3:
+			case Integers.CURRENCY_TICKET:
 				this.mSpritePrice.spriteName = "iteam_p0_f_1";
 				break;
 			default:

@@ -24,8 +24,8 @@ public class ScrollViewAdventure : MonoBehaviour
 		{
 			for (int i=0; i< mItems.Count; i++)
 			{
-				GameObject obj = (GameObject)mItems[i];
-				GridItemAdventure item = obj.GetComponent<GridItemAdventure>();
+				GameObject child = (GameObject)mItems[i];
+				GridItemAdventure item = child.GetComponent<GridItemAdventure>();
 				item.mSpriteCheck.SetActive(false);
 			}
 			GetComponent<UIScrollView>().SetDragAmount(0,0,false);
@@ -38,7 +38,7 @@ public class ScrollViewAdventure : MonoBehaviour
             {
                 for (int i = 0; i < datas.Count; i++)
                 {	
-                    GameObject child = (GameObject)Object.Instantiate(mPrefab, new Vector3(0,0,0), Quaternion.identity);
+                    GameObject child = Object.Instantiate(mPrefab, new Vector3(0,0,0), Quaternion.identity);
                     // Item names are the character index.
                     child.name = datas[i].chIndex.ToString();
                     child.transform.parent = mGrid.transform;

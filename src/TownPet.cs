@@ -82,22 +82,22 @@ public class TownPet : TownObject
                     System.DateTime reward = start;
                     switch (mPetIndex)
                     {
-                        case 0:
+                        case Integers.PET_CHICK:
                             reward = start.Add(new System.TimeSpan(1, 0, 0));  // 1시간
                             break;
-                        case 1:
+                        case Integers.PET_RABBIT:
                             reward = start.Add(new System.TimeSpan(3, 0, 0));  // 3시간
                             break;
-                        case 2:
+                        case Integers.PET_CAT:
                         	   reward = start.Add(new System.TimeSpan(3, 0, 0));  // 3시간
                             break;
-                        case 3:
+                        case Integers.PET_HAMSTER:
 							reward = start.Add(new System.TimeSpan(0, 1, 0));  // 1분
                             break;
-                        case 4:
+                        case Integers.PET_RACCOON:
                             reward = start.Add(new System.TimeSpan(0, 30, 0));  // 30분
                             break;
-                        case 5:
+                        case Integers.PET_DOG:
                             reward = start.Add(new System.TimeSpan(3, 0, 0));  // 3시간
                             break;
                     }
@@ -127,28 +127,28 @@ public class TownPet : TownObject
     #region callback
     void OnAnimationStart(Spine.AnimationState state, int trackIndex)
     {
-        var str = state.GetCurrent(trackIndex).ToString();
+        var animationName = state.GetCurrent(trackIndex).ToString();
         // The motion sound only plays when the motion animation starts, not for walking or idle.
-        if (str.Equals("3_motion"))
+        if (animationName.Equals("3_motion"))
         {
             switch (mPetIndex)
             {
-                case 0:
+                case Integers.PET_CHICK:
                     Singleton<AudioManager>.Instance.Play("e_pet_chick1");
                     break;
-                case 1:
+                case Integers.PET_RABBIT:
                     Singleton<AudioManager>.Instance.Play("e_pet_rabbit1");
                     break;
-                case 2:
+                case Integers.PET_CAT:
                     Singleton<AudioManager>.Instance.Play("e_pet_cat1");
                     break;
-                case 3:
+                case Integers.PET_HAMSTER:
                     Singleton<AudioManager>.Instance.Play("e_pet_hamster1");
                     break;
-                case 4:
+                case Integers.PET_RACCOON:
                     Singleton<AudioManager>.Instance.Play("e_pet_racoon1");
                     break;
-                case 5:
+                case Integers.PET_DOG:
                     Singleton<AudioManager>.Instance.Play("e_pet_dog1");
                     break;
             }
@@ -221,22 +221,22 @@ public class TownPet : TownObject
         {
             switch (mPetIndex)
             {
-                case 0:
+                case Integers.PET_CHICK:
                     Singleton<AudioManager>.Instance.Play("e_pet_chick2");
                     break;
-                case 1:
+                case Integers.PET_RABBIT:
                     Singleton<AudioManager>.Instance.Play("e_pet_rabbit2");
                     break;
-                case 2:
+                case Integers.PET_CAT:
                     Singleton<AudioManager>.Instance.Play("e_pet_cat2");
                     break;
-                case 3:
+                case Integers.PET_HAMSTER:
                     Singleton<AudioManager>.Instance.Play("e_pet_hamster2");
                     break;
-                case 4:
+                case Integers.PET_RACCOON:
                     Singleton<AudioManager>.Instance.Play("e_pet_racoon2");
                     break;
-                case 5:
+                case Integers.PET_DOG:
                     Singleton<AudioManager>.Instance.Play("e_pet_dog2");
                     break;
             }
@@ -275,22 +275,22 @@ public class TownPet : TownObject
 
             switch (mPetIndex)
             {
-                case 0:
+                case Integers.PET_CHICK:
                     Singleton<AudioManager>.Instance.Play("e_pet_chick3");
                     break;
-                case 1:
+                case Integers.PET_RABBIT:
                     Singleton<AudioManager>.Instance.Play("e_pet_rabbit3");
                     break;
-                case 2:
+                case Integers.PET_CAT:
                     Singleton<AudioManager>.Instance.Play("e_pet_cat3");
                     break;
-                case 3:
+                case Integers.PET_HAMSTER:
                     Singleton<AudioManager>.Instance.Play("e_pet_hamster3");
                     break;
-                case 4:
+                case Integers.PET_RACCOON:
                     Singleton<AudioManager>.Instance.Play("e_pet_racoon3");
                     break;
-                case 5:
+                case Integers.PET_DOG:
                     Singleton<AudioManager>.Instance.Play("e_pet_dog3");
                     break;
             }
@@ -332,7 +332,7 @@ public class TownPet : TownObject
         
         // 확률에 따른 reward
         switch (mPetIndex) {
-            case 0: // 골드 
+            case Integers.PET_CHICK: // 골드 
                 reward = 100;
                 Singleton<UserInfoManager>.Instance.addGold(reward);
                 
@@ -346,7 +346,7 @@ public class TownPet : TownObject
                 // 파티클 출력 
                 GetComponentInParent<Scene>().SendMessage ("onParticleGold", mLabelText.gameObject);
                 break;
-            case 1: // 입장권
+            case Integers.PET_RABBIT: // 입장권
                 reward = 1;
                 Singleton<UserInfoManager>.Instance.addTicket(reward);
                 
@@ -360,7 +360,7 @@ public class TownPet : TownObject
                 // 파티클 출력 
                 GetComponentInParent<Scene>().SendMessage ("onParticleTicket", mLabelText.gameObject);
                 break;
-            case 2: // 보석 (3~5)
+            case Integers.PET_CAT: // 보석 (3~5)
                 // Integer Range excludes 6, so this gives 3 to 5 gems.
                 reward = UnityEngine.Random.Range(3, 6);				                
                 Singleton<UserInfoManager>.Instance.addGem (reward);
@@ -375,7 +375,7 @@ public class TownPet : TownObject
                 // 파티클 출력 
                 GetComponentInParent<Scene>().SendMessage ("onParticleGem", mLabelText.gameObject);
                 break;
-            case 3: // 골드 (1분)
+            case Integers.PET_HAMSTER: // 골드 (1분)
                 string timeStr = Singleton<UserInfoManager>.Instance.getPetTime(mPetIndex);
                 System.TimeSpan ts;
                 System.DateTime now = Singleton<TimeManager>.Instance.Now;
@@ -399,7 +399,7 @@ public class TownPet : TownObject
                 // 파티클 출력 
                 GetComponentInParent<Scene>().SendMessage ("onParticleGold", mLabelText.gameObject);
                 break;
-            case 4: // 보석 (30분)
+            case Integers.PET_RACCOON: // 보석 (30분)
                 string timeStr2 = Singleton<UserInfoManager>.Instance.getPetTime(mPetIndex);                
                 System.TimeSpan ts2;
                 System.DateTime now2 = Singleton<TimeManager>.Instance.Now;
@@ -421,7 +421,7 @@ public class TownPet : TownObject
                 // 파티클 출력 
                 GetComponentInParent<Scene>().SendMessage ("onParticleGem", mLabelText.gameObject);
                 break;
-            case 5: // 랜덤 체크 확인 
+            case Integers.PET_DOG: // 랜덤 체크 확인 
                 // 0 to 59 gold (60%), 60 to 89 gems (30%), 90 to 99 a ticket (10%).
                 int rand = UnityEngine.Random.Range(0, 100);
                 if (rand < 60) { // 골드

@@ -29,20 +29,20 @@ public class VideoQuestItem : MonoBehaviour {
 	
 	public void updateLayout()
 	{
-		// A daily limit of 5 ad views is hard-coded here and in onReward.
+		// The daily limit of ad views, UNITY_AD_DAILY_MAX (5), applies here and in onReward.
 		int viewCount = Singleton<UserInfoManager>.Instance.getUnityAdCount();
-		mLabelTitle.text = string.Format( Localization.Get("TEXT_VIDEO_1",true), viewCount, 5);
+		mLabelTitle.text = string.Format( Localization.Get("TEXT_VIDEO_1",true), viewCount, Integers.UNITY_AD_DAILY_MAX);
 
 		// The count of earned rewards not yet collected; each one is worth 300 gold.
 		int reawrd = Singleton<UserInfoManager>.Instance.getVideoMisson();
 
-		mLabelReward.text = 300.ToString();
+		mLabelReward.text = Integers.VIDEO_MISSION_REWARD.ToString();
 		
 		
 		// Shown against a target of 1, so with 2 pending rewards the label reads "2/1" and the
 		// progress value is 2.
-		mLabelCount.text = string.Format("{0:D}/{1:D}", reawrd, 1);
-		mProgressBarCount.value = reawrd/(float)1;
+		mLabelCount.text = string.Format("{0:D}/{1:D}", reawrd, Integers.VIDEO_MISSION_COUNT);
+		mProgressBarCount.value = reawrd/(float)Integers.VIDEO_MISSION_COUNT;
 		
 		
 		// A pending reward takes priority over the view limit; only when none is pending and 5
@@ -54,7 +54,7 @@ public class VideoQuestItem : MonoBehaviour {
 			mButtonSprite.color = new Color(1f, 1f, 1f);
 			mLabelText.text	= Localization.Get("Incubator_Text_13",true);
 		} else {
-			if( viewCount >= 5 ) {
+			if( viewCount >= Integers.UNITY_AD_DAILY_MAX ) {
 				mBtnReward.gameObject.SetActive(false);
 				mComplete.SetActive(true);
 			} else {
@@ -74,17 +74,17 @@ public class VideoQuestItem : MonoBehaviour {
 
 		// Each press collects one reward of 300 gold and lowers the pending count by one.
 		if( reward >= 1 ) {
-			Singleton<UserInfoManager>.Instance.addGold( 300 );
+			Singleton<UserInfoManager>.Instance.addGold( Integers.VIDEO_MISSION_REWARD );
 			Singleton<UserInfoManager>.Instance.setVideoMisson( Singleton<UserInfoManager>.Instance.getVideoMisson() - 1);
 			Singleton<EventManager>.Instance.refresh();
 			Singleton<AudioManager>.Instance.Play("e_4_1");
 			
-			string ment = string.Format(Localization.Get("STRING_GET_GOLD",true), 300);
+			string ment = string.Format(Localization.Get("STRING_GET_GOLD",true), Integers.VIDEO_MISSION_REWARD);
 			SceneBase.Instance.showToast(ment);
 		} else {
 			// At the limit no ad is shown; under it an ad is started and the reward is added
 			// elsewhere after it is watched.
-			if( viewCount >= 5 ) {
+			if( viewCount >= Integers.UNITY_AD_DAILY_MAX ) {
 				SceneBase.Instance.showToast( Localization.Get ("MENT_LOW_TICKET",true));
 			} else {
 				// 성공시 보상
