@@ -100,7 +100,7 @@ public class PopupBuildInfo : Layer {
       for(int index = 0; index < mTabButtons.Length; index ++)
       {
         // Tabs are matched by GameObject name, so every tab needs a unique name.
-        if (((Object)mTabButtons[index]).name.Equals(((Object)gameObject).name))
+        if (mTabButtons[index].name.Equals(gameObject.name))
         {
           mTabButtons[index].onShow();
           mTabButtons[index].GetComponentInChildren<UILabel>().color = new Color(1f, 1f, 1f);
@@ -137,6 +137,6 @@ public class PopupBuildInfo : Layer {
     // The story XML path depends on the current language folder.
     data.Add("filepath", "Xml/" + SceneBase.LANGUAGE_TYPE + "/" + info.filename);
 
-    Singleton<SceneManager>.Instance.action(11, "Talk", data);
+    Singleton<SceneManager>.Instance.action(SceneManager.ACTION_PUSHFORADD, "Talk", data);
   }
 }

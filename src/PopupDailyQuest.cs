@@ -35,19 +35,19 @@ public class PopupDailyQuest : Layer
 	/// </summary>
 	private void Start()
 	{
-		List<DBDailyQuest> inventorys	= Singleton<DBManager>.Instance.selectDailyQuest();
+		List<DBDailyQuest> dailyQuests	= Singleton<DBManager>.Instance.selectDailyQuest();
 		GameObject dailyQuestItem		= Resources.Load("Prefab/DailyQuestItem") as GameObject;
 
-		for (int i=0; i<inventorys.Count; i++)
+		for (int i=0; i<dailyQuests.Count; i++)
 		{
-			GameObject item = Instantiate(dailyQuestItem, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject item = Instantiate(dailyQuestItem, new Vector3(0, 0, 0), Quaternion.identity);
 			// Rows are named with two digits so the grid orders them by index.
 			item.name						= string.Format("{0:D2}", i);
 			item.transform.parent			= mGrid.transform;
 			item.transform.localScale		= new Vector3(1f, 1f, 1f);
 			
 			PrefabDailyQuestItem script	= item.GetComponent<PrefabDailyQuestItem>();
-			script.setData(inventorys[i]);
+			script.setData(dailyQuests[i]);
 			mItems.Add(script);
 		}
 		
@@ -56,11 +56,11 @@ public class PopupDailyQuest : Layer
 
 	public void popup()
 	{
-		List<DBDailyQuest> inventorys	= Singleton<DBManager>.Instance.selectDailyQuest();
+		List<DBDailyQuest> dailyQuests	= Singleton<DBManager>.Instance.selectDailyQuest();
 		// Assumes the quest count has not dropped below the row count built in Start, or indexing
 		// goes out of range.
 		for (int i=0; i<mItems.Count; i++)
-			mItems[i].setData(inventorys[i]);
+			mItems[i].setData(dailyQuests[i]);
 		
 		gameObject.SetActive(true);
 	}

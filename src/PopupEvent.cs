@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections;
 using System.Security.Cryptography.X509Certificates;
 using SA.Common.Pattern;
 using SA.Android.Utilities;

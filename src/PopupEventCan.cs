@@ -85,8 +85,8 @@ public class PopupEventCan : Layer {
 			{
 				//오늘 하루동안 그만보기
 				string nowDate = Singleton<TimeManager>.Instance.Now.ToString("yyyy-MM-dd");
-				string _over = string.Format(Prefs.PACKAGE_POPUP_OFF, "can", nowDate);
-				Prefs.SetBool(_over, true);
+				string eventCanPackageOff = string.Format(Prefs.PACKAGE_POPUP_OFF, "can", nowDate);
+				Prefs.SetBool(eventCanPackageOff, true);
 			}
 			onOk();
 		}

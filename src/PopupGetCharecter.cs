@@ -86,13 +86,13 @@ public class PopupGetCharecter : Layer {
 		System.Collections.ArrayList incubArray = Singleton<JsonDataManager>.Instance.getIncubatorInfo();
 		
 		int gold_level = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(1);
-		DataIncubatorUpgrade dungeonData_1 = (DataIncubatorUpgrade)((System.Collections.ArrayList)incubArray[1])[gold_level];
+		DataIncubatorUpgrade goldUpgrade = (DataIncubatorUpgrade)((System.Collections.ArrayList)incubArray[1])[gold_level];
 		
 		mChInfo = Singleton<DBManager>.Instance.getChInfo(chIndex);
 		mCharecter = Singleton<DBManager>.Instance.selectCharecter(chIndex);
 		
 		
-		int reward = (int)((float)mChInfo.reward*dungeonData_1.value);
+		int reward = (int)((float)mChInfo.reward*goldUpgrade.value);
 		
 		mLabelTitle.text = mChInfo.name;
 		mLabelGold.text = "+" + reward.ToString();
@@ -122,7 +122,7 @@ public class PopupGetCharecter : Layer {
 		Singleton<AudioManager>.Instance.Play("e_4_1");
 		Singleton<AudioManager>.Instance.Play("e_4_3");
 
-		string assetBundleFile = Strings.getAssetBundleFile(1);
+		string assetBundleFile = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
 		AssetBundle assetBundle =Singleton<AssetBundleManager>.Instance.getAssetBundle( assetBundleFile );
 		mSpriteCharecter.sprite2D = assetBundle.LoadAsset(string.Format("ch{0:D}_b_1", chIndex+1), typeof(Sprite)) as Sprite;
 		mSpriteCharecter.MakePixelPerfect();
@@ -134,7 +134,7 @@ public class PopupGetCharecter : Layer {
 		else
 		{
 			mSpriteTwitter.SetActive(true);
-			mLabelTwitter.text = 5.ToString();
+			mLabelTwitter.text = Integers.POINT_TWITTER.ToString();
 		}
 	
 		if (isAdventure)
@@ -219,7 +219,7 @@ public class PopupGetCharecter : Layer {
 	{
 		if (mCharecter.isTwitter == false)
 		{
-			Singleton<UserInfoManager>.Instance.addPoint(5);
+			Singleton<UserInfoManager>.Instance.addPoint(Integers.POINT_TWITTER);
 			mCharecter.isTwitter = true;
 			Singleton<DBManager>.Instance.update(mCharecter);
 			mSpriteTwitter.SetActive(false);

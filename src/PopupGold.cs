@@ -66,7 +66,7 @@ public class PopupGold : Layer
 		GameObject prefab = Resources.Load("Prefab/ShopGoldGemItem") as GameObject;
 		for(int i=0; i<list.Count; ++i )
 		{
-			GameObject item = UnityEngine.Object.Instantiate(prefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject item = UnityEngine.Object.Instantiate(prefab, new Vector3(0, 0, 0), Quaternion.identity);
 			// Reposition is called after all children are parented, so the grid lays them out in
 			// one pass.
 			item.name = string.Format("{0:D2}", i);
@@ -81,7 +81,7 @@ public class PopupGold : Layer
 		System.Collections.ArrayList list2 = Singleton<JsonDataManager>.Instance.getShopGemInfo();
 		for(int i=0; i<list2.Count; ++i )
 		{
-			GameObject item = UnityEngine.Object.Instantiate(prefab, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+			GameObject item = UnityEngine.Object.Instantiate(prefab, new Vector3(0, 0, 0), Quaternion.identity);
 			item.name = string.Format("{0:D2}", i);
 			item.transform.parent = mGridGem.transform;
 			item.transform.localScale = new Vector3(1, 1, 1);
@@ -130,8 +130,7 @@ public class PopupGold : Layer
 		Singleton<AudioManager>.Instance.Play("e_4_1");
 		Singleton<EventManager>.Instance.refresh();
 		
-		string t = string.Format(Localization.Get("STRING_GET_GOLD"), Integers.GOLD_SHERE[index]);
-		SceneBase.Instance.showToast(t);
+		SceneBase.Instance.showToast(string.Format(Localization.Get("STRING_GET_GOLD"), Integers.GOLD_SHERE[index]));
 	}
 
 	/// <summary>

@@ -41,7 +41,7 @@ public class PopupIllustGet : Layer
         else
         {
             mSpriteTwitter.SetActive(true);
-            mLabelTwitter.text = 5.ToString();
+            mLabelTwitter.text = Integers.POINT_TWITTER.ToString();
         }
     }
 
@@ -73,8 +73,8 @@ public class PopupIllustGet : Layer
         string finalMent = string.Format(Localization.Get("TEXT_TWITTER_4"), result.ToString(), mChInfo.name);
         SceneBase.Instance.TwitterCapture.TwitterPostSuccess = OnTwitterPost;
 
-       Sprite uploadMenu = Resources.Load( string.Format("Illust/{0}/512_share_illust_{1}", SceneBase.LANGUAGE_TYPE, mChInfo.chIndex + 1), typeof(Sprite)) as Sprite;
-        SceneBase.Instance.TwitterCapture.SendTwitterGetIllust(uploadMenu, finalMent);
+       Sprite shareImage = Resources.Load( string.Format("Illust/{0}/512_share_illust_{1}", SceneBase.LANGUAGE_TYPE, mChInfo.chIndex + 1), typeof(Sprite)) as Sprite;
+        SceneBase.Instance.TwitterCapture.SendTwitterGetIllust(shareImage, finalMent);
     }
 
     /// <summary>
@@ -88,7 +88,7 @@ public class PopupIllustGet : Layer
         }
         else
         {
-            Singleton<UserInfoManager>.Instance.addPoint(5);
+            Singleton<UserInfoManager>.Instance.addPoint(Integers.POINT_TWITTER);
             Singleton<UserInfoManager>.Instance.setIllustTwitter(mChInfo.illust, true);
             mSpriteTwitter.SetActive(false);
             Singleton<EventManager>.Instance.refresh();

@@ -55,8 +55,7 @@ public class PopupPointBuy : Layer
         // shown.
         for (int i = 0; i < mPages.Count; i++)
         {
-            PrefabPointPage prefabPointPage = ((GameObject)mPages[i]).GetComponent<PrefabPointPage>();
-            prefabPointPage.updateLayout();
+            ((GameObject)mPages[i]).GetComponent<PrefabPointPage>().updateLayout();
         }
 
 
@@ -73,7 +72,7 @@ public class PopupPointBuy : Layer
         base.OnEnable();
         // The tip text stores line breaks as literal "\n", which is turned into real newlines
         // here.
-        mLabelDescription.text = Singleton<JsonDataManager>.Instance.getTip(6).Replace("\\n", "\n");
+        mLabelDescription.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_ADOPTION).Replace("\\n", "\n");
         // Subscribed while enabled and removed in OnDisable, so the point label updates while
         // visible and no handler is added twice.
         Singleton<EventManager>.Instance.refreshNotification += pointRefresh;
@@ -97,41 +96,41 @@ public class PopupPointBuy : Layer
         int count = datas.Count;
         // Items per page; this must match the slot count of the PointPage prefab, or items are
         // skipped or left empty.
-        int pageCountTemp = 6;
+        int itemsPerPage = 6;
         // Rounds up, e.g. 13 characters make 2 full pages plus 1 more, so 3 pages.
-        int pages = count / pageCountTemp;
-        if (count % pageCountTemp > 0)
+        int pages = count / itemsPerPage;
+        if (count % itemsPerPage > 0)
         {
             pages++;
         }
         for (int i = 0; i < pages; i++)
         {
-            GameObject prefabpage = GameObject.Instantiate(mPrefabPage, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            GameObject prefabpage = GameObject.Instantiate(mPrefabPage, new Vector3(0, 0, 0), Quaternion.identity);
             prefabpage.name = i.ToString();
             prefabpage.transform.parent = this.mGrid.transform;
             prefabpage.transform.localScale = new Vector3(1f, 1f, 1f);
-            PrefabPointPage code = prefabpage.GetComponent<PrefabPointPage>();
+            PrefabPointPage pointPage = prefabpage.GetComponent<PrefabPointPage>();
 
-            int value = i * pageCountTemp;
+            int value = i * itemsPerPage;
             int j;
-            for (j = 0; j < code.mItems.Length; j++)
+            for (j = 0; j < pointPage.mItems.Length; j++)
             {
 
                 // Slots past the last character are hidden, e.g. on the third page of 13 only the
                 // first slot is used.
                 if (datas.Count > value + j)
                 {
-                    code.mItems[j].gameObject.SetActive(true);
-                    code.mItems[j].setChIndex(datas[value + j]);
+                    pointPage.mItems[j].gameObject.SetActive(true);
+                    pointPage.mItems[j].setChIndex(datas[value + j]);
                 }
                 else
                 {
-                    code.mItems[j].gameObject.SetActive(false);
+                    pointPage.mItems[j].gameObject.SetActive(false);
                 }
             }
 
 
-            GameObject prefabdot = GameObject.Instantiate(mPrefabDot, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            GameObject prefabdot = GameObject.Instantiate(mPrefabDot, new Vector3(0, 0, 0), Quaternion.identity);
             prefabdot.name = i.ToString();
             prefabdot.transform.parent = this.mGridDot.transform;
             prefabdot.transform.localScale = new Vector3(1f, 1f, 1f);

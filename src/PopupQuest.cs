@@ -28,16 +28,16 @@ public class PopupQuest : Layer
         isStatic = true;
         this.backKeyEnable = false;
         // Process 0 is treated as a fresh start and moved to 1 (awaiting acceptance).
-        if (Singleton<UserInfoManager>.Instance.getQuestProcess() == 0)
+        if (Singleton<UserInfoManager>.Instance.getQuestProcess() == Integers.QUEST_READY)
         {
-            Singleton<UserInfoManager>.Instance.setQuestProcess(1);
+            Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_ING);
         }
     }
 
     // Use this for initialization
     void Start()
     {
-        string assetName = Strings.getAssetBundleFile(1);
+        string assetName = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_STORY_CH);
         AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(assetName);
         this.mSpriteCh.sprite2D = assetBundle.LoadAsset("ch_32", typeof(Sprite)) as Sprite;
 
@@ -46,13 +46,13 @@ public class PopupQuest : Layer
         // added later, the player goes back to process 1.
         if (Singleton<UserInfoManager>.Instance.getQuestIndex() >= Singleton<JsonDataManager>.Instance.getQuestCount())
         {
-            Singleton<UserInfoManager>.Instance.setQuestProcess(3);
+            Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_NONE);
         }
         else
         {
-            if (Singleton<UserInfoManager>.Instance.getQuestProcess() == 3)
+            if (Singleton<UserInfoManager>.Instance.getQuestProcess() == Integers.QUEST_NONE)
             {
-                Singleton<UserInfoManager>.Instance.setQuestProcess(1);
+                Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_ING);
             }
         }
     }
@@ -72,19 +72,19 @@ public class PopupQuest : Layer
 
         switch (mQuestInfo.reward_currency)
         {
-            case 1:
+            case Integers.CURRENCY_GOLD:
                 this.mSpriteCurrencyIcon.spriteName = "iteam_p0_f_2";
                 this.mLabelQuestReward.color = new Color(255f/ 255f, 235f/ 255f, 99f/ 255f);
                 break;
-            case 2:
+            case Integers.CURRENCY_GEM:
                 this.mSpriteCurrencyIcon.spriteName = "iteam_p0_f_3";
                 this.mLabelQuestReward.color = new Color(255f / 255f, 87f / 255f, 168f / 255f);
                 break;
-            case 3:
+            case Integers.CURRENCY_TICKET:
                 this.mSpriteCurrencyIcon.spriteName = "iteam_p0_f_1";
                 this.mLabelQuestReward.color = new Color(63f / 255f, 226f / 255f, 255f / 255f);
                 break;
-            case 4:
+            case Integers.CURRENCY_POINT:
                 this.mSpriteCurrencyIcon.spriteName = "iteam_p0_f_4";
                 this.mLabelQuestReward.color = new Color(255f / 255f, 235f / 255f, 99f / 255f);
                 break;
@@ -110,18 +110,16 @@ public class PopupQuest : Layer
             // Process 3 matches no case, so the buttons and message keep their previous state.
             switch (process)
             {
-                case 1:
+                case Integers.QUEST_ING:
                     this.mBtnAccept.SetActive(true);
                     this.mBtnSuccess.SetActive(false);
-                    string message1 = mQuestInfo.messages[0].Replace("\\n", "\n");
-                    this.mLabelMessage.text = message1;
+                    this.mLabelMessage.text = mQuestInfo.messages[0].Replace("\\n", "\n");
                     mAnimation.Play("quest_open");
                     break;
-                case 2:
+                case Integers.QUEST_COMPLETE:
                     this.mBtnAccept.SetActive(false);
                     this.mBtnSuccess.SetActive(true);
-                    string message2 = mQuestInfo.messages[1].Replace("\\n", "\n");
-                    this.mLabelMessage.text = message2;
+                    this.mLabelMessage.text = mQuestInfo.messages[1].Replace("\\n", "\n");
                     mAnimation.Play("quest_open");
                     break;
             }
@@ -167,16 +165,16 @@ public class PopupQuest : Layer
         mAnimation.Stop();
         switch (mQuestInfo.reward_currency)
         {
-            case 1:
+            case Integers.CURRENCY_GOLD:
                 mAnimation.Play("quest_complete_gold");
                 break;
-            case 2:
+            case Integers.CURRENCY_GEM:
                 mAnimation.Play("quest_complete_gem");
                 break;
-            case 3:
+            case Integers.CURRENCY_TICKET:
                 mAnimation.Play("quest_complete_ticket");
                 break;
-            case 4:
+            case Integers.CURRENCY_POINT:
                 mAnimation.Play("quest_complete_point");
                 break;
         }
@@ -208,21 +206,21 @@ public class PopupQuest : Layer
         this.mParticleFirework.gameObject.SetActive(false);
         switch (mQuestInfo.reward_currency)
         {
-            case 1:
+            case Integers.CURRENCY_GOLD:
                 // Reward currency 1 is gold, 2 gems, 3 tickets and 4 points, the same mapping as
                 // the icons in updateQuestInfo.
                 Singleton<UserInfoManager>.Instance.addGold(mQuestInfo.reward_value);
                 Singleton<AudioManager>.Instance.Play("e_4_1");
                 break;
-            case 2:
+            case Integers.CURRENCY_GEM:
                 Singleton<UserInfoManager>.Instance.addGem(mQuestInfo.reward_value);
                 Singleton<AudioManager>.Instance.Play("e_4_2");
                 break;
-            case 3:
+            case Integers.CURRENCY_TICKET:
                 Singleton<UserInfoManager>.Instance.addTicket(mQuestInfo.reward_value);
                 Singleton<AudioManager>.Instance.Play("e_4_4");
                 break;
-            case 4:
+            case Integers.CURRENCY_POINT:
                 Singleton<UserInfoManager>.Instance.addPoint(mQuestInfo.reward_value);
                 Singleton<AudioManager>.Instance.Play("e_4_3");
                 break;
@@ -235,8 +233,7 @@ public class PopupQuest : Layer
         // "no21".
         if (Singleton<UserInfoManager>.Instance.getQuestIndex() % 10 == 0)
         {
-            string qData = string.Format("퀘스트_no{0}", Singleton<UserInfoManager>.Instance.getQuestIndex() + 1);
-            IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.firstTimeExperience(qData);
+            IgaworksUnityAOS.IgaworksUnityPluginAOS.Adbrix.firstTimeExperience(string.Format("퀘스트_no{0}", Singleton<UserInfoManager>.Instance.getQuestIndex() + 1));
         }
 
         // The progress count is reset before the index moves on, so the next quest starts from 0.
@@ -244,12 +241,12 @@ public class PopupQuest : Layer
         Singleton<UserInfoManager>.Instance.setQuestIndex(Singleton<UserInfoManager>.Instance.getQuestIndex() + 1);
         if (Singleton<UserInfoManager>.Instance.getQuestIndex() >= Singleton<JsonDataManager>.Instance.getQuestCount())
         {
-            Singleton<UserInfoManager>.Instance.setQuestProcess(3);
+            Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_NONE);
             Singleton<EventManager>.Instance.questRefresh();
         }
         else
         {
-            Singleton<UserInfoManager>.Instance.setQuestProcess(1);
+            Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_ING);
             Singleton<EventManager>.Instance.questRefresh();
             SceneBase.Instance.againQuestPopup();
         }

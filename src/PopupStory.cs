@@ -15,7 +15,7 @@ public class PopupStory : Layer
     public GameObject mSpriteBg;
     public GameObject mPrefabItem;
 
-    private Boolean isLoading;
+    private Boolean isLoaded;
     private ArrayList mDatas;
 
     void Awake()
@@ -50,23 +50,22 @@ public class PopupStory : Layer
 
     private void updateItems()
     {
-        // Items are created only on the first opening; isLoading stays true afterwards, so
+        // Items are created only on the first opening; isLoaded stays true afterwards, so
         // reopening doesn't make duplicates.
-        if (!isLoading)
+        if (!isLoaded)
         {
             UIGrid grid = this.mScrollView.GetComponentInChildren<UIGrid>();
 
             for (int i = 0; i < mDatas.Count; i++)
             {
-                GameObject go = GameObject.Instantiate(mPrefabItem, new Vector3(0f, 0f, 0f), Quaternion.identity) as GameObject;
+                GameObject go = GameObject.Instantiate(mPrefabItem, new Vector3(0f, 0f, 0f), Quaternion.identity);
                 go.name = i.ToString();
 
                 go.transform.parent = grid.transform;
                 go.transform.localScale = new Vector3(1f, 1f, 1f);
-                PrefabStoryItem item = go.GetComponent<PrefabStoryItem>();
-                item.setData((DataStory)mDatas[i]);
+                go.GetComponent<PrefabStoryItem>().setData((DataStory)mDatas[i]);
             }
-            isLoading = true;
+            isLoaded = true;
             grid.Reposition();
         }
         // Every opening scrolls back to the top, including ones where the items already exist.
@@ -86,8 +85,7 @@ public class PopupStory : Layer
         this.mScrollView.gameObject.SetActive(false);
         this.mDetailView.SetActive(true);
         this.mLabelDetailTitle.text = ((DataStory)value).title;
-        string message1 = ((DataStory)value).desc.Replace("\\n", "\n");
-        this.mLabelDetailDesc.text = message1;
+        this.mLabelDetailDesc.text = ((DataStory)value).desc.Replace("\\n", "\n");
         // Each detail text starts scrolled to its top.
         this.mScrollViewDetail.SetDragAmount(0f, 0f, false);
     }

@@ -28,8 +28,8 @@ public class PopupTownUpgrade : Layer
 	/// </summary>
 	public override void OnEnable() {
 		base.OnEnable();
-		mLabelTip1.text = Singleton<JsonDataManager>.Instance.getTip(7).Replace("\\n", "\n");
-		mLabelTip2.text = Singleton<JsonDataManager>.Instance.getTip(8).Replace("\\n", "\n");
+		mLabelTip1.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_TOWN_UPGRADE_TOP).Replace("\\n", "\n");
+		mLabelTip2.text = Singleton<JsonDataManager>.Instance.getTip(Integers.TIP_TOWN_UPGRADE_BOTTOM).Replace("\\n", "\n");
 	}
 
 	/// <summary>
@@ -42,14 +42,13 @@ public class PopupTownUpgrade : Layer
 		ArrayList buildArray = Singleton<JsonDataManager>.Instance.getBuildInfo();
 
 		for (int i = 0; i < buildArray.Count; i++){
-			GameObject go = (GameObject)Instantiate(original, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
+			GameObject go = Instantiate(original, new Vector3(0.0f, 0.0f, 0.0f), Quaternion.identity);
 			go.name = i.ToString();
 			go.transform.parent = mGrid.transform;
 			// Reparenting can change local scale, so it is reset to one after setting the parent.
 			go.transform.localScale = new Vector3(1, 1, 1);
 
-			PrefabTownUpgradeItem script = go.GetComponent<PrefabTownUpgradeItem>();
-			script.setData(i);
+			go.GetComponent<PrefabTownUpgradeItem>().setData(i);
 		}
 
 		// Grid layout must run after all children exist, then the scroll view is reset to show the

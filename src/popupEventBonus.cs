@@ -41,12 +41,12 @@ public class popupEventBonus : Layer
 		if(dtEnd > dtNow)
 		{
 			System.TimeSpan restdate = dtEnd - dtNow;
-			int ddd = restdate.Days;
-			int hhh = restdate.Hours;
-			int mmm = restdate.Minutes;
+			int days = restdate.Days;
+			int hours = restdate.Hours;
+			int minutes = restdate.Minutes;
 
 			// Example: 1 day 3 hours 5 minutes left gives "01d 03h 05m".
-			day = string.Format("{0}d {1}h {2}m", ddd.ToString("D2"), hhh.ToString("D2"), mmm.ToString("D2"));
+			day = string.Format("{0}d {1}h {2}m", days.ToString("D2"), hours.ToString("D2"), minutes.ToString("D2"));
 
 		}
 
@@ -92,9 +92,9 @@ public class popupEventBonus : Layer
 			{
 				string today = Singleton<TimeManager>.Instance.Now.ToString("yyyy-MM-dd");
 				
-				string tempname = string.Format(Prefs.PACKAGE_POPUP_OFF, "bonus", today);
+				string key = string.Format(Prefs.PACKAGE_POPUP_OFF, "bonus", today);
 				
-				Prefs.SetBool(tempname, true);
+				Prefs.SetBool(key, true);
 			}
 
 			onOk();
