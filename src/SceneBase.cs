@@ -249,11 +249,11 @@ public class SceneBase : Scene
 
         if (language == SystemLanguage.ChineseTraditional)
         {
-            Day7ADLib.Instance.Init(Day7ADLib.Brand._ALSAVIO, Day7ADLib.Orientation.Portrait, new Vector2(720, 1280), SystemLanguage.ChineseTraditional);
+            Day7ADLib.Instance.Init(Day7ADLib.Brand._ALSAVIO, Day7ADLib.Orientation.Portrait, new Vector2(Integers.GAME_WIDTH, Integers.GAME_HEIGHT), SystemLanguage.ChineseTraditional);
         }
         else
         {
-            Day7ADLib.Instance.Init(Day7ADLib.Brand._ALSAVIO, Day7ADLib.Orientation.Portrait, new Vector2(720, 1280), SystemLanguage.English);
+            Day7ADLib.Instance.Init(Day7ADLib.Brand._ALSAVIO, Day7ADLib.Orientation.Portrait, new Vector2(Integers.GAME_WIDTH, Integers.GAME_HEIGHT), SystemLanguage.English);
         }
 
     }
@@ -303,14 +303,14 @@ public class SceneBase : Scene
 
         string[] downloadFiles = Strings.getAssetBundleFiles();
 
-        if (!Singleton<AssetBundleManager>.Instance.isCashedFileArray(downloadFiles, 1))
+        if (!Singleton<AssetBundleManager>.Instance.isCashedFileArray(downloadFiles, Integers.ASSETBUNDLE_VERSION))
         {
             popupOk.popupAnimation(Localization.Get("STRING_ASSETBUNDLE_TITLE", true),
                                    Localization.Get("MENT_ASSETBUNDLE_DOWNLOAD", true), assetBundleDownload);
         }
         else
         {
-            Singleton<AssetBundleManager>.Instance.assetBundleRequestArray(downloadFiles, 1);
+            Singleton<AssetBundleManager>.Instance.assetBundleRequestArray(downloadFiles, Integers.ASSETBUNDLE_VERSION);
         }
 
 
@@ -325,7 +325,7 @@ public class SceneBase : Scene
 
         mLabelAssetBundle.text = string.Format("{0:D}/{1:D}", 0, downloadFiles.Length);
 
-        Singleton<AssetBundleManager>.Instance.assetBundleRequestArray(downloadFiles, 1);
+        Singleton<AssetBundleManager>.Instance.assetBundleRequestArray(downloadFiles, Integers.ASSETBUNDLE_VERSION);
     }
 
     public void AppExit()
@@ -536,10 +536,10 @@ public class SceneBase : Scene
                     {
                         dailyQuests[i].isComplete = true;
 
-                        if (code != 7101)
+                        if (code != Integers.QCODE_DAILY_QUEST)
                         {
                             Instance.showQuestToast(Localization.Get("STRING_MISSON_COMPLETE", true));
-                            setDailyQuestData(7101);
+                            setDailyQuestData(Integers.QCODE_DAILY_QUEST);
                         }
                     }
                     else
@@ -560,7 +560,7 @@ public class SceneBase : Scene
     public void setQuestData(int code)
     {
         // 퀘스트 진행 중이 아니면 리턴
-        if (Singleton<UserInfoManager>.Instance.getQuestProcess() != 1)
+        if (Singleton<UserInfoManager>.Instance.getQuestProcess() != Integers.QUEST_ING)
         {
             return;
         }
@@ -584,7 +584,7 @@ public class SceneBase : Scene
 
                 if (questCount >= dataQuest.count)
                 {
-                    Singleton<UserInfoManager>.Instance.setQuestProcess(2);
+                    Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_COMPLETE);
 
                     Singleton<EventManager>.Instance.questRefresh();
 
@@ -607,7 +607,7 @@ public class SceneBase : Scene
     public bool checkQuest(bool showPopup = true)
     {
         // 퀘스트 진행 중이 아니면 리턴
-        if (Singleton<UserInfoManager>.Instance.getQuestProcess() != 1)
+        if (Singleton<UserInfoManager>.Instance.getQuestProcess() != Integers.QUEST_ING)
         {
             return false;
         }
@@ -623,7 +623,7 @@ public class SceneBase : Scene
 
             DataQuest dataQuest = Singleton<JsonDataManager>.Instance.getQuestInfo(questIndex);
 
-            if (dataQuest.type >= 2001 && dataQuest.type <= 3000)
+            if (dataQuest.type >= Integers.QCODE_INCUBATOR_UPGRADE_MIN && dataQuest.type <= Integers.QCODE_INCUBATOR_UPGRADE_MAX)
             {
 
                 ArrayList incubatorInfos = Singleton<JsonDataManager>.Instance.getIncubatorInfo();
@@ -644,7 +644,7 @@ public class SceneBase : Scene
                         if (dataIncubatorUpgrade.quest_id == dataQuest.type)
                         {
                             Singleton<UserInfoManager>.Instance.setQuestCount(1);
-                            Singleton<UserInfoManager>.Instance.setQuestProcess(2);
+                            Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_COMPLETE);
 
                             if (showPopup)
                             {
@@ -656,7 +656,7 @@ public class SceneBase : Scene
                     }
                 }
             }
-            else if (dataQuest.type >= 4001 && dataQuest.type <= 5000)
+            else if (dataQuest.type >= Integers.QCODE_TOWN_UPGRADE_MIN && dataQuest.type <= Integers.QCODE_TOWN_UPGRADE_MAX)
             {
 
                 ArrayList townInfos = Singleton<JsonDataManager>.Instance.getBuildInfo();
@@ -679,7 +679,7 @@ public class SceneBase : Scene
                         if (dataBuildInfo.quest_id == dataQuest.type)
                         {
                             Singleton<UserInfoManager>.Instance.setQuestCount(1);
-                            Singleton<UserInfoManager>.Instance.setQuestProcess(2);
+                            Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_COMPLETE);
 
                             if (showPopup)
                             {
@@ -691,7 +691,7 @@ public class SceneBase : Scene
                     }
                 }
             }
-            else if (dataQuest.type == 6101)
+            else if (dataQuest.type == Integers.QCODE_ILLUST_GET)
             {
 
                 int count = 0;
@@ -705,7 +705,7 @@ public class SceneBase : Scene
                 if (count >= dataQuest.count)
                 {
 
-                    Singleton<UserInfoManager>.Instance.setQuestProcess(2);
+                    Singleton<UserInfoManager>.Instance.setQuestProcess(Integers.QUEST_COMPLETE);
 
                     if (showPopup)
                     {
@@ -731,7 +731,7 @@ public class SceneBase : Scene
     {
         GameObject loadResources = Resources.Load("Prefab/Toast") as GameObject;
 
-        GameObject widget = (GameObject)Instantiate(loadResources);
+        GameObject widget = Instantiate(loadResources);
         widget.transform.parent = this.transform;
 
         widget.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -743,7 +743,7 @@ public class SceneBase : Scene
     {
         GameObject loadResources = Resources.Load("Prefab/QuestToast") as GameObject;
 
-        GameObject widget = (GameObject)Instantiate(loadResources);
+        GameObject widget = Instantiate(loadResources);
         widget.transform.parent = this.transform;
         widget.transform.localScale = new Vector3(1f, 1f, 1f);
 
@@ -757,7 +757,7 @@ public class SceneBase : Scene
     {
         GameObject loadResources = Resources.Load("Prefab/QuestToast") as GameObject;
 
-        GameObject widget = (GameObject)Instantiate(loadResources);
+        GameObject widget = Instantiate(loadResources);
         widget.transform.parent = this.transform;
         widget.transform.localScale = new Vector3(1f, 1f, 1f);
 
@@ -1097,7 +1097,7 @@ public class SceneBase : Scene
 
     public void showQuestPopup()
     {
-        GameObject widget = (GameObject)Instantiate(mPrefabQuest, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        GameObject widget = Instantiate(mPrefabQuest, new Vector3(0f, 0f, 0f), Quaternion.identity);
 
         widget.transform.parent = gameObject.transform;
 

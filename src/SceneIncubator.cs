@@ -41,7 +41,7 @@ public class SceneIncubator : Scene
 
     private void Awake()
     {
-        string bundleFile = Strings.getAssetBundleFile(2);
+        string bundleFile = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_INCUBATOR);
         this.mAssetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(bundleFile);
     }
 
@@ -56,7 +56,7 @@ public class SceneIncubator : Scene
             if(this.getLayerCount() == 0)
             {
                 Singleton<UserInfoManager>.Instance.lastTodayCheck(Singleton<TimeManager>.Instance.Date.ToString());
-                SceneBase.Instance.popupTodayCheck.popupAnimation(1000);
+                SceneBase.Instance.popupTodayCheck.popupAnimation(Integers.GOLD_TODAY_CHECK);
                 yield break;
             }
             yield return new WaitForEndOfFrame();
@@ -134,16 +134,16 @@ public class SceneIncubator : Scene
     {
         this.mPrefabCan = Resources.Load("Prefab/Can") as GameObject;
         this.mPrefabAnimationTime = Resources.Load("Prefab/AnimationTime") as GameObject;
-        string bundleFile = Strings.getAssetBundleFile(11);
+        string bundleFile = Strings.getAssetBundleFile(Integers.ASSETBUNDLE_INAPP);
         AssetBundle assetBundle = Singleton<AssetBundleManager>.Instance.getAssetBundle(bundleFile);
         this.btnSlotPackage.GetComponent<UI2DSprite>().sprite2D = (assetBundle.LoadAsset("banner_slot_" + SceneBase.LANGUAGE_TYPE, typeof(Sprite)) as Sprite);
-        bool flag = false;
+        bool todayCheckDue = false;
         string todayCheck = Singleton<UserInfoManager>.Instance.getTodayCheck();
         // The daily check is due when it has never run or when at least a moment has passed since
         // the saved date.
         if(string.Empty.Equals(todayCheck))
         {
-            flag = true;
+            todayCheckDue = true;
         }
         else
         {
@@ -152,13 +152,13 @@ public class SceneIncubator : Scene
             TimeSpan ts = Singleton<TimeManager>.Instance.Date.Subtract(DateTime.Parse(todayCheck));
             if(ts.TotalDays > 0.0)
             {
-                flag = true;
+                todayCheckDue = true;
             }
         }
 
         EventPackage();
 
-        if(flag)
+        if(todayCheckDue)
         {
             base.StartCoroutine(this.waitShowTodayCheck());
             string everyDayEndTime = Singleton<UserInfoManager>.Instance.getEveryDayEndTime();
@@ -373,8 +373,7 @@ public class SceneIncubator : Scene
                         this.mCans[this.mCurrentIndex].isEnd = true;
                         Singleton<DBManager>.Instance.update(this.mCans[this.mCurrentIndex]);
                         this.mLabelTime.text = "00:00:00";
-                        PrefabCan component = ((GameObject)this.mIncubators[this.mCurrentIndex]).GetComponent<PrefabCan>();
-                        component.openReady();
+                        ((GameObject)this.mIncubators[this.mCurrentIndex]).GetComponent<PrefabCan>().openReady();
                     }
                     else
                     {
@@ -397,8 +396,7 @@ public class SceneIncubator : Scene
 
     public void canOpen()
     {
-        PrefabCan component = ((GameObject)this.mIncubators[this.mCurrentIndex]).GetComponent<PrefabCan>();
-        component.openReady();
+        ((GameObject)this.mIncubators[this.mCurrentIndex]).GetComponent<PrefabCan>().openReady();
     }
 
     private void updateLayoutBuy(int index)
@@ -526,39 +524,39 @@ public class SceneIncubator : Scene
         int childCount = this.mGrid.transform.childCount;
         // Builds one object more than the usable slot count; the extra one stands for the next
         // slot that can be bought.
-        int num = this.mIncubatorSize + 1;
-        for(int i = 0; i < num; i++)
+        int objectCount = this.mIncubatorSize + 1;
+        for(int i = 0; i < objectCount; i++)
         {
             if(childCount > i)
             {
-                GameObject gameObject = this.mGrid.transform.GetChild(i).gameObject;
-                PrefabCan component = gameObject.GetComponent<PrefabCan>();
+                GameObject canObject = this.mGrid.transform.GetChild(i).gameObject;
+                PrefabCan prefabCan = canObject.GetComponent<PrefabCan>();
                 if(this.mCans.Count > i)
                 {
-                    component.updateLayout(this.mCans[i], this.mUpgradeInfos[1]);
+                    prefabCan.updateLayout(this.mCans[i], this.mUpgradeInfos[1]);
                 }
                 else
                 {
-                    component.updateLayout(new DBCan(), this.mUpgradeInfos[1]);
+                    prefabCan.updateLayout(new DBCan(), this.mUpgradeInfos[1]);
                 }
-                this.mIncubators[i] = gameObject;
+                this.mIncubators[i] = canObject;
             }
             else
             {
-                GameObject gameObject = Instantiate<GameObject>(this.mPrefabCan, new Vector3(0f, 0f, 0f), Quaternion.identity);
-                gameObject.name = string.Format("{0:D2}", i);
-                gameObject.transform.parent = this.mGrid.transform;
-                gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-                PrefabCan component = gameObject.GetComponent<PrefabCan>();
+                GameObject canObject = Instantiate<GameObject>(this.mPrefabCan, new Vector3(0f, 0f, 0f), Quaternion.identity);
+                canObject.name = string.Format("{0:D2}", i);
+                canObject.transform.parent = this.mGrid.transform;
+                canObject.transform.localScale = new Vector3(1f, 1f, 1f);
+                PrefabCan prefabCan = canObject.GetComponent<PrefabCan>();
                 if(this.mCans.Count > i)
                 {
-                    component.updateLayout(this.mCans[i], this.mUpgradeInfos[1]);
+                    prefabCan.updateLayout(this.mCans[i], this.mUpgradeInfos[1]);
                 }
                 else
                 {
-                    component.updateLayout(new DBCan(), this.mUpgradeInfos[1]);
+                    prefabCan.updateLayout(new DBCan(), this.mUpgradeInfos[1]);
                 }
-                this.mIncubators.Add(gameObject);
+                this.mIncubators.Add(canObject);
             }
         }
         // The counter now includes that extra slot, up to at most 5, so the arrows can reach it.
@@ -576,10 +574,10 @@ public class SceneIncubator : Scene
 
     private void updateLayout(int index)
     {
-        int num = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(4) + 1;
+        int slotCount = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(4) + 1;
         // The slot-package banner only appears when viewing the second slot while a single slot is
         // owned, which is the first slot that can be bought.
-        if(index == 1 && num == 1)
+        if(index == 1 && slotCount == 1)
         {
             this.btnSlotPackage.SetActive(true);
         }
@@ -587,20 +585,20 @@ public class SceneIncubator : Scene
         {
             this.btnSlotPackage.SetActive(false);
         }
-        PrefabCan component = ((GameObject)this.mIncubators[index]).GetComponent<PrefabCan>();
+        PrefabCan prefabCan = ((GameObject)this.mIncubators[index]).GetComponent<PrefabCan>();
         // Indices at or past the owned count get null, which PrefabCan treats as a slot not yet
         // bought.
-        if(index >= num)
+        if(index >= slotCount)
         {
-            component.updateLayout(null, this.mUpgradeInfos[1]);
+            prefabCan.updateLayout(null, this.mUpgradeInfos[1]);
         }
         else if(this.mCans.Count > index)
         {
-            component.updateLayout(this.mCans[index], this.mUpgradeInfos[1]);
+            prefabCan.updateLayout(this.mCans[index], this.mUpgradeInfos[1]);
         }
         else
         {
-            component.updateLayout(new DBCan(), this.mUpgradeInfos[1]);
+            prefabCan.updateLayout(new DBCan(), this.mUpgradeInfos[1]);
         }
     }
 
@@ -617,14 +615,12 @@ public class SceneIncubator : Scene
         int incubatorUpgrade = Singleton<UserInfoManager>.Instance.getIncubatorUpgrade(1);
         ArrayList incubatorInfo = Singleton<JsonDataManager>.Instance.getIncubatorInfo();
         this.mUpgradeInfos[1] = (DataIncubatorUpgrade)((ArrayList)incubatorInfo[1])[incubatorUpgrade];
-        PrefabCan component = ((GameObject)this.mIncubators[this.mCurrentIndex]).GetComponent<PrefabCan>();
-        component.updateIncubator(this.mUpgradeInfos[1]);
+        ((GameObject)this.mIncubators[this.mCurrentIndex]).GetComponent<PrefabCan>().updateIncubator(this.mUpgradeInfos[1]);
     }
 
     private void updateLayoutWorker()
     {
-        PrefabCan component = ((GameObject)this.mIncubators[this.mCurrentIndex]).GetComponent<PrefabCan>();
-        component.updateWorker();
+        ((GameObject)this.mIncubators[this.mCurrentIndex]).GetComponent<PrefabCan>().updateWorker();
     }
 
     public void onIncubatorUpgrade()
@@ -659,7 +655,7 @@ public class SceneIncubator : Scene
 
     public void onBack()
     {
-        Singleton<SceneManager>.Instance.action(30, null, null);
+        Singleton<SceneManager>.Instance.action(SceneManager.ACTION_POP, null, null);
     }
 
     private void onCanOpenAnimationStart()
@@ -677,11 +673,11 @@ public class SceneIncubator : Scene
         // During the early quest steps, a class-1 can from group 0 always gives a fixed entry, so
         // the tutorial gets a known character. Entry 6 requires at least seven characters in that
         // list.
-        if(Singleton<UserInfoManager>.Instance.getQuestIndex() == 1 && Singleton<UserInfoManager>.Instance.getQuestProcess() == 1 && this.mCans[this.mCurrentIndex].canClass == 1 && this.mCans[this.mCurrentIndex].groupId == 0)
+        if(Singleton<UserInfoManager>.Instance.getQuestIndex() == 1 && Singleton<UserInfoManager>.Instance.getQuestProcess() == Integers.QUEST_ING && this.mCans[this.mCurrentIndex].canClass == 1 && this.mCans[this.mCurrentIndex].groupId == 0)
         {
             random = 0;
         }
-        else if (Singleton<UserInfoManager>.Instance.getQuestIndex() == 5 && Singleton<UserInfoManager>.Instance.getQuestProcess() == 1 && this.mCans[this.mCurrentIndex].canClass == 1 && this.mCans[this.mCurrentIndex].groupId == 0)
+        else if (Singleton<UserInfoManager>.Instance.getQuestIndex() == 5 && Singleton<UserInfoManager>.Instance.getQuestProcess() == Integers.QUEST_ING && this.mCans[this.mCurrentIndex].canClass == 1 && this.mCans[this.mCurrentIndex].groupId == 0)
         {
             random = 6;
         }
@@ -712,9 +708,9 @@ public class SceneIncubator : Scene
         this.mCans.Remove(this.mCans[this.mCurrentIndex]);
         this.updateLayout(this.mCurrentIndex);
         SceneBase.Instance.popupGetCharecter.popupAnimation(dataInfo.chIndex, false);
-        SceneBase.Instance.setDailyQuestData(1011, 1);
-        SceneBase.Instance.setQuestData(1011);
-        SceneBase.Instance.setQuestData(1011 + dataInfo.chclass);
+        SceneBase.Instance.setDailyQuestData(Integers.QCODE_CAN_OPEN, 1);
+        SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPEN);
+        SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPEN + dataInfo.chclass);
         // Turns input back on, since it was disabled when the opening animation started.
         this.mUICamera.enabled = true;
         
@@ -752,11 +748,11 @@ public class SceneIncubator : Scene
     {
         if(this.mCurrentIndex > 0)
         {
-            SpringPanel component = this.mScrollView.GetComponent<SpringPanel>();
+            SpringPanel springPanel = this.mScrollView.GetComponent<SpringPanel>();
             // Each slot is 720 units wide. Moving the spring target by one width scrolls by
             // exactly one slot.
-            Vector3 target = new Vector3(component.target.x + 720f, component.target.y, component.target.z);
-            SpringPanel.Begin(component.gameObject, target, 8f);
+            Vector3 target = new Vector3(springPanel.target.x + 720f, springPanel.target.y, springPanel.target.z);
+            SpringPanel.Begin(springPanel.gameObject, target, 8f);
             this.mCurrentIndex--;
             this.updateArrow();
             this.updateLayout(this.mCurrentIndex);
@@ -767,9 +763,9 @@ public class SceneIncubator : Scene
     {
         if(this.mCurrentIndex < this.mIncubatorSize - 1)
         {
-            SpringPanel component = this.mScrollView.GetComponent<SpringPanel>();
-            Vector3 target = new Vector3(component.target.x - 720f, component.target.y, component.target.z);
-            SpringPanel.Begin(component.gameObject, target, 8f);
+            SpringPanel springPanel = this.mScrollView.GetComponent<SpringPanel>();
+            Vector3 target = new Vector3(springPanel.target.x - 720f, springPanel.target.y, springPanel.target.z);
+            SpringPanel.Begin(springPanel.gameObject, target, 8f);
             this.mCurrentIndex++;
             this.updateArrow();
             this.updateLayout(this.mCurrentIndex);
@@ -856,29 +852,29 @@ public class SceneIncubator : Scene
 
     private void addParticleGem()
     {
-        GameObject gameObject = Instantiate<GameObject>(this.mPrefabParticleGem, new Vector3(0f, 0f, 0f), Quaternion.identity);
-        gameObject.transform.parent = this.mPrefabParticleGem.transform.parent;
-        gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+        GameObject particleObject = Instantiate<GameObject>(this.mPrefabParticleGem, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        particleObject.transform.parent = this.mPrefabParticleGem.transform.parent;
+        particleObject.transform.localScale = new Vector3(1f, 1f, 1f);
         Vector3 mousePosition = Integers.getMousePosition();
-        gameObject.transform.localPosition = mousePosition;
-        ParticleSystem component = gameObject.GetComponent<ParticleSystem>();
-        component.gameObject.SetActive(true);
-        component.Clear();
-        component.Play();
+        particleObject.transform.localPosition = mousePosition;
+        ParticleSystem particle = particleObject.GetComponent<ParticleSystem>();
+        particle.gameObject.SetActive(true);
+        particle.Clear();
+        particle.Play();
     }
 
     private void addAnimationTime(float second)
     {
-        GameObject gameObject = Instantiate<GameObject>(this.mPrefabAnimationTime, new Vector3(0f, 0f, 0f), Quaternion.identity);
-        gameObject.transform.parent = this.mPannelUI.transform;
-        gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-        PrefabAnimationTime component = gameObject.GetComponent<PrefabAnimationTime>();
-        component.setTime(second);
+        GameObject timeObject = Instantiate<GameObject>(this.mPrefabAnimationTime, new Vector3(0f, 0f, 0f), Quaternion.identity);
+        timeObject.transform.parent = this.mPannelUI.transform;
+        timeObject.transform.localScale = new Vector3(1f, 1f, 1f);
+        PrefabAnimationTime animationTime = timeObject.GetComponent<PrefabAnimationTime>();
+        animationTime.setTime(second);
         Vector3 mousePosition = Integers.getMousePosition();
         mousePosition.x += 50f;
-        Vector3 v = mousePosition;
-        v.y += 50f;
-        component.startAnimation(mousePosition, v);
+        Vector3 endPosition = mousePosition;
+        endPosition.y += 50f;
+        animationTime.startAnimation(mousePosition, endPosition);
     }
 
     public void onClick_SlotPackage()
@@ -946,29 +942,29 @@ public class SceneIncubator : Scene
             {
                 PackageArrayData item = arPackageList[index];
                 // Assumes GridPremium has at least as many children as there are packages.
-                GameObject gameObject = GridPremium.gameObject.transform.GetChild(index).gameObject;
-                gameObject.GetComponent<PremiumPackageBtn>().SetPremiumDate(packageData);
-                gameObject.SetActive(item.open);
+                GameObject premiumButton = GridPremium.gameObject.transform.GetChild(index).gameObject;
+                premiumButton.GetComponent<PremiumPackageBtn>().SetPremiumDate(packageData);
+                premiumButton.SetActive(item.open);
                 // Package popups are built only once per session, because PackagePopupOFF is set
                 // at the end.
                 if(!SceneBase.Instance.PackagePopupOFF)
                 {
-                    GameObject gameObject2 = Resources.Load("Prefab/prefab_EventPackage") as GameObject;
-                    GameObject gameObject3 = Instantiate(gameObject2) as GameObject;
-                    gameObject3.transform.parent = SceneBase.Instance.popupEventPackage.transform;
-                    gameObject3.transform.localPosition = new Vector3(0f, 0f, 0f);
-                    gameObject3.transform.localScale = new Vector3(1f, 1f, 1f);
-                    gameObject3.name = "btn_premium_" + (index + 1);
-                    gameObject3.GetComponent<PrefabEventPackage>().EventPackageSetting(index, packageData);
+                    GameObject packagePrefab = Resources.Load("Prefab/prefab_EventPackage") as GameObject;
+                    GameObject packagePopup = Instantiate(packagePrefab);
+                    packagePopup.transform.parent = SceneBase.Instance.popupEventPackage.transform;
+                    packagePopup.transform.localPosition = new Vector3(0f, 0f, 0f);
+                    packagePopup.transform.localScale = new Vector3(1f, 1f, 1f);
+                    packagePopup.name = "btn_premium_" + (index + 1);
+                    packagePopup.GetComponent<PrefabEventPackage>().EventPackageSetting(index, packageData);
                     // A popup stays hidden when it was dismissed today or when this package
                     // version was already bought.
                     string eventPackageOff = string.Format(Prefs.PACKAGE_POPUP_OFF, index, str);
                     string key = string.Format(Prefs.PACKAGE_BUY, index + 1, packageData.goods_version);
 
-                    gameObject3.SetActive(false);
+                    packagePopup.SetActive(false);
                     if(!Prefs.GetBool(eventPackageOff, false) && !Prefs.GetBool(key, false))
                     {
-                        gameObject3.SetActive(true);
+                        packagePopup.SetActive(true);
                     }
                 }
             }
@@ -976,12 +972,12 @@ public class SceneIncubator : Scene
             // child is active.
             for(int index = 1; index < SceneBase.Instance.popupEventPackage.transform.transform.childCount; index++)
             {
-                GameObject gameObject4 = SceneBase.Instance.popupEventPackage.transform.GetChild(index).gameObject;
-                GameObject gameObject5 = SceneBase.Instance.popupEventPackage.transform.Find("sprite_bg").gameObject;
-                gameObject5.SetActive(false);
-                if(gameObject4.activeSelf)
+                GameObject popup = SceneBase.Instance.popupEventPackage.transform.GetChild(index).gameObject;
+                GameObject background = SceneBase.Instance.popupEventPackage.transform.Find("sprite_bg").gameObject;
+                background.SetActive(false);
+                if(popup.activeSelf)
                 {
-                    gameObject5.SetActive(true);
+                    background.SetActive(true);
                     break;
                 }
             }

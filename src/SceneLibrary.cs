@@ -49,7 +49,7 @@ public class SceneLibrary : Scene {
 
     void OnEnable()
     {
-        mLabelTip.text = JsonDataManager.Instance.getTip(4).Replace("\\n", "\n");
+        mLabelTip.text = JsonDataManager.Instance.getTip(Integers.TIP_LIBRARY_TOP).Replace("\\n", "\n");
     }
 
 
@@ -70,7 +70,7 @@ public class SceneLibrary : Scene {
 
         for (int j = 0; j < group; j++)
         {
-            var item = Instantiate(mPrefabPage, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            var item = Instantiate(mPrefabPage, new Vector3(0, 0, 0), Quaternion.identity);
             item.name = j.ToString();
             item.transform.parent = mGrid.transform;
             item.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -93,7 +93,7 @@ public class SceneLibrary : Scene {
                 }
             }
 
-            var itemDot = Instantiate(mPrefabDot, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+            var itemDot = Instantiate(mPrefabDot, new Vector3(0, 0, 0), Quaternion.identity);
             itemDot.name = j.ToString();
             itemDot.transform.parent = mGridDot.transform;
             itemDot.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -178,7 +178,7 @@ public class SceneLibrary : Scene {
         AudioManager.Instance.Play("e_1");
         
         GameObject prefab = Resources.Load("Prefab/PopupChInfo") as GameObject;
-        GameObject item = Instantiate(prefab) as GameObject;
+        GameObject item = Instantiate(prefab);
         item.transform.parent = this.transform;
         item.transform.localScale = new Vector3(1f, 1f, 1f);
         item.GetComponent<PopupChInfo>().popupAnimation(chIndex);

@@ -271,7 +271,7 @@ public class SceneManager : Singleton<SceneManager>
 		action(ACTION_POPFORNAME, sceneName, datas);
 	}
 
-	private IEnumerator pushSceneForCoroutine(GameObject gameObject, string sceneName
+	private IEnumerator pushSceneForCoroutine(GameObject oldSceneObject, string sceneName
 		, int type, Dictionary<string, object> datas = null)
 	{
 		// TYPE_ACTIVE needs a scene kept in mSceneTemp.
@@ -289,14 +289,14 @@ public class SceneManager : Singleton<SceneManager>
 		if (type == TYPE_INACTIVE)
 		{
 			// 씬을 안보이게만 한다.
-			if (gameObject != null)
-				gameObject.SetActive(false);
+			if (oldSceneObject != null)
+				oldSceneObject.SetActive(false);
 		}
 		else
 		{
 			// 씬을 완전 삭제 한다.
-			if (gameObject != null)
-				UnityEngine.SceneManagement.SceneManager.UnloadScene(gameObject.name);
+			if (oldSceneObject != null)
+				UnityEngine.SceneManagement.SceneManager.UnloadScene(oldSceneObject.name);
 		}
 
 		if (onSceneChanged != null)

@@ -102,24 +102,24 @@ public class SceneTown : Scene
 		}
 		
 		string[] prefabPets = {"Prefab/TownChick", "Prefab/TownRabbit", "Prefab/TownCat", "Prefab/TownHamster", "Prefab/TownRaccoon", "Prefab/TownDog" };
-		for (int i=0; i<6; i++)
+		for (int i=0; i<Integers.PET_MAX; i++)
 		{
 			if (Singleton<UserInfoManager>.Instance.getPetBuy(i) == false)
 			{
 				continue;
 			}
 			
-			GameObject gameObject = Resources.Load(prefabPets[i]) as GameObject;
-			GameObject pet = (GameObject) Instantiate(gameObject);
+			GameObject prefab = Resources.Load(prefabPets[i]) as GameObject;
+			GameObject pet = Instantiate(prefab);
 			// Random.Range with int bounds excludes the maximum, so this picks layer 0 or 1 and x
 			// in [-2100, 2099].
 			int randomParent = Random.Range(0, 2);
-			int randomSize = Random.Range(- X_SIZE, X_SIZE);
+			int randomX = Random.Range(- X_SIZE, X_SIZE);
 			
 			setLayer(pet, mLayerCharecters[randomParent].layer);
 			pet.transform.parent = mLayerCharecters[randomParent].transform;
 			pet.transform.localScale = new Vector3(60, 60, 1);
-			pet.transform.localPosition = new Vector3(randomSize, Y_POSITION[randomParent], 0);
+			pet.transform.localPosition = new Vector3(randomX, Y_POSITION[randomParent], 0);
 			
 			pet.GetComponent<TownPet>().setPetIndex(i, randomParent);
 		}
@@ -150,13 +150,13 @@ public class SceneTown : Scene
 		}
 		
 		int randomParent = Random.Range(0, 2);
-		int randomSize = Random.Range(- X_SIZE, X_SIZE);
-		GameObject treasure = (GameObject) Instantiate(mPrefabTreasureBox);
+		int randomX = Random.Range(- X_SIZE, X_SIZE);
+		GameObject treasure = Instantiate(mPrefabTreasureBox);
 		
 		setLayer(treasure, mLayerCharecters[randomParent].layer);
 		treasure.transform.parent = mLayerCharecters[randomParent].transform;
 		treasure.transform.localScale = new Vector3(110, 110, 1);
-		treasure.transform.localPosition = new Vector3(randomSize, Y_POSITION[randomParent], 0);
+		treasure.transform.localPosition = new Vector3(randomX, Y_POSITION[randomParent], 0);
 	}
 	
 	/// <summary>
@@ -174,7 +174,7 @@ public class SceneTown : Scene
 		{
 			// At the cap of 8, or with no stored time, the clock restarts from now, so time spent
 			// at the cap earns nothing.
-			if (treasureCount >= 8 || string.Empty.Equals(treasureTime))
+			if (treasureCount >= Integers.TREASURE_BOX_MAX || string.Empty.Equals(treasureTime))
 			{
 				treasureTime = now.ToString();
 				break;
@@ -184,15 +184,14 @@ public class SceneTown : Scene
 			// culture's format.
 			System.DateTime gerationTime = System.DateTime.Parse(treasureTime);
 			int term = Random.Range(20, 81);
-			System.DateTime temp = gerationTime.Add(new System.TimeSpan(0, term, 0));
-			int compare = System.DateTime.Compare(now, temp);
-			if (compare < 0)
+			System.DateTime nextTime = gerationTime.Add(new System.TimeSpan(0, term, 0));
+			if (System.DateTime.Compare(now, nextTime) < 0)
 			{
 				break;
 			}
 			
 			treasureCount++;
-			treasureTime = temp.ToString();
+			treasureTime = nextTime.ToString();
 		}
 		
 		Singleton<UserInfoManager>.Instance.setTreasureBoxCount(treasureCount);
@@ -209,17 +208,17 @@ public class SceneTown : Scene
 	
 	void addParticle(GameObject parent, GameObject particleObject)
 	{
-		GameObject gameObject;
-		gameObject = Instantiate(
+		GameObject particle;
+		particle = Instantiate(
 			particleObject, 
 			new Vector3(0, 0, 0), 
-			Quaternion.identity) as GameObject;
+			Quaternion.identity);
 		
-		gameObject.transform.parent = parent.transform;
-		gameObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
-		gameObject.transform.localPosition = new Vector3(0.0f, 0.0f, 1.0f);
+		particle.transform.parent = parent.transform;
+		particle.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
+		particle.transform.localPosition = new Vector3(0.0f, 0.0f, 1.0f);
 		
-		ParticleSystem particleSystem = gameObject.GetComponent<ParticleSystem>();
+		ParticleSystem particleSystem = particle.GetComponent<ParticleSystem>();
 		particleSystem.gameObject.SetActive(true);
 		particleSystem.Play();
 	}
@@ -249,28 +248,28 @@ public class SceneTown : Scene
 			for (int i=0; i<mTownCharecters.Count; i++)
 			{
 				int layerIndex = i % 2;
-				GameObject gameObject = (GameObject) Instantiate(prefab);
+				GameObject charecterObject = Instantiate(prefab);
 				// The name encodes layer*100 + index, for example 105 is index 5 on layer 1.
-				gameObject.name = ((layerIndex * 100) + i).ToString();
+				charecterObject.name = ((layerIndex * 100) + i).ToString();
 				
-				setLayer(gameObject, mLayerCharecters[layerIndex].layer);
-				gameObject.transform.parent = mLayerCharecters[layerIndex].transform;
-				gameObject.transform.localScale = new Vector3(60, 60, 1);
-				gameObject.transform.localPosition = new Vector3(- X_SIZE + i * interval, Y_POSITION[layerIndex], 0);
+				setLayer(charecterObject, mLayerCharecters[layerIndex].layer);
+				charecterObject.transform.parent = mLayerCharecters[layerIndex].transform;
+				charecterObject.transform.localScale = new Vector3(60, 60, 1);
+				charecterObject.transform.localPosition = new Vector3(- X_SIZE + i * interval, Y_POSITION[layerIndex], 0);
 				
-				gameObject.GetComponent<TownCharecter>().setChIndex(mTownCharecters[i].chIndex, layerIndex);
+				charecterObject.GetComponent<TownCharecter>().setChIndex(mTownCharecters[i].chIndex, layerIndex);
 				
 				yield return new WaitForEndOfFrame();
 			}
 		}
 	}
 	
-	void setLayer(GameObject child, int parent)
+	void setLayer(GameObject child, int layer)
 	{
-		child.layer = parent;
+		child.layer = layer;
 		for (int i=0; i<child.transform.childCount; i++)
 		{
-			setLayer(child.transform.GetChild(i).gameObject, parent);
+			setLayer(child.transform.GetChild(i).gameObject, layer);
 		}
 	}
 
@@ -342,8 +341,8 @@ public class SceneTown : Scene
 						// the catch-up on the next visit.
 						Singleton<UserInfoManager>.Instance.setTreasureBoxCount(Singleton<UserInfoManager>.Instance.getTreasureBoxCount() - 1);
 						
-						SceneBase.Instance.setDailyQuestData(6001, 1);
-						SceneBase.Instance.setQuestData(6001);
+						SceneBase.Instance.setDailyQuestData(Integers.QCODE_TREASURE_OPEN, 1);
+						SceneBase.Instance.setQuestData(Integers.QCODE_TREASURE_OPEN);
 						break;
 					}
 				}
@@ -362,17 +361,16 @@ public class SceneTown : Scene
 		if (mMouseState == true && mDragTarget)
 		{
 			Vector3 position;
-			Vector3 mousePosition = Input.mousePosition;
-			position = new Vector3(mousePosition.x, Input.mousePosition.y, 0);
+			position = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0);
 			mDragTarget.transform.position = mCamera.ScreenToWorldPoint(position) + mOffset;
 		}
 	}
 	
 	private void cancelDrag(object sender)
 	{
-		GameObject gameObject = (GameObject) sender;
+		GameObject senderObject = (GameObject) sender;
 		// Ends the drag only if the sender is the object being dragged.
-		if (mDragTarget != null && gameObject.Equals(mDragTarget.gameObject))
+		if (mDragTarget != null && senderObject.Equals(mDragTarget.gameObject))
 		{
 			if (mDragTarget != null)
 			{
@@ -391,7 +389,7 @@ public class SceneTown : Scene
 		// Building 0 opens the Library scene; every other building shows its info popup.
 		if (index == 0)
 		{
-			SceneManager.Instance.action(11, "Library", null);
+			SceneManager.Instance.action(SceneManager.ACTION_PUSHFORADD, "Library", null);
 		} else
 		{
 			mPopupBuildInfo.popupAnimation(index);
@@ -419,21 +417,21 @@ public class SceneTown : Scene
 	{
 		Dictionary<string, object> datas = new Dictionary<string, object>();
 		datas.Add("index", 2);
-		SceneManager.Instance.action(20, "Shop", datas);
+		SceneManager.Instance.action(SceneManager.ACTION_REPLACE, "Shop", datas);
 	}
 	
 	public void onTheme()
 	{
 		Dictionary<string, object> datas = new Dictionary<string, object>();
 		datas.Add("index", 3);
-		SceneManager.Instance.action(20, "Shop", datas);
+		SceneManager.Instance.action(SceneManager.ACTION_REPLACE, "Shop", datas);
 	}
 	
 	public void onSkin()
 	{
 		Dictionary<string, object> datas = new Dictionary<string, object>();
 		datas.Add("index", 4);
-		SceneManager.Instance.action(20, "Shop", datas);
+		SceneManager.Instance.action(SceneManager.ACTION_REPLACE, "Shop", datas);
 	}
 	
 	void onParticleGold(object sender)
