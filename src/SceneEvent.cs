@@ -385,12 +385,12 @@ public class SceneEvent : Scene
 		
 		SceneBase.Instance.popupGetCharecter.popupAnimation(addInfo.chIndex, false);
 
-		SceneBase.Instance.setDailyQuestData(1011, 1);
+		SceneBase.Instance.setDailyQuestData(Integers.QCODE_CAN_OPEN, 1);
 		
-		SceneBase.Instance.setQuestData(1011);
+		SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPEN);
 		
 		// The per-class quest id is offset from 1011 by the character's class.
-		SceneBase.Instance.setQuestData(1011 + addInfo.chclass);
+		SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPEN + addInfo.chclass);
 		
 		Singleton<EventManager>.Instance.refresh();
 

@@ -215,10 +215,10 @@ public class SceneShop : Scene {
 
             // 캐릭터 획득 후 팝업
             SceneBase.Instance.popupGetCharecter.popupAnimation(dataCh.chIndex, false);
-            SceneBase.Instance.setDailyQuestData(1011, 1);
-            SceneBase.Instance.setQuestData(1011);
+            SceneBase.Instance.setDailyQuestData(Integers.QCODE_CAN_OPEN, 1);
+            SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPEN);
             // Quest ids are offset by class from 1011, so class 2 counts toward 1013.
-            SceneBase.Instance.setQuestData(1011 + dataCh.chclass);
+            SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPEN + dataCh.chclass);
         }
         else
         {
@@ -489,9 +489,9 @@ public class SceneShop : Scene {
 
         //캐릭터 획득 후 팝업
         SceneBase.Instance.popupGetCharecter.popupAnimation(chid, false);
-        SceneBase.Instance.setDailyQuestData(1011, 1);
-        SceneBase.Instance.setQuestData(1011);
-        SceneBase.Instance.setQuestData(1011 + selectClass);
+        SceneBase.Instance.setDailyQuestData(Integers.QCODE_CAN_OPEN, 1);
+        SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPEN);
+        SceneBase.Instance.setQuestData(Integers.QCODE_CAN_OPEN + selectClass);
 
         EventManager.Instance.refresh();
         IgaworksUnityPluginAOS.Adbrix.retention("신비한 통조림 + 오프너");
